@@ -1,0 +1,34 @@
+namespace CleanMyPC.HelpControls
+{
+    using CleanMyPC.Common;
+    using CleanMyPC.Windows;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    /// <summary>
+    /// JunkHelp.xaml 的交互逻辑
+    /// </summary>
+    public partial class JunkHelp : UserControl
+    {
+        public JunkHelp()
+        {
+            this.InitializeComponent();
+        }
+
+        private void StackPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Opens the ignore list as a modal dialog owned by the main shell. This call blocks until
+        /// the dialog closes.
+        /// </summary>
+        private void TBlManageIgnoreList_OnMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            Window sf2 = new BlackListWindow();
+            sf2.Owner = MainWindowHelper.Current.MainShellView;
+            bool? res2 = sf2.ShowDialog();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Alvario.Infrastructure.Interfaces
+{
+    public interface IAnalyticsOperation : IController
+    {
+        bool CheckActivation();
+
+        void SendAnalytics(IAnalyticsEvent eventAnalytic);
+    }
+}
