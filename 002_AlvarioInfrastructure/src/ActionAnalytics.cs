@@ -532,7 +532,181 @@ namespace Alvario.Infrastructure
         /// same.
         /// </summary>
         [Description("Discount Shown")]
-        DiscountShown
+        DiscountShown,
+
+        [Description("ANALYYSED")]
+        ANALYYSED,
+
+        [Description("ActionOpen")]
+        ActionOpen,
+
+        [Description("ActivationClosedWindowButtonClicked")]
+        ActivationClosedWindowButtonClicked,
+
+        [Description("ActivationWindowEnterKeyClicked")]
+        ActivationWindowEnterKeyClicked,
+
+        [Description("ActivationWindowGetOneInStoreClicked")]
+        ActivationWindowGetOneInStoreClicked,
+
+        [Description("ActivationWindowOpened")]
+        ActivationWindowOpened,
+
+        [Description("AdvancedRecycleMonitorSizePreferenceDeside")]
+        AdvancedRecycleMonitorSizePreferenceDeside,
+
+        [Description("AutomaticCleanSystemJunkPreferenceDeside")]
+        AutomaticCleanSystemJunkPreferenceDeside,
+
+        [Description("CheckForUpdatesPreferenceDeside")]
+        CheckForUpdatesPreferenceDeside,
+
+        [Description("CheckUpdatesClick")]
+        CheckUpdatesClick,
+
+        [Description("CleanPreferenceDeside")]
+        CleanPreferenceDeside,
+
+        [Description("CleanUninstallApp")]
+        CleanUninstallApp,
+
+        [Description("CleanerRun")]
+        CleanerRun,
+
+        [Description("CleanersFound")]
+        CleanersFound,
+
+        [Description("CleanersFoundAndCleaned")]
+        CleanersFoundAndCleaned,
+
+        [Description("CleanersRun")]
+        CleanersRun,
+
+        [Description("CleanersSize")]
+        CleanersSize,
+
+        [Description("Click")]
+        Click,
+
+        [Description("DeleteAutomaticDestinationsSystemWindows")]
+        DeleteAutomaticDestinationsSystemWindows,
+
+        [Description("DeleteFilesSystemWindows")]
+        DeleteFilesSystemWindows,
+
+        [Description("DeleteJumpListsApplication")]
+        DeleteJumpListsApplication,
+
+        [Description("DeleteRecordSearch")]
+        DeleteRecordSearch,
+
+        [Description("DeleteRunCommand")]
+        DeleteRunCommand,
+
+        [Description("DeleteThumbCache")]
+        DeleteThumbCache,
+
+        [Description("DeleteTypedPath")]
+        DeleteTypedPath,
+
+        [Description("EnableSecureEraseDropAgentPreferenceDeside")]
+        EnableSecureEraseDropAgentPreferenceDeside,
+
+        [Description("EnableSoundsPreferenceDeside")]
+        EnableSoundsPreferenceDeside,
+
+        [Description("Growth_OpenPurchasePage")]
+        Growth_OpenPurchasePage,
+
+        [Description("HelpsPageButtonClick")]
+        HelpsPageButtonClick,
+
+        [Description("HelpsTermsClick")]
+        HelpsTermsClick,
+
+        [Description("HibernationDisable")]
+        HibernationDisable,
+
+        [Description("HibernationDisableClick")]
+        HibernationDisableClick,
+
+        [Description("HibernationEnable")]
+        HibernationEnable,
+
+        [Description("HibernationEnableClick")]
+        HibernationEnableClick,
+
+        [Description("LanguagePreferenceDeside")]
+        LanguagePreferenceDeside,
+
+        [Description("LanguagesPreferenceDeside")]
+        LanguagesPreferenceDeside,
+
+        [Description("LanguagesPreferenceDisableDeside")]
+        LanguagesPreferenceDisableDeside,
+
+        [Description("Leftmenu")]
+        Leftmenu,
+
+        [Description("LowerCPUPreferenceDeside")]
+        LowerCPUPreferenceDeside,
+
+        [Description("MalwareScanPreferenceDeside")]
+        MalwareScanPreferenceDeside,
+
+        [Description("More")]
+        More,
+
+        [Description("NoEvent")]
+        NoEvent,
+
+        [Description("OpenActivateWindow")]
+        OpenActivateWindow,
+
+        [Description("OpenWindow")]
+        OpenWindow,
+
+        [Description("PreferencesTabMenuClick")]
+        PreferencesTabMenuClick,
+
+        [Description("RamRebootPreferenceDeside")]
+        RamRebootPreferenceDeside,
+
+        [Description("ReportToDevelopersButtonClick")]
+        ReportToDevelopersButtonClick,
+
+        [Description("ScreenOpen")]
+        ScreenOpen,
+
+        [Description("ShareSystemInfoPreferenceDeside")]
+        ShareSystemInfoPreferenceDeside,
+
+        [Description("SpeedFanPreferenceDeside")]
+        SpeedFanPreferenceDeside,
+
+        [Description("Start")]
+        Start,
+
+        [Description("StartFinish")]
+        StartFinish,
+
+        [Description("Statistics")]
+        Statistics,
+
+        [Description("SuccessCleanUninstall")]
+        SuccessCleanUninstall,
+
+        [Description("SuccessUninstall")]
+        SuccessUninstall,
+
+        [Description("TuningPreferenceDeside")]
+        TuningPreferenceDeside,
+
+        [Description("UninstallApp")]
+        UninstallApp,
+
+        [Description("UninstallerScanCompleted")]
+        UninstallerScanCompleted,
     }
 
     #endregion

@@ -95,6 +95,54 @@ namespace Alvario.Infrastructure
         Deactivation,
         
         [Description("Discount")]
-        Discount
+        Discount,
+
+        [Description("Access")]
+        Access,
+
+        [Description("Action")]
+        Action,
+
+        [Description("ActionWithLicense")]
+        ActionWithLicense,
+
+        [Description("Activations")]
+        Activations,
+
+        [Description("Application")]
+        Application,
+
+        [Description("Button")]
+        Button,
+
+        [Description("Cleaners")]
+        Cleaners,
+
+        [Description("HelpWindow")]
+        HelpWindow,
+
+        [Description("LeftMenu")]
+        LeftMenu,
+
+        [Description("PC_SCORE")]
+        PC_SCORE,
+
+        [Description("PreferencesWindow")]
+        PreferencesWindow,
+
+        [Description("PreferencesWindows")]
+        PreferencesWindows,
+
+        [Description("Scanning")]
+        Scanning,
+
+        [Description("ScrBuyProduct")]
+        ScrBuyProduct,
+
+        [Description("System")]
+        System,
+
+        [Description("Uninstaller")]
+        Uninstaller,
     }
 }

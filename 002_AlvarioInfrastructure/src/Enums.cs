@@ -7,7 +7,9 @@ namespace Alvario.Infrastructure
     /// </summary>
     public enum HitType
     {
-        none, pageview, screenview, @event, transaction, item, social, exception, timing
+        none, pageview, screenview, @event, transaction, item, social, exception, timing,
+
+        AppView,
     }
 
     /// <summary>
@@ -29,6 +31,18 @@ namespace Alvario.Infrastructure
 
         [DescriptionAttribute("Activation")]
         Activation = 2,
+
+        [Description("ANALYSIS")]
+        ANALYSIS,
+
+        [Description("ActivationResult")]
+        ActivationResult,
+
+        [Description("AppStatus")]
+        AppStatus,
+
+        [Description("UnlockBeforeClean")]
+        UnlockBeforeClean,
     }
 
     /// <summary>
@@ -64,7 +78,19 @@ namespace Alvario.Infrastructure
         /// The source
         /// </summary>
         [DescriptionAttribute("Source")]
-        Source = 4
+        Source = 4,
+
+        [Description("ACTIVE_DURATIONS")]
+        ACTIVE_DURATIONS,
+
+        [Description("AppStatus")]
+        AppStatus,
+
+        [Description("Option")]
+        Option,
+
+        [Description("Result")]
+        Result,
     }
 
     /// <summary>
@@ -88,7 +114,10 @@ namespace Alvario.Infrastructure
         AppUninstall,
 
         [DescriptionAttribute("Empty Trash Bin")]
-        EmptyTrashBin
+        EmptyTrashBin,
+
+        [Description("CleanMyCPanel")]
+        CleanMyCPanel,
     }
 
     public enum MixpanelValueAnalytics
@@ -169,7 +198,94 @@ namespace Alvario.Infrastructure
         /// The erase
         /// </summary>
         [DescriptionAttribute("Erase")]
-        Erase
+        Erase,
+
+        [Description("AppActivating")]
+        AppActivating,
+
+        [Description("AppLaunch")]
+        AppLaunch,
+
+        [Description("AppLicensing")]
+        AppLicensing,
+
+        [Description("AppMainWindows")]
+        AppMainWindows,
+
+        [Description("AppNotFreeDisk")]
+        AppNotFreeDisk,
+
+        [Description("AppQuit")]
+        AppQuit,
+
+        [Description("AppReinstall")]
+        AppReinstall,
+
+        [Description("AppTutorial")]
+        AppTutorial,
+
+        [Description("AppUnknownError")]
+        AppUnknownError,
+
+        [Description("AppUpdate")]
+        AppUpdate,
+
+        [Description("AppWarranty")]
+        AppWarranty,
+
+        [Description("AutorunAddActivation")]
+        AutorunAddActivation,
+
+        [Description("BeforeClean")]
+        BeforeClean,
+
+        [Description("Best")]
+        Best,
+
+        [Description("CleanRegCustomActivation")]
+        CleanRegCustomActivation,
+
+        [Description("CriticalErrorsActivation")]
+        CriticalErrorsActivation,
+
+        [Description("Extreme_High")]
+        Extreme_High,
+
+        [Description("FullVersionActivated")]
+        FullVersionActivated,
+
+        [Description("High")]
+        High,
+
+        [Description("Low")]
+        Low,
+
+        [Description("Medium")]
+        Medium,
+
+        [Description("Medium_High")]
+        Medium_High,
+
+        [Description("Medium_Low")]
+        Medium_Low,
+
+        [Description("PermanentCheckingActivation")]
+        PermanentCheckingActivation,
+
+        [Description("PermanentUpdateActivation")]
+        PermanentUpdateActivation,
+
+        [Description("SecuritySpySettingsActivation")]
+        SecuritySpySettingsActivation,
+
+        [Description("SpyActivation")]
+        SpyActivation,
+
+        [Description("TotalReportActivation")]
+        TotalReportActivation,
+
+        [Description("Very_High")]
+        Very_High,
     }
 
     /// <summary>
@@ -200,7 +316,17 @@ namespace Alvario.Infrastructure
 
     public enum StartAppType
     {
-        none, start, end
+        none, start, end,
+
+        None,
+
+        Start,
+
+        Stop,
+
+        System,
+
+        Undefined,
     }
 
     /// <summary>

@@ -109,6 +109,75 @@ namespace Alvario.Infrastructure
         /// renumber the members that follow.
         /// </summary>
         [Description("Activation Main")]
-        ActivationMain
+        ActivationMain,
+
+        [Description("ABOUT_US")]
+        ABOUT_US,
+
+        [Description("ActivationWindow")]
+        ActivationWindow,
+
+        [Description("AutorunView")]
+        AutorunView,
+
+        [Description("CompleteUninstallView")]
+        CompleteUninstallView,
+
+        [Description("EulaView")]
+        EulaView,
+
+        [Description("ExtensionsView")]
+        ExtensionsView,
+
+        [Description("HELP")]
+        HELP,
+
+        [Description("HibernationActivation")]
+        HibernationActivation,
+
+        [Description("MainWindow")]
+        MainWindow,
+
+        [Description("Other")]
+        Other,
+
+        [Description("PreferencesWindow")]
+        PreferencesWindow,
+
+        [Description("PrivacyGuardView")]
+        PrivacyGuardView,
+
+        [Description("PrivacyKeeper")]
+        PrivacyKeeper,
+
+        [Description("RegistryView")]
+        RegistryView,
+
+        [Description("ScrBuyProduct")]
+        ScrBuyProduct,
+
+        [Description("Settings")]
+        Settings,
+
+        [Description("ShowPrivacyCleaner")]
+        ShowPrivacyCleaner,
+
+        [Description("ShredderView")]
+        ShredderView,
+
+        [Description("Shropper")]
+        Shropper,
+
+        [Description("Smash")]
+        Smash,
+
+        [Description("StandardMainActivation")]
+        StandardMainActivation,
+
+        [Description("UninstallPromoView")]
+        UninstallPromoView,
+
+        [Description("UninstallView")]
+        UninstallView,
     }
 }

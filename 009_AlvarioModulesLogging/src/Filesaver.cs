@@ -126,6 +126,20 @@ namespace Alvario.Modules.Logging
                 return true;
 
             }
+            catch (Exception e) when (e is DllNotFoundException || e is NotImplementedException)
+            {
+                // No kernel32 and no code access security (Mono off Windows): the same exclusive
+                // read-write probe, managed.
+                try
+                {
+                    using (File.Open(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                        return true;
+                }
+                catch
+                {
+                    return false;
+                }
+            }
             catch
             {
                 return false;

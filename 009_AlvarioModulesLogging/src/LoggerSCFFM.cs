@@ -153,7 +153,7 @@ namespace Alvario.Modules.Logging
                     // Same minute stamp as Setup: a request within the same UTC minute keeps the
                     // current name, and appending continues.
                     string dateString = DateTime.UtcNow.ToString("dd_MM_yyyy_HH_mm");
-                    string nameFile = @"ddcDebugInfoLevelRollingFileAppenderSCFFM" + dateString + @".txt";
+                    string nameFile = @"ddcDebugInfoLevelRollingFileAppenderSCFFM" + dateString + @".log";
 
                     appenderToRename.File = patch + @"\CMPC\" +  nameFile;
                     // Setting File alone does not switch files; ActivateOptions closes the old
@@ -277,7 +277,7 @@ namespace Alvario.Modules.Logging
                     FileAppender appenderToRename = appender as FileAppender;
                     var patch = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                     string dateString = DateTime.UtcNow.ToString("dd_MM_yyyy_HH_mm");
-                    string nameFile = @"ddcDebugInfoLevelRollingFileAppenderUM" + dateString + @".txt";
+                    string nameFile = @"ddcDebugInfoLevelRollingFileAppenderUM" + dateString + @".log";
 
                     appenderToRename.File = patch + @"\CMPC\" + nameFile;
                     appenderToRename.ActivateOptions();
@@ -296,7 +296,7 @@ namespace Alvario.Modules.Logging
         {
             bool res = ChangeLogFileName("DebugWarnLevelRollingFileAppenderCmpc");
 
-            LoggerSetup.CleanupLogsScffm();
+            LoggerSetup.CleanupLogsUm();
         }
 
         public void LogDebug(string message)

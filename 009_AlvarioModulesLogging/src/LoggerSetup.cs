@@ -15,12 +15,20 @@ namespace Alvario.Modules.Logging
     /// </summary>
     public class LoggerSetup
     {
+        private static bool _isSetup;
+
         /// <summary>
         /// Each logger class calls this from its constructor, so it runs on the first access of
         /// each Current.
         /// </summary>
         public static void Setup()
         {
+            // Runs once: each logger's constructor calls it, and a second run would add every
+            // appender again and write each line twice.
+            if (_isSetup)
+                return;
+            _isSetup = true;
+
             var logtopCmpc = (Hierarchy)LogManager.GetRepository();
             // Attached to the root, so every logger that keeps additivity also writes to the trace
             // listeners.
@@ -56,7 +64,7 @@ namespace Alvario.Modules.Logging
                 rollingFileAppenderCmpc.StaticLogFileName = true;
 
                 rollingFileAppenderCmpc.File = logFolderPath + @"java_service" +
-                                               dateString1 + @".txt";
+                                               dateString1 + @".log";
                 rollingFileAppenderCmpc.ActivateOptions();
 
                 //Debug warn logger cmpc
@@ -70,7 +78,7 @@ namespace Alvario.Modules.Logging
                 warnfileAppenderCmpc.StaticLogFileName = true;
 
                 warnfileAppenderCmpc.File = logFolderPath + @"ddcDebugInfoLevelRollingFileAppenderUM" +
-                                               dateString1 + @".txt";
+                                               dateString1 + @".log";
                 warnfileAppenderCmpc.ActivateOptions();
                 logtopCmpc.Root.AddAppender(warnfileAppenderCmpc);
 
@@ -85,7 +93,7 @@ namespace Alvario.Modules.Logging
                 infofileAppenderCmpc.StaticLogFileName = true;
 
                 infofileAppenderCmpc.File = logFolderPath + @"ddcDebugInfoLevelRollingFileAppenderSCFFM" +
-                                               dateString1 + @".txt";
+                                               dateString1 + @".log";
                 infofileAppenderCmpc.ActivateOptions();
                 logtopCmpc.Root.AddAppender(rollingFileAppenderCmpc);
                 logtopCmpc.Root.AddAppender(infofileAppenderCmpc);
@@ -126,6 +134,13 @@ namespace Alvario.Modules.Logging
             CleanupLogs(logFolderPathScffm, "ddcDebugInfoLevelRollingFileAppenderSCFFM", 1024 * 1024 * 50); // 50Mb
         }
 
+        public static void CleanupLogsUm()
+        {
+            var logFolderPathUm = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CMPC\";
+
+            CleanupLogs(logFolderPathUm, "ddcDebugInfoLevelRollingFileAppenderUM", 1024 * 1024 * 50); // 50Mb
+        }
+
         public static void CleanupLogsCmpc()
         {
             var logFolderPathScffm = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CMPC\";
@@ -152,7 +167,7 @@ namespace Alvario.Modules.Logging
                 try
                 {
                     if (log.Length <= 2000) // Удаляем файлы размером до 2Kb
-                        log.Delete();
+                        DeleteIfNotInUse(log);
                 }
                 catch
                 {
@@ -166,7 +181,7 @@ namespace Alvario.Modules.Logging
                 {
                     try
                     {
-                        log.Delete();
+                        DeleteIfNotInUse(log);
                     }
                     catch (Exception)
                     {
@@ -174,6 +189,19 @@ namespace Alvario.Modules.Logging
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Deletes the file unless a writer still holds it open. Windows refuses that delete by
+        /// itself; elsewhere (Mono) the open active log would be unlinked under its appender.
+        /// </summary>
+        private static void DeleteIfNotInUse(FileInfo log)
+        {
+            using (log.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+            }
+
+            log.Delete();
         }
     }
 }

@@ -13,6 +13,10 @@ namespace Alvario.Infrastructure.Interfaces
         /// <summary>
         /// UKS key
         /// </summary>
-        Uks
+        Uks,
+
+        StandartKey,
+
+        UpgradeKey,
     }
 }

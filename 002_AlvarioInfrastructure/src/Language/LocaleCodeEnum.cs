@@ -13,6 +13,18 @@ namespace Alvario.Infrastructure.Language
         AdminUserRequiredXPString,
         Ok,
         Cancel,
-        RunAs
+        RunAs,
+
+        De,
+
+        En,
+
+        Es,
+
+        Fr,
+
+        It,
+
+        Ru,
     }
 }

@@ -3,12 +3,12 @@ using System.ComponentModel;
 
 namespace Alvario.Modules.Logging.EnumUtilsTools
 {
-    public class EnumUtils
+    public static class EnumUtils
     {
         /// <summary>
         /// Returns the DescriptionAttribute text of the member, or its name when it has none.
         /// </summary>
-        public static string stringValueOf(Enum value)
+        public static string stringValueOf(this Enum value)
         {
             var fi = value.GetType().GetField(value.ToString());
 
