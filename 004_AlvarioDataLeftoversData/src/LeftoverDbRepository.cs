@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Alvario.Common.Helper;
 using Alvario.Common.Uninstall.Data;
+using Common;
 using System.Data.SQLite;
 using System.Reflection;
 

@@ -580,6 +580,26 @@ namespace Common
             }
         }
 
+        /// <summary>
+        /// Gives every user full control of the file, so a file written by an elevated run can be
+        /// changed later by any user. Failures are ignored.
+        /// </summary>
+        public static void GrantFileAcess(string path)
+        {
+            try
+            {
+                var security = File.GetAccessControl(path);
+                security.AddAccessRule(new FileSystemAccessRule(
+                    new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null),
+                    FileSystemRights.FullControl,
+                    AccessControlType.Allow));
+                File.SetAccessControl(path, security);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
         public static bool DeleteDirectory(string path, bool recursive = false)
         {
             if (Directory.Exists(path))

@@ -8,7 +8,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
     using System.Threading.Tasks;
     using Alvario.Common.Uninstall.Leftovers;
     using Alvario.Infrastructure.Uninstall.Interfaces;
-    using Alvario.Modules.Logging.Loggers;
+    using Alvario.Modules.Logging;
     using Alvario.Modules.Uninstall.Data;
     using Alvario.Modules.Uninstall.Explorer;
     using Alvario.Modules.Uninstall.ProgramLeftovers;
@@ -111,7 +111,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                                 }
                                 catch (Exception ex)
                                 {
-                                    LoggerBase<LoggersUm>.Current.LogError(
+                                    LoggersUM.Current.LogError(
                                         string.Format("[{0}] {1}. Exception: {2}", "LeftoversFileSystemDisintegrator", "Cannot delete leftover element with path", ""),
                                         ex);
                                 }
@@ -198,7 +198,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                     if (fileInfo.Exists)
                     {
                         fileInfo.Delete();
-                        LoggerBase<LoggersUm>.Current.LogInfo(
+                        LoggersUM.Current.LogInfo(
                             string.Format("{0}The file {1} has been successfully deleted.", traceText, leftoversHierarchicalModel.Id.Id));
                         explorerLeftoversResult.ProgramLeftovers.Add(leftoversHierarchicalModel);
                         this.TryDeleteParentIfEmpty(leftoversHierarchicalModel.Id.Path, explorerLeftoversResult);
@@ -218,7 +218,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                                 && !directoryInfo.EnumerateFileSystemInfos().Any()))
                         {
                             directoryInfo.Delete();
-                            LoggerBase<LoggersUm>.Current.LogInfo(
+                            LoggersUM.Current.LogInfo(
                                 string.Format("{0}Folder {1} has been successfully deleted.", traceText, leftoversHierarchicalModel.Id.Id));
                             explorerLeftoversResult.ProgramLeftovers.Add(leftoversHierarchicalModel);
                             this.TryDeleteParentIfEmpty(
@@ -239,11 +239,11 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                 switch (leftoversHierarchicalModel.TrashType)
                 {
                     case TrashType.ExplorerFolder:
-                        LoggerBase<LoggersUm>.Current.LogInfo(
+                        LoggersUM.Current.LogInfo(
                             string.Format("{0}Cannot remove folder= {1}. Exception: {2}", traceText, leftoversHierarchicalModel.Id.Id, exception.Message));
                         break;
                     case TrashType.ExplorerFile:
-                        LoggerBase<LoggersUm>.Current.LogInfo(
+                        LoggersUM.Current.LogInfo(
                             string.Format("{0}Cannot remove file= {1}. Exception: {2}", traceText, leftoversHierarchicalModel.Id.Id, exception.Message));
                         break;
                 }
@@ -288,7 +288,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                                 new ProgramLeftoversHierarchicalModel(
                                     TrashType.ExplorerFolder,
                                     new LeftoverItemModel(parentDirectory, parentDirectory, false, null)));
-                            LoggerBase<LoggersUm>.Current.LogInfo("The parent folder has been successfully delete, because it was empty: " + parentDirectory);
+                            LoggersUM.Current.LogInfo("The parent folder has been successfully delete, because it was empty: " + parentDirectory);
                             // Recursion stops at the first parent that is forbidden, non-empty,
                             // missing, or that fails to delete.
                             this.TryDeleteParentIfEmpty(parentDirectory, explorerLeftoversResult);

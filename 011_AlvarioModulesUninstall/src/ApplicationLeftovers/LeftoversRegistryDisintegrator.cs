@@ -7,7 +7,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
 
 	using Alvario.Common.Uninstall.Leftovers;
 	using Alvario.Infrastructure.Uninstall.Interfaces;
-	using Alvario.Modules.Logging.Loggers;
+	using Alvario.Modules.Logging;
 	using Alvario.Modules.Uninstall.ProgramLeftovers;
 
     /// <summary>
@@ -96,7 +96,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
 										{
 											// A failing item is only logged, and the remaining
 											// items are still processed.
-											LoggersUm.Current.LogError(@"[LeftoversRegistryDisintegrator.Remove]:", exception);
+											LoggersUM.Current.LogError(@"[LeftoversRegistryDisintegrator.Remove]:", exception);
 										}
                                     });
                         }
@@ -110,12 +110,12 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                 // result.
                 if (cancellationToken.IsCancellationRequested)
                 {
-                    LoggersUm.Current.LogError("[LeftoversRegistryDisintegrator.Remove]:", exception);
+                    LoggersUM.Current.LogError("[LeftoversRegistryDisintegrator.Remove]:", exception);
                     explorerLeftoversResult.TaskResult = Alvario.Modules.Uninstall.Explorer.TaskResult.Interrupted;
                     return explorerLeftoversResult;
                 }
 
-                LoggersUm.Current.LogError("[LeftoversRegistryDisintegrator.Remove]:", exception);
+                LoggersUM.Current.LogError("[LeftoversRegistryDisintegrator.Remove]:", exception);
                 explorerLeftoversResult.TaskResult = Alvario.Modules.Uninstall.Explorer.TaskResult.Error;
                 return explorerLeftoversResult;
             }
@@ -285,7 +285,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                         var result = this.DeleteValue(leftoversHierarchicalModel.Id.Path, leftoversHierarchicalModel.Id.ValueName);
 
                         explorerLeftoversResult.ProgramLeftovers.Add(leftoversHierarchicalModel);
-                        LoggersUm.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}", traceLabel, leftoversHierarchicalModel.Id.Id));
+                        LoggersUM.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}", traceLabel, leftoversHierarchicalModel.Id.Id));
                         // Appending the value name makes GetParentPath return the key that holds
                         // the value. Path "HKEY_CURRENT_USER\Software\Foo" with value "Bar" gives
                         // "...\Foo\Bar", and its parent "...\Foo" is then checked for emptiness.
@@ -304,7 +304,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                     var result = this.DeleteKey(leftoversHierarchicalModel.Id.Path);
 
                     explorerLeftoversResult.ProgramLeftovers.Add(leftoversHierarchicalModel);
-                    LoggersUm.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}", traceLabel, leftoversHierarchicalModel.Id.Id));
+                    LoggersUM.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}", traceLabel, leftoversHierarchicalModel.Id.Id));
                     // Removing the key may leave its parent empty, so empty ancestors are removed
                     // in turn.
                     this.TryDeleteParentIfEmpty(leftoversHierarchicalModel.Id.Path, explorerLeftoversResult);
@@ -313,15 +313,15 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
             }
             catch (Exception exception)
             {
-                LoggersUm.Current.LogError(@"[LeftoversRegistryDisintegrator.Remove]:", exception);
+                LoggersUM.Current.LogError(@"[LeftoversRegistryDisintegrator.Remove]:", exception);
                 var traceLabel = leftoversHierarchicalModel.Id.IsFromTrace ? "[Trace]" : string.Empty;
                 switch (leftoversHierarchicalModel.TrashType)
                 {
-                    case TrashType.ValueTrash:
-						LoggersUm.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}. Also for valuetrash there can be “Object reference” and this is not an error (if it’s after “Leftovers has been deleted and will not be analyzed”, (c) Sam Example)", traceLabel, leftoversHierarchicalModel.Id.Id, exception.Message));
+                    case TrashType.RegistryValueTrash:
+						LoggersUM.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}. Also for valuetrash there can be “Object reference” and this is not an error (if it’s after “Leftovers has been deleted and will not be analyzed”, (c) Sam Example)", traceLabel, leftoversHierarchicalModel.Id.Id, exception.Message));
                         break;
-                    case TrashType.KeyTrash:
-						LoggersUm.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}. Also for keytrash there is can be RegistryUtilities.UnauthorizedAccessException or “Requested registry access is not allowed”, JIRA SMUSTDV2-3294. (sam example)", traceLabel, leftoversHierarchicalModel.Id.Id, exception.Message));
+                    case TrashType.RegistryKeyTrash:
+						LoggersUM.Current.LogInfo(string.Format(@"{0}Leftovers has been deleted and will not be analyzed. ID={1}. Also for keytrash there is can be RegistryUtilities.UnauthorizedAccessException or “Requested registry access is not allowed”, JIRA SMUSTDV2-3294. (sam example)", traceLabel, leftoversHierarchicalModel.Id.Id, exception.Message));
                         break;
                 }
 
@@ -363,7 +363,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                                     TrashType.RegistryKeyTrash,
                                     new LeftoverItemModel(parent, parent, false, null)));
 
-                            LoggersUm.Current.LogInfo(@"Empty registry has been deleted: " + parent);
+                            LoggersUM.Current.LogInfo(@"Empty registry has been deleted: " + parent);
                             // The recursion climbs until a parent is missing, is not empty, or has
                             // no parent path. Any exception ends it silently through the empty
                             // catch.

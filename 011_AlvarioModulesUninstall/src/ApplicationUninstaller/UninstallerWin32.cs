@@ -141,15 +141,15 @@ namespace Alvario.Modules.Uninstall.ApplicationUninstaller
         /// <returns>Returns true if the selected item is installed</returns>
         protected override bool VerifyIfProgramIsInstalled(IInstalledProgramModel installedProgramModel)
         {
-            // Windows Installer entries count as installed only while both DisplayName and
-            // SystemComponent exist, SystemComponent is "1" and the name is not blank.
+            // Windows Installer entries count as installed while DisplayName exists and is not
+            // blank and SystemComponent is not "1", i.e. while the entry is still listed.
             if (installedProgramModel.WindowsInstaller == "1")
             {
                 var checkIfProgramIsVisible = Registry.GetValue(installedProgramModel.RegistryPath, "DisplayName", null);
                 var checkIfProgramIsSystemComponent = Registry.GetValue(installedProgramModel.RegistryPath, "SystemComponent", null);
-                if (checkIfProgramIsVisible != null && checkIfProgramIsSystemComponent != null)
+                if (checkIfProgramIsVisible != null)
                 {
-                    if (checkIfProgramIsSystemComponent.ToString() == "1")
+                    if (checkIfProgramIsSystemComponent == null || checkIfProgramIsSystemComponent.ToString() != "1")
                     {
                         if (!string.IsNullOrWhiteSpace(checkIfProgramIsVisible.ToString()))
                         {
@@ -201,13 +201,14 @@ namespace Alvario.Modules.Uninstall.ApplicationUninstaller
                         this.SetWaitingForText(this.mainProcess.ProcessName);
                     }
 
-                    var newProcessID = Convert.ToInt32(e.NewEvent.Properties["ProcessID"].Value);
+                    var process = (ManagementBaseObject)e.NewEvent["TargetInstance"];
+                    var newProcessID = Convert.ToInt32(process.Properties["ProcessID"].Value);
                     if (this.mainProcess != null && Convert.ToInt32(newProcessID) == this.mainProcess.Id)
                     {
-                        this.SetWaitingForText(Convert.ToString(e.NewEvent.Properties["ProcessName"].Value));
+                        this.SetWaitingForText(Convert.ToString(process.Properties["Name"].Value));
                     }
 
-                    var parentProcessID = Convert.ToInt32(e.NewEvent.Properties["ParentProcessID"].Value);
+                    var parentProcessID = Convert.ToInt32(process.Properties["ParentProcessID"].Value);
                     // A child of any tracked process joins the tree, so grandchildren started by a
                     // child are followed too.
                     if (this.processesTree.ContainsKey(parentProcessID) && !this.processesTree.ContainsKey(newProcessID))
@@ -216,7 +217,7 @@ namespace Alvario.Modules.Uninstall.ApplicationUninstaller
                         // A new unfinished process means the tree is no longer done, so the wait
                         // is re-armed.
                         var test = this.proocessesTreeManualResetEvent.Reset();
-                        this.SetWaitingForText(Convert.ToString(e.NewEvent.Properties["ProcessName"].Value));
+                        this.SetWaitingForText(Convert.ToString(process.Properties["Name"].Value));
                     }
                 }
                 catch
@@ -250,7 +251,7 @@ namespace Alvario.Modules.Uninstall.ApplicationUninstaller
             {
                 try
                 {
-                    var processId = Convert.ToInt32(e.NewEvent.Properties["ProcessID"].Value);
+                    var processId = Convert.ToInt32(((ManagementBaseObject)e.NewEvent["TargetInstance"]).Properties["ProcessID"].Value);
                     // The indexer adds unknown ids too; since their value is true they never hold
                     // up completion.
                     this.processesTree[processId] = true;

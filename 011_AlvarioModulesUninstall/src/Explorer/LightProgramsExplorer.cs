@@ -2,9 +2,8 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using Alvario.Common.Uninstall.Helper;
 using Alvario.Infrastructure.Uninstall;
-using Alvario.Infrastructure.Uninstall.EventArgs;
 using Alvario.Infrastructure.Uninstall.Interfaces;
-using Alvario.Modules.Logging.Loggers;
+using Alvario.Modules.Logging;
 using Alvario.Modules.Uninstall.InstalledProgram;
 using Microsoft.Practices.Unity;
 
@@ -60,6 +59,7 @@ namespace Alvario.Modules.Uninstall.Explorer
 
                     });
 
+                explorerTask.Wait();
                 return result;
             });
         }

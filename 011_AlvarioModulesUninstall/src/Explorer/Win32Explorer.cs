@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using Microsoft.Win32;
 using Alvario.Infrastructure.Uninstall;
-using Alvario.Modules.Logging.Loggers;
+using Alvario.Modules.Logging;
 using Alvario.Modules.Uninstall.InstalledProgram;
 using Environment = System.Environment;
 
@@ -34,7 +34,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             // дополнительно вычитывает для всех пользователей из сжстемных веток
             foreach (var userId in this.GetUsersSubKeyNamesManaged(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall"))
                 try { filtredCollection.AddRange(SearchUninstallersInRegistry(Registry.Users.OpenSubKey(userId), ignoreFramework: ignoreFramework)); }
-                catch (Exception exc) { LoggerBase<LoggersUm>.Current.LogError(string.Format("SesID: {0}; {1};", sesionId, "Найти uninstaller для установленных программ пользователя"), exc); }
+                catch (Exception exc) { LoggersUM.Current.LogError(string.Format("SesID: {0}; {1};", sesionId, "Найти uninstaller для установленных программ пользователя"), exc); }
 
             // A 64-bit process reads only the native registry view, so 32-bit programs under
             // WOW6432Node must be read explicitly. A 32-bit process is already redirected to that
@@ -45,7 +45,7 @@ namespace Alvario.Modules.Uninstall.Explorer
                     filtredCollection.AddRange(SearchUninstallersInRegistry(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall"), ignoreFramework: ignoreFramework));
                     foreach (var userId in this.GetUsersSubKeyNamesManaged(@"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall"))
                         try { filtredCollection.AddRange(SearchUninstallersInRegistry(Registry.Users.OpenSubKey(userId), ignoreFramework: ignoreFramework)); }
-                        catch (Exception exc) { LoggerBase<LoggersUm>.Current.LogError(string.Format("SesID: {0}; {1};", sesionId, "Найти uninstaller для установленных программ пользователя"), exc); }
+                        catch (Exception exc) { LoggersUM.Current.LogError(string.Format("SesID: {0}; {1};", sesionId, "Найти uninstaller для установленных программ пользователя"), exc); }
                 }
 
             // Entries found in several hives are not merged, so the same program can appear more
@@ -63,7 +63,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             var scanResult = new ExplorerScanResult();
             try
             {
-                LoggerBase<LoggersUm>.Current.LogInfo($"SesID: {sesionId}; Началось сканирование установленных программ");
+                LoggersUM.Current.LogInfo($"SesID: {sesionId}; Началось сканирование установленных программ");
 
                 var appsCollection = GetAppFromRegistry(sesionId);
 
@@ -73,15 +73,15 @@ namespace Alvario.Modules.Uninstall.Explorer
                     {
                         // A failure on one entry is logged and skipped so the rest of the scan
                         // continues.
-                        var program = SetProperty(appObj, UninstallTypes.Uninstaller, null);
+                        var program = SetProperty(appObj, UninstallTypes.Win32, null);
                         scanResult.InstalledProgramModels.Add(program);
                     }
-                    catch (Exception exc) { LoggerBase<LoggersUm>.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Получить деинсталлятор для приложения"), exc); }
+                    catch (Exception exc) { LoggersUM.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Получить деинсталлятор для приложения"), exc); }
                 }
 
-                LoggerBase<LoggersUm>.Current.LogInfo(String.Format("SesID: {0}; Конец сканирования приложений, ненайдено установленных программ в реестре", sesionId));
+                LoggersUM.Current.LogInfo(String.Format("SesID: {0}; Конец сканирования приложений, ненайдено установленных программ в реестре", sesionId));
             }
-            catch (Exception exc) { LoggerBase<LoggersUm>.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Сканирование установленных программ"), exc); }
+            catch (Exception exc) { LoggersUM.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Сканирование установленных программ"), exc); }
 
             return scanResult;
         }
@@ -112,7 +112,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             }
             catch (Exception ex)
             {
-                LoggerBase<LoggersUm>.Current.LogError(string.Format("{0}", "GetUsersSubKeyNamesManaged"), ex);
+                LoggersUM.Current.LogError(string.Format("{0}", "GetUsersSubKeyNamesManaged"), ex);
                 // On failure an empty array is returned, so callers simply skip the per-user pass.
                 subKeyShortNames = new string[0];
             }

@@ -5,7 +5,7 @@ using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Threading;
 using Alvario.Infrastructure.Uninstall;
-using Alvario.Modules.Logging.Loggers;
+using Alvario.Modules.Logging;
 using Alvario.Modules.Uninstall.InstalledProgram;
 
 namespace Alvario.Modules.Uninstall.Explorer
@@ -48,7 +48,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             catch (Exception exc)
             {
                 // Any PowerShell failure is logged and an empty list is returned.
-                LoggerBase<LoggersUm>.Current.LogError(string.Format("{0}", "GetAppxPackage"), exc);
+                LoggersUM.Current.LogError(string.Format("{0}", "GetAppxPackage"), exc);
             }
             finally
             {
@@ -67,7 +67,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             var scanResult = new ExplorerScanResult();
             try
             {
-                LoggerBase<LoggersUm>.Current.LogInfo(string.Format("SesID: {0}; Началось сканирование UWP установленных программ", sesionId));
+                LoggersUM.Current.LogInfo(string.Format("SesID: {0}; Началось сканирование UWP установленных программ", sesionId));
 
                 var appsCollection = GetAppxPackage();
 
@@ -75,20 +75,20 @@ namespace Alvario.Modules.Uninstall.Explorer
                 {
                     try
                     {
-                        var program = SetProperty(appObj, UninstallTypes.WindowsStore, null);
+                        var program = SetProperty(appObj, UninstallTypes.WinStore, null);
                         // Only packages installed under the WindowsApps folder are kept. The match
                         // is a case-sensitive substring test on the install path.
                         if(!program.InstallLocation.Contains(@"C:\Program Files\WindowsApps"))
                             continue;
                         scanResult.InstalledProgramModels.Add(program);
                     }
-                    catch (Exception exc) { LoggerBase<LoggersUm>.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Получить деинсталлятор для приложения"), exc); }
+                    catch (Exception exc) { LoggersUM.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Получить деинсталлятор для приложения"), exc); }
                 }
 
                 // Per-package failures are logged and skipped without stopping the scan.
-                LoggerBase<LoggersUm>.Current.LogInfo(String.Format("SesID: {0}; End scanning UWP applications", sesionId));
+                LoggersUM.Current.LogInfo(String.Format("SesID: {0}; End scanning UWP applications", sesionId));
             }
-            catch (Exception exc) { LoggerBase<LoggersUm>.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Сканирование установленных программ"), exc); }
+            catch (Exception exc) { LoggersUM.Current.LogError(String.Format("SesID: {0}; {1};", sesionId, "Сканирование установленных программ"), exc); }
 
             return scanResult;
         }

@@ -9,14 +9,15 @@ namespace Alvario.Infrastructure.Uninstall.Leftovers
         string Id { get; }
 
         string Path { get; }
-    }
 
-    /// <summary>
-    /// State of a scan of installed programs.
-    /// </summary>
-    public enum ExplorerState
-    {
-        None,
-        Complite
+        /// <summary>
+        /// True when the item was found through the traces of an install rather than by name.
+        /// </summary>
+        bool IsFromTrace { get; }
+
+        /// <summary>
+        /// Name of the registry value for a value leftover (Path is then its key); null otherwise.
+        /// </summary>
+        string ValueName { get; }
     }
 }

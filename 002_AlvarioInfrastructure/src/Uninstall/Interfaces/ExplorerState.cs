@@ -1,0 +1,11 @@
+namespace Alvario.Infrastructure.Uninstall.Interfaces
+{
+    /// <summary>
+    /// State of a scan of installed programs.
+    /// </summary>
+    public enum ExplorerState
+    {
+        None,
+        Complite
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Alvario.Common.DeviceUtilities;
+using Xunit;
+
+namespace CleanMyPC.Tests
+{
+    public class UsbLeftoversTests
+    {
+        [Fact]
+        public void LeftoversOnTheDriveAreFoundAndCleaned()
+        {
+            // A folder stands for the drive.
+            var drive = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cmpc-usb-" + Guid.NewGuid())).FullName;
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(drive, "Photos", ".Trashes"));
+                Directory.CreateDirectory(Path.Combine(drive, ".Trashes", "501"));
+                File.WriteAllText(Path.Combine(drive, ".Trashes", "501", "old.jpg"), "12345");
+                File.WriteAllText(Path.Combine(drive, ".DS_Store"), "123");
+                File.WriteAllText(Path.Combine(drive, "Photos", "._a.jpg"), "12");
+                File.WriteAllText(Path.Combine(drive, "Photos", "a.jpg"), "1234567");
+
+                var manager = new UsbDeviceManager();
+                var scanned = new ManualResetEventSlim();
+                manager.ScanComplete += m => scanned.Set();
+                manager.StartScan("USB\\1", drive);
+                Assert.True(scanned.Wait(30000));
+
+                Assert.Equal("USB\\1", manager.PnpId);
+                Assert.Equal(3, manager.UsbLeftovers.Count);
+                Assert.Equal(10, manager.TrashSize);
+
+                var cleaned = new ManualResetEventSlim();
+                long cleanedSize = 0;
+                int count = 0;
+                bool denied = true;
+                manager.CleanFinished = (size, number, limitationDenied, securityDenied) =>
+                {
+                    cleanedSize = size;
+                    count = number;
+                    denied = limitationDenied;
+                    cleaned.Set();
+                };
+                manager.StartClean();
+                Assert.True(cleaned.Wait(30000));
+
+                Assert.Equal(10, cleanedSize);
+                Assert.Equal(3, count);
+                Assert.False(denied);
+                // Only the root's .Trashes is a leftover; the one in a folder stays.
+                Assert.Equal(new[] { Path.Combine(drive, "Photos"), Path.Combine(drive, "Photos", ".Trashes"), Path.Combine(drive, "Photos", "a.jpg") },
+                    Directory.GetFileSystemEntries(drive, "*", SearchOption.AllDirectories).OrderBy(p => p));
+            }
+            finally
+            {
+                Directory.Delete(drive, true);
+            }
+        }
+    }
+}
