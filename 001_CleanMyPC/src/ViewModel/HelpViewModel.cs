@@ -117,7 +117,7 @@ namespace CleanMyPC.ViewModel
 
             // The icon is set only on Windows 8 or later. If loading it throws, the error is
             // ignored and the window keeps its default icon.
-            if ((int)SystemProfiler.OsVersion >= (int)SystemProfiler.OsVersions.Win_8)
+            if ((int)SystemProfiler.OsVersion >= (int)OsVersion.Windows8)
                 try
                 {
                     Uri m_uri = new Uri(AppConstant.AppIconUri,
@@ -182,7 +182,7 @@ namespace CleanMyPC.ViewModel
 
             var view = window;
 
-            if ((int)SystemProfiler.OsVersion >= (int)SystemProfiler.OsVersions.Win_8)
+            if ((int)SystemProfiler.OsVersion >= (int)OsVersion.Windows8)
                 try
                 {
                     Uri m_uri = new Uri(AppConstant.AppIconUri,

@@ -54,7 +54,7 @@ namespace CleanMyPC.Windows
             }
 
 			CurrentState = ActivationWindowState.FirstScreen;
-            if (SystemProfiler.OsVersion >= SystemProfiler.OSVersion.Win7)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows7)
             {
 
                 try

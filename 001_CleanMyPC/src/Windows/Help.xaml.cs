@@ -37,7 +37,7 @@ namespace CleanMyPC.Windows
             InitializeComponent();
             // The icon is set only on Windows 7 or later. If loading fails, the default icon
             // stays.
-            if (SystemProfiler.OsVersion >= OS.SEVEN)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows7)
                 try
                 {
                     Uri iconUri = new Uri("pack://application:,,,/Resources/Icons/Alvario.ico", UriKind.RelativeOrAbsolute);

@@ -59,7 +59,7 @@ namespace CleanMyPC.Windows
 
             // The icon is set only on Windows 7 or later. Any load failure is swallowed, so the
             // window keeps its default icon.
-            if (SystemProfiler.OsVersion >= OperationSystemVersion.Windows7)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows7)
             {
                 try
                 {

@@ -68,7 +68,7 @@ namespace CleanMyPC.Windows
             ReminderSettingsGhost.TempCurrentChanged = false;
             InitializeComponent();
 
-            if (SystemProfiler.OsVersion >= OsVersions.SOS_Win8)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows8)
             {
                 try
                 {
@@ -106,7 +106,7 @@ namespace CleanMyPC.Windows
             ReminderSettingsGhost.TempCurrentChanged = false;
             InitializeComponent();
 
-            if (SystemProfiler.OsVersion >= OsVersions.SOS_Win8)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows8)
             {
                 try
                 {

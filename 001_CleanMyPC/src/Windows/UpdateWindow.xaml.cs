@@ -65,7 +65,7 @@ namespace CleanMyPC.Windows
             _rss = rss;
             notes = new string[rss == null ? 0 : rss.Items.Count];
             InitializeComponent();
-            if (global::Common.SystemProfiler.OsVersion >= SupportedOperatingSystems.OsVersion.Win81)
+            if (global::Common.SystemProfiler.OsVersion >= OsVersion.Windows81)
                 try
                 {
                     var uri = new Uri("pack://application:,,,/CleanMyPC/Resources/Icons/Update16x16x32.ico",

@@ -10,7 +10,7 @@ namespace Common
     /// type initializer runs. If either initializer throws, every later use of LanguagesHelper
     /// fails with a TypeInitializationException.
     /// </summary>
-    public class LanguagesHelper
+    public partial class LanguagesHelper
     {
         public static Dictionary<string, string> PossibleLanguageFlagNames = new Dictionary<string, string>
             {

@@ -1,7 +1,9 @@
-namespace Common
+namespace Alvario.Infrastructure
 {
+	using System;
 	using System.Diagnostics.CodeAnalysis;
 	using System.ComponentModel;
+	using System.Linq.Expressions;
 
 	[SuppressMessage("Microsoft.StyleCop.CSharp.MaintainabilityRules", "SA1600:ElementsMustBeDocumented", Justification = "Reviewed.")]
 	public class ViewModelBase : INotifyPropertyChanged
@@ -22,6 +24,14 @@ namespace Common
 			PropertyChangedEventHandler eventHandler = PropertyChanged;
 			if (eventHandler != null)
 				eventHandler(this, new PropertyChangedEventArgs(propName));
+		}
+
+		/// <summary>
+		/// Invoke when a property has been changed; the name is taken from the expression, e.g. () => Name.
+		/// </summary>
+		protected void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
+		{
+			RaisePropertyChanged(((MemberExpression)propertyExpression.Body).Member.Name);
 		}
 	}
 }

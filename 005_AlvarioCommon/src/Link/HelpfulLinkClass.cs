@@ -1,16 +1,18 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 
-namespace Alvario.Common.Link
+namespace Common
 {    
     /// <summary>
     /// Класс который помогает работать с фунциями перехода по сылкам    
     /// </summary>
-    public class HelpfulLinkClass
+    public class HelpfulClass
     {
         /// <summary>
         /// Классический конструктор
         /// </summary>
-        public HelpfulLinkClass()
+        public HelpfulClass()
         {
         }
 
@@ -42,5 +44,55 @@ namespace Alvario.Common.Link
                 }
             }
         }
+
+        /// <summary>
+        /// Starts the prepared process; false when it cannot be started.
+        /// </summary>
+        public static bool SafeStartProcess(Process process)
+        {
+            try
+            {
+                return process.Start();
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Path of a shell folder by its CSIDL number (Environment.SpecialFolder uses the same numbers).
+        /// </summary>
+        public static string GetSpecialFolderPath(CSIDL folder)
+        {
+            return Environment.GetFolderPath((Environment.SpecialFolder)folder);
+        }
+
+        /// <summary>
+        /// Writes a shell link (.lnk) at shortcutPath that starts targetPath with arguments.
+        /// </summary>
+        public static void CreateShortcut(string shortcutPath, string targetPath, string arguments)
+        {
+            dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("WScript.Shell", true));
+            dynamic shortcut = shell.CreateShortcut(shortcutPath);
+            shortcut.TargetPath = targetPath;
+            shortcut.Arguments = arguments ?? string.Empty;
+            shortcut.WorkingDirectory = Path.GetDirectoryName(targetPath);
+            shortcut.Save();
+        }
+
+        public static bool FileExists(string path)
+        {
+            return File.Exists(path);
+        }
+    }
+
+    /// <summary>
+    /// Shell folder numbers (CSIDL) the callers ask for.
+    /// </summary>
+    public enum CSIDL
+    {
+        CSIDL_STARTUP = 0x0007,
+        CSIDL_COMMON_STARTUP = 0x0018
     }
 }

@@ -7,7 +7,7 @@ namespace Common.Animations
     using System.Windows.Media.Animation;
     using WpfEasing;
     using Helpers;
-    using IEasingFunction = WpfEasing.IEasingFunction;
+    using IEasingFunction = System.Windows.Media.Animation.IEasingFunction;
     using EasingDoubleKeyFrame = WpfEasing.EasingDoubleKeyFrame;
     using EasingThicknessKeyFrame = WpfEasing.EasingThicknessKeyFrame;
 

@@ -530,8 +530,8 @@ namespace Common.FileRemover
             ForbiddenFiles.Add(string.Format(@"{0}ntdetect.com", drive));
             // These root-level files are forbidden only on the listed OS versions. ntdetect.com is
             // forbidden everywhere.
-            if (SystemProfiler.OsVersion == ReadableOSVersion.WindowsXP ||
-                SystemProfiler.OsVersion == ReadableOSVersion.WindowsServer2003)
+            if (SystemProfiler.OsVersion == OsVersion.WindowsXP ||
+                SystemProfiler.OsVersion == OsVersion.WindowsServer2003)
             {
                 ForbiddenFiles.Add(string.Format(@"{0}win386.swp", drive));
                 ForbiddenFiles.Add(string.Format(@"{0}AUTOEXEC.BAT", drive));
