@@ -84,6 +84,40 @@ namespace Common
 
         private static List<string> IgnoredFileNames = new List<string>() { "desktop.ini", "thumbs.db", "thumbs.ssf" };
 
+        /// <summary>
+        /// "path - reason" for each item a clean failed to delete.
+        /// </summary>
+        public static List<string> ErrorList = new List<string>();
+
+        /// <summary>
+        /// Raised with the path of each item just before it is cleaned, for the screen that shows it.
+        /// </summary>
+        public static event Action<string> CleanPathChanged;
+
+        public static void CleanPathChange(string path)
+        {
+            var handler = CleanPathChanged;
+            if (handler != null)
+                handler(path);
+        }
+
+        /// <summary>
+        /// Gives the local Users group full control of the file, so every account on the machine
+        /// can use it. Failures are ignored.
+        /// </summary>
+        public static void GrantFileAcess(string path)
+        {
+            try
+            {
+                var security = File.GetAccessControl(path);
+                security.AddAccessRule(new FileSystemAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow));
+                File.SetAccessControl(path, security);
+            }
+            catch
+            {
+            }
+        }
+
         public static bool CanGetFullAccess(string fileName, bool ignoreOurRestrictions = false)
         {
             try

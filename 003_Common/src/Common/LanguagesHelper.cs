@@ -251,7 +251,7 @@ namespace Common
                 { "flags.French-Canada", "French (Canada)" },
                 { "flags.French-France", "French (France)" },
                 { "flags.Frisian", "Frisian" },
-                { "flags.FYDP Macedonia", "FYDP Macedonia" },
+                { "flags.FYDP%20Macedonia", "FYDP Macedonia" },
                 { "flags.German-Germany", "German (Germany)" },
                 { "flags.Greek", "Greek" },
                 { "flags.Gujarati", "Gujarati" },

@@ -86,8 +86,9 @@ namespace Common
     public void Write(string message)
     {
       // Throws unless called on the thread that built this writer; Logger routes every write
-      // through this writer's Dispatcher.
-      VerifyAccess();
+      // through this writer's Dispatcher. (The check is asked of the Dispatcher, as
+      // DispatcherObject.VerifyAccess does on .NET; Mono's DispatcherObject.VerifyAccess always throws.)
+      Dispatcher.VerifyAccess();
       _writer.WriteLine(message);
       _writer.Flush();
     }
@@ -222,7 +223,9 @@ namespace Common
 
     public static void Close()
     {
-      _writer.Close();
+      // Closed on the writer's own thread after the lines already queued at the same priority,
+      // so they are written before the file closes.
+      _writer.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(_writer.Close));
     }
 
     #endregion
