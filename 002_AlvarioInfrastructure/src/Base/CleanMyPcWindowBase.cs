@@ -23,6 +23,13 @@ namespace Alvario.Infrastructure.Base
         /// Index of Application Window.
         /// </summary>
         private int applicationWindowIndex = -1;
+
+        public CleanMyPcWindowBase()
+        {
+            this.Loaded += (s, e) => global::Common.Logger.Log("Running in " + this.GetType().Name);
+            this.Closed += (s, e) => global::Common.Logger.Log("Shutting down " + this.GetType().Name + "...");
+        }
+
         #region Methods
         /// <summary>
         /// Brings the window to the top.
@@ -82,12 +89,12 @@ namespace Alvario.Infrastructure.Base
         /// <param name="text">The text.</param>
         public static void AssignFormattedText(TextBlock textBlock, string text)
         {
-            // The text is wrapped in a span and parsed as XAML, so it may carry inline markup. A
+            // The text is wrapped in a TextBlock and parsed as XAML, so it may carry inline markup. A
             // '<' or '&' that is not meant as markup must be escaped, or XamlReader.Load throws
             // XamlParseException.
             var parserContext = new ParserContext();
             parserContext.XmlnsDictionary.Add("", "http://schemas.microsoft.com/winfx/2006/xaml/presentation");
-            text = string.Format("<span xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'>{0}</span>", text);
+            text = string.Format("<TextBlock xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'>{0}</TextBlock>", text);
             MemoryStream stream = new MemoryStream();
             // Disposing the writer also closes the memory stream.
             using (StreamWriter writer = new StreamWriter(stream))
