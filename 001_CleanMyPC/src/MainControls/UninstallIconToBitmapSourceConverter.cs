@@ -1,3 +1,4 @@
+using Common.Converters;
 using CleanMyPC.Converters;
 using CleanMyPC.Data;
 using System;
