@@ -10,7 +10,7 @@ namespace Common
     /// type initializer runs. If either initializer throws, every later use of LanguagesHelper
     /// fails with a TypeInitializationException.
     /// </summary>
-    public class LanguagesHelper
+    public partial class LanguagesHelper
     {
         public static Dictionary<string, string> PossibleLanguageFlagNames = new Dictionary<string, string>
             {
@@ -251,7 +251,7 @@ namespace Common
                 { "flags.French-Canada", "French (Canada)" },
                 { "flags.French-France", "French (France)" },
                 { "flags.Frisian", "Frisian" },
-                { "flags.FYDP Macedonia", "FYDP Macedonia" },
+                { "flags.FYDP%20Macedonia", "FYDP Macedonia" },
                 { "flags.German-Germany", "German (Germany)" },
                 { "flags.Greek", "Greek" },
                 { "flags.Gujarati", "Gujarati" },
