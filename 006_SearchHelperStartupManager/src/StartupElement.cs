@@ -76,10 +76,8 @@ namespace SearchHelper.StartupManager
             {
                 // Both events fire on every set, even when the value does not change.
                 _isEnabled = value;
-                // The change is published under the name "IsChecked", so bindings must use that
-                // name.
                 if (PropertyChanged != null)
-                    PropertyChanged(this, new PropertyChangedEventArgs("IsChecked"));
+                    PropertyChanged(this, new PropertyChangedEventArgs("IsEnabled"));
                 if (IsEnabledChanged != null)
                     IsEnabledChanged(this, EventArgs.Empty);
             }
@@ -182,24 +180,25 @@ namespace SearchHelper.StartupManager
                     string text3 = StartupElement.HKLMRunOnceEx.ToUpper();
                     string text4 = StartupElement.HKLMPolicyRun.ToUpper();
                     byte b = 0;
-                    // Registry paths are tested with Contains and the first match wins, so the
-                    // order of these checks matters. Startup folders must match the whole
+                    // Registry paths are tested with EndsWith (a Run path is the start of the
+                    // RunOnce ones) and the first match wins. Startup folders must match the whole
                     // upper-cased path exactly.
                     if (!value.Contains(StartupElement.WOW6432Node))
                     {
-                        b += 4;
-                        if (!value.Contains(text))
+                        // Current-user keys are the sections GetBaseKey opens under that hive.
+                        b = value.StartsWith(Registry.CurrentUser.Name) ? (byte)StartupSection.WOW6432NodeRun : (byte)StartupSection.HKLMRun;
+                        if (!value.EndsWith(text))
                         {
                             b += 1;
-                            if (!value.Contains(text2))
+                            if (!value.EndsWith(text2))
                             {
                                 b += 1;
-                                if (!value.Contains(text3))
+                                if (!value.EndsWith(text3))
                                 {
                                     b += 1;
-                                    if (!value.Contains(text4))
+                                    if (!value.EndsWith(text4))
                                     {
-                                        b += 1;
+                                        b = (byte)StartupSection.StartUp;
                                         string text5 = HelpfulClass.GetSpecialFolderPath(CSIDL.CSIDL_COMMON_STARTUP).ToUpper();
                                         if (value != text5)
                                         {
@@ -217,8 +216,9 @@ namespace SearchHelper.StartupManager
                         }
                     }
                     // The cast relies on the StartupSection numbering. A string containing
-                    // WOW6432Node gives 0, and a non-WOW path gives 4 for the Run match through 9
-                    // for the CSIDL_STARTUP folder.
+                    // WOW6432Node gives 0 (Unknown); a local machine path gives HKLMRun through
+                    // HKLMPolicyRun, a current user path the WOW6432Node sections, and the folders
+                    // StartUp (CSIDL_COMMON_STARTUP) and AllUsersStartUp (CSIDL_STARTUP).
                     Section = (StartupSection)b;
                     // This runs after Section is assigned, so it replaces the string the Section
                     // setter rebuilt with the caller's upper-cased text.

@@ -13,5 +13,8 @@ namespace Alvario.Common.RegistryUtilities
 
         [GetSpecialNames("DisplayName")]
         public string Name { get; set; }
+
+        [GetSpecialNames("UninstallString")]
+        public string UninstallString { get; set; }
     }
 }

@@ -1,0 +1,9 @@
+namespace SearchHelper.StartupManager
+{
+    /// <summary>
+    /// One startup entry (StartupElement).
+    /// </summary>
+    public interface IStartupElement
+    {
+    }
+}
