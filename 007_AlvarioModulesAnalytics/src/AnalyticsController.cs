@@ -13,6 +13,7 @@ using Alvario.Modules.Analytics.AppUserInfo;
 using Alvario.Modules.Analytics.Events;
 using Alvario.Modules.Analytics.GoogleAnalytics;
 using Alvario.Modules.Analytics.Mixpanel;
+using Alvario.Modules.Logging.EnumUtilsTools;
 using System.Net.Sockets;
 
 namespace Alvario.Modules.Analytics
@@ -283,7 +284,8 @@ namespace Alvario.Modules.Analytics
                 //Krijo nje objekt lidhjeje
                 try
                 {
-                    TcpClient clnt = new TcpClient("www.google.com", 80); //Provo me kyqe tek url e dhene
+                    var uri = new Uri(AnalyticsClientOptions.DefaultProxyUrl);
+                    TcpClient clnt = new TcpClient(uri.Host, uri.Port); //Provo me kyqe tek url e dhene
                     clnt.Close();
                     return true; //Kthe true nese lidhja u realizua
                 }

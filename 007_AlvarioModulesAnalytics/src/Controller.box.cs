@@ -6,6 +6,7 @@ using Alvario.Modules.Analytics.DataHub;
 using Alvario.Modules.Analytics.Events;
 using Alvario.Modules.Analytics.GoogleAnalytics;
 using Alvario.Modules.Analytics.Mixpanel;
+using Alvario.Modules.Logging.EnumUtilsTools;
 using System.Security.Cryptography;
 using System.Management;
 using Alvario.Common.GoogleAnalytics;

@@ -10,7 +10,6 @@ using CleanMyPC.ADepricatedSDK.Resources;
 using CleanMyPC.Windows.Activation.InformationWindows;
 using Alvario.Common;
 using Alvario.Common.GoogleAnalytics;
-using Alvario.Common.GoogleAnalytics.Cheery;
 using Alvario.Common.RegistryUtilities;
 using Alvario.Mvvm;
 using Alvario.Mvvm.Commands;

@@ -17,6 +17,8 @@ namespace Common
     using System.Windows.Threading;
     using Alvario.Common;
     using Alvario.Infrastructure;
+    using Alvario.Common.GoogleAnalytics;
+    using Alvario.Modules.Logging.EnumUtilsTools;
     using System.IO;
     using System.Windows.Forms;
     using Screen = System.Windows.Forms.Screen;
@@ -40,8 +42,8 @@ namespace Common
         private static string cid = GetGuidString();
         private static string _resolution = GetResolution();
         private static string _oSVersion = GetOS();
-        private static ScreensGA _curentScreen = ScreensGA.MyComputer;
-        private static ScreensGA _curentScreens = ScreensGA.MyComputer;
+        private static ScreensAnalytics _curentScreen = ScreensAnalytics.MyComputer;
+        private static ScreensAnalytics _curentScreens = ScreensAnalytics.MyComputer;
         private static string _userAgentText = String.Empty;
         private static object _lock = new object();
 
@@ -63,12 +65,12 @@ namespace Common
             get { return _oSVersion; }
             set { _oSVersion = value; }
         }
-        private static ScreensGA CurentScreen
+        private static ScreensAnalytics CurentScreen
         {
             get { return _curentScreen; }
             set { _curentScreen = value; }
         }
-        private static ScreensGA CurentScreens
+        private static ScreensAnalytics CurentScreens
         {
             get { return _curentScreens; }
             set { _curentScreens = value; }
@@ -79,9 +81,8 @@ namespace Common
 
         /// <summary>
         /// Order matters. Dictionary.Add throws on a duplicate key, and the caller has already
-        /// added "t", "cd" and maybe "sc", so every key here must be new. Right now "ul" is added
-        /// in both UserFilds and SystemInfoFilds, and "an" in both CommonFilds and
-        /// AppTrackingFilds.
+        /// added "t", "cd" and maybe "sc", so every key here must be new: "ul" comes from
+        /// SystemInfoFilds and "an" from AppTrackingFilds only.
         /// </summary>
         private static string MakePostData(ref Dictionary<string, string> postData)
         {
@@ -102,7 +103,6 @@ namespace Common
             postData.Add("v", "1");           //version
             postData.Add("tid", _tid);        //id Ga
             postData.Add("dp", "S");          //document path
-            postData.Add("an", "Alvario PA");  //app name
         }
 
         /// <summary>
@@ -111,7 +111,6 @@ namespace Common
         private static void UserFilds(ref Dictionary<string, string> postData)
         {
             postData.Add("cid", cid);                    //уникальный идентификатор
-            postData.Add("ul", "en-us");                //language
         }
 
         /// <summary>
@@ -237,7 +236,7 @@ namespace Common
 
        private static void Post(string postData)
        {
-           var httpWReq = (HttpWebRequest)WebRequest.Create("http://www.google-analytics.com/collect");
+           var httpWReq = (HttpWebRequest)WebRequest.Create((AnalyticsClientOptions.DefaultProxyUrl ?? "http://www.google-analytics.com") + "/collect");
 
            httpWReq.Method = "POST";
            httpWReq.ContentType = "application/x-www-form-urlencoded";
@@ -449,7 +448,7 @@ namespace Common
 
         #region Core Public Methods
 
-        public static void TrackGAEvent(CategoryGA category, ActionGA action, string label, int? value = null,
+        public static void TrackGAEvent(CategoryAnalytics category, ActionAnalytics action, string label, int? value = null,
             StartAppType startAppType = StartAppType.None)
         {
         }
@@ -464,14 +463,14 @@ namespace Common
         /// Screens Tracking (States)
         /// </summary>
         /// <param name="screen"></param>
-        public static void TrackGAScreens(ScreensGA screen = ScreensGA.None, 
+        public static void TrackGAScreens(ScreensAnalytics screen = ScreensAnalytics.None, 
             StartAppType startAppType = StartAppType.None, bool saveScreen = true)
         {
             
-            // ScreensGA.None means the last saved screen is reported again. When saveScreen is
+            // ScreensAnalytics.None means the last saved screen is reported again. When saveScreen is
             // false, a screen is reported without becoming the new current one.
             string screenName = String.Empty;
-            if (screen == ScreensGA.None)
+            if (screen == ScreensAnalytics.None)
             {
                 screenName = CurentScreens.stringValueOf();
             }

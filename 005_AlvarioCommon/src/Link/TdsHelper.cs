@@ -4,6 +4,7 @@ using System.Linq;
 
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Common.Helper;
+using Alvario.Modules.Logging.EnumUtilsTools;
 
 namespace Alvario.Common.Link
 {

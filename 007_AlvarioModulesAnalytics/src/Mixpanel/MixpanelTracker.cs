@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Web;
 using System.Web.Script.Serialization;
+using Alvario.Common.Helper;
 using Alvario.Modules.Analytics.Events;
 
 namespace Alvario.Modules.Analytics.Mixpanel
@@ -55,7 +57,7 @@ namespace Alvario.Modules.Analytics.Mixpanel
                 // UTC time is used. A differently cased "Time" key stays alongside the new "time"
                 // key.
                 jsonProps["time"] = jsonProps.Where(x => x.Key.ToLower() == "time").Select(x => x.Value).FirstOrDefault() ??
-                                    DateTime.UtcNow;
+                                    UnixTimestampConverter.ToEpochTime(DateTime.UtcNow);
 
                 jsonProps.Remove("event_time");
             }
@@ -70,7 +72,7 @@ namespace Alvario.Modules.Analytics.Mixpanel
 
 
             var data = json;
-            data = AnalyticsExtension.Base64Encode(data);
+            data = HttpUtility.UrlEncode(AnalyticsExtension.Base64Encode(data));
 
             var body = "data=" + data;
 
@@ -105,7 +107,7 @@ namespace Alvario.Modules.Analytics.Mixpanel
         public string FromBase64String(string value)
         {
             value = value.Substring(5);
-            var buff = Convert.FromBase64String(value);
+            var buff = Convert.FromBase64String(HttpUtility.UrlDecode(value));
             return Encoding.UTF8.GetString(buff);
         }
 
@@ -135,7 +137,7 @@ namespace Alvario.Modules.Analytics.Mixpanel
 
             var data = json;
 
-            data = AnalyticsExtension.Base64Encode(data);
+            data = HttpUtility.UrlEncode(AnalyticsExtension.Base64Encode(data));
 
             var body = "data=" + data;
 

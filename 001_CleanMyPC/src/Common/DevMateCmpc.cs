@@ -1,0 +1,63 @@
+using System;
+using Microsoft.Win32;
+
+namespace Alvario.Common
+{
+    /// <summary>
+    /// The program's side of the activation SDK. Counts the program's launches: the first check
+    /// in a run counts one launch in the program's registry key.
+    /// </summary>
+    public class DevMateCmpc
+    {
+        private const string KeyPath = "Software\\Alvario_Persona_Edition";
+
+        private static readonly DevMateCmpc _current = new DevMateCmpc();
+
+        private bool _checked;
+
+        public static DevMateCmpc Current
+        {
+            get { return _current; }
+        }
+
+        public void CheckDevMate()
+        {
+            lock (this)
+            {
+                if (_checked)
+                    return;
+                _checked = true;
+            }
+
+            try
+            {
+                using (var key = Registry.LocalMachine.CreateSubKey(KeyPath))
+                    key.SetValue("AppLaunchTotal", GetAppLaunchTotal() + 1);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Launches counted so far; 0 when none could be counted.
+        /// </summary>
+        public int GetAppLaunchTotal()
+        {
+            try
+            {
+                using (var key = Registry.LocalMachine.OpenSubKey(KeyPath))
+                {
+                    int total;
+                    if (key != null && int.TryParse(Convert.ToString(key.GetValue("AppLaunchTotal")), out total))
+                        return total;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return 0;
+        }
+    }
+}
