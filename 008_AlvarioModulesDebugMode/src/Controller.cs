@@ -178,6 +178,24 @@ namespace Alvario.Modules.DebugMode
         }
 
         /// <summary>
+        /// 是否使用加载假清理功能
+        /// </summary>
+        public bool LoadIsFakeClean
+        {
+            get { return this._loadIsFakeClean; }
+            set { this._loadIsFakeClean = value; }
+        }
+
+        /// <summary>
+        /// 是否使用加载除错远程配置
+        /// </summary>
+        public bool LoadIsDebugRemoteConfiguration
+        {
+            get { return this._loadIsDebugRemoteConfiguration; }
+            set { this._loadIsDebugRemoteConfiguration = value; }
+        }
+
+        /// <summary>
         /// GA Log状态变更事件
         /// </summary>
        public event EventHandler<GALogEventArgs> GALogStatusChange;
@@ -321,5 +339,15 @@ namespace Alvario.Modules.DebugMode
         /// 是否使用测试新版功能
         /// </summary>
         private bool _loadIsTestUpdate;
+
+        /// <summary>
+        /// 是否使用假清理功能
+        /// </summary>
+        private bool _loadIsFakeClean;
+
+        /// <summary>
+        /// 是否使用除错远程配置
+        /// </summary>
+        private bool _loadIsDebugRemoteConfiguration;
     }
 }

@@ -135,8 +135,17 @@ namespace Alvario.Modules.Language
 		    return language;
 		}
 
+		/// <summary>
+		/// Loads the language the installer chose, English when its file gives none, and makes it
+		/// the ILanguage the container hands out under both names.
+		/// </summary>
 		public void Initialize()
 		{
+			var resolved = _language;
+			LoadLocaleFromFile(GetLanguageFromInstall() + ".lng");
+			if (_language == resolved)
+				LoadLocaleFromFile("en-US.lng");
+			container.RegisterInstance<ILanguage>(_language);
 		}
 
 		public void Run()
@@ -175,7 +184,7 @@ namespace Alvario.Modules.Language
 
 				_language = language;
 
-				if (filename != "en-US.lng")
+				if (language == null && filename != "en-US.lng")
 				{
 					//set default language: en-US
 					fs.Close();
@@ -185,7 +194,9 @@ namespace Alvario.Modules.Language
 			}
 			catch (Exception)
 			{
-				// Do nothing.		
+				// A failed read is tried again, up to three more times.
+				fs?.Close();
+				LoadLocaleFromFile(filename, retryCount + 1);
 			}
 			finally
 			{

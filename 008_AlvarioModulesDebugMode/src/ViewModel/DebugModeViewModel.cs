@@ -93,6 +93,7 @@ namespace Alvario.Modules.DebugMode.ViewModel
                 _isEnableGaLog = value;
                 RaisePropertyChanged(L.L156607242("段粍Ga牭庞"));
                 _debugSettings.IsEnableGaLog = IsEnableGaLog;
+                _debugModeOperation.SetGaLog(value);
                 ExectuteState();
             }
         }

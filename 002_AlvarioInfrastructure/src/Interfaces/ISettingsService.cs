@@ -1,0 +1,10 @@
+namespace Alvario.Infrastructure.Interfaces
+{
+    /// <summary>
+    /// Hands out the program's user settings.
+    /// </summary>
+    public interface ISettingsService
+    {
+        IUserSettings GetUserSettings();
+    }
+}
