@@ -154,7 +154,9 @@ namespace CleanMyPC.Tests
                 Assert.Equal("appInfo", sent["event"]);
                 Assert.Equal(AnalyticsConverter.Current.Cid, properties["cid"]);
                 Assert.Contains(((IEnumerable)properties["appInfo"]).Cast<IDictionary>(), a => (string)a["Name"] == "Analytics Test App");
-                // The send is stamped, so the next launches wait 30 days.
+                // The send is stamped (right after the post returns), so the next launches wait 30 days.
+                for (int i = 0; i < 50 && AnalyticsController.CheckSendAppStatistic(); i++)
+                    System.Threading.Thread.Sleep(100);
                 Assert.False(AnalyticsController.CheckSendAppStatistic());
             }
             finally
