@@ -17,7 +17,7 @@ using System.Windows.Threading;
 using System.Globalization;
 using Common.Converters;
 using Alvario.Common.Helper;
-using Alvario.Modules.Logging.Loggers;
+using Alvario.Modules.Logging;
 
 namespace Common
 {
@@ -232,6 +232,12 @@ namespace Common
 
         public static readonly DependencyProperty ShowProperty = DependencyProperty.Register("Show", typeof(bool), typeof(ResultInfo), new UIPropertyMetadata(true));
 
+        /// <summary>
+        /// The state of the cleaner that scans this tree (its CleanerState); the cleaner's buttons
+        /// and menu label bind to it.
+        /// </summary>
+        public static readonly DependencyProperty StateProperty = DependencyProperty.Register("State", typeof(object), typeof(ResultInfo), new UIPropertyMetadata(null));
+
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded", typeof(bool), typeof(ResultInfo));
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(ResultInfo));
         public static readonly DependencyProperty IsMultiSelectedProperty = DependencyProperty.Register("IsMultiSelected", typeof(bool), typeof(ResultInfo));
@@ -373,6 +379,12 @@ namespace Common
 
         public object AssociatedObject { get; set; }
 
+
+        public object State
+        {
+            get { return GetValue(StateProperty); }
+            set { SetValue(StateProperty, value); }
+        }
 
         public bool IsExpanded
         {
@@ -1462,7 +1474,7 @@ namespace Common
         /// from the tree. It is built to run off the UI thread: every read of dependency properties
         /// and every change to the tree goes through the dispatcher.
         /// </summary>
-        public void Clean(PauseObject pauseObj, ICleanController cleanController, bool canDeleteThisIfZeroChildren, bool fakeClean = false)
+        public void Clean(PauseObject pauseObj, ICleanController cleanController, bool canDeleteThisIfZeroChildren = false, bool fakeClean = false)
         {
             try
             {
@@ -1551,7 +1563,7 @@ namespace Common
                                         File.Delete(name);
                                         #region ## LOG
 
-                                        LoggerBase<LoggersScffm>.Current.LogInfo("removed: "
+                                        LoggersSCFFM.Current.LogInfo("removed: "
                                                                                         + length + " "
                                                                                         + name);
                                         #endregion
@@ -1561,7 +1573,7 @@ namespace Common
                                         FileIOHelper.ErrorList.Add(name + " - " + exc.Message);
                                         #region ## LOG ##
 
-                                        LoggerBase<LoggersScffm>.Current.LogWarning("failed to delete "
+                                        LoggersSCFFM.Current.LogWarning("failed to delete "
                                             + length + " "
                                             + name, exc);
                                         #endregion
@@ -1587,7 +1599,7 @@ namespace Common
                         // A node with no file, no Remove action and no children left is dropped
                         // from the tree. Recursive calls always pass canDeleteThisIfZeroChildren
                         // as true, so only the top-level caller can keep its own node.
-                        LoggerBase<LoggersScffm>.Current.LogWarning("can't delete "
+                        LoggersSCFFM.Current.LogWarning("can't delete "
                                             + name);
 
                         if (System.Windows.Application.Current != null)
@@ -1694,7 +1706,7 @@ namespace Common
                         {
                             Regex reg2 = new Regex(@"(?!\b.*\.).+");
                             m = reg2.Match(secondPart);
-                            LanguageFolderName = m.Groups[1].Value.ToLower();
+                            LanguageFolderName = m.Groups[0].Value.ToLower();
                             TrySetFlagImage(LanguageFolderName);
                         }
 
@@ -1779,11 +1791,11 @@ namespace Common
                                         try
                                         {
                                             Directory.Delete(fullName, true);
-                                            LoggerBase<LoggersScffm>.Current.LogInfo("directory deleted " + fullName);
+                                            LoggersSCFFM.Current.LogInfo("directory deleted " + fullName);
                                         }
                                         catch (Exception exc)
                                         {
-                                            LoggerBase<LoggersScffm>.Current.LogWarning("dir not deleted " + fullName, exc);
+                                            LoggersSCFFM.Current.LogWarning("dir not deleted " + fullName, exc);
                                             throw;
                                         }
 
