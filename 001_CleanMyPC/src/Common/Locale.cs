@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Xml.Serialization;
 using CleanMyPC.Settings;
+using Common;
 using Alvario.Infrastructure;
+using Alvario.Infrastructure.Language;
 
 namespace CleanMyPC.Common
 {
@@ -429,6 +432,44 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
 
         public string PurchaseSaleCanSet { get; set; }
 
+        public string AboutUs { get; set; }
+
+        public string AreYouShure { get; set; }
+
+        public string CancleClean { get; set; }
+
+        public string CleanerScanText { get; set; }
+
+        public string StartFullScan { get; set; }
+
+        public string LimitWindowMP3 { get; set; }
+
+        public string LimitWindowMP3FirstPartOne { get; set; }
+
+        public string LimitWindowMP3SecondPartTwo { get; set; }
+
+        public string LimitWindowTitleText1 { get; set; }
+
+        public string LimitWindowTitleText2 { get; set; }
+
+        public string LimitWindowTitleText3 { get; set; }
+
+        public string LimitWindowTitleText4 { get; set; }
+
+        public string LimitWindowTitleText5 { get; set; }
+
+        public string LimitWindowLikeTitle { get; set; }
+
+        /// <summary>
+        /// The shredder's menu texts and its trial window's title (also its analytics label) are
+        /// read from the type, so they are fixed English texts, not read from a translation file.
+        /// </summary>
+        public static string LeftMenuShredder { get; set; } = "Shredder";
+
+        public static string LeftMenuShredderDescription { get; set; } = "Erases files and folders for good.";
+
+        public static string TitleWindowTrialShredder { get; set; } = "Shredder";
+
         /// <summary>
         /// Lazily created shared instance. The first read builds a Locale whose string properties
         /// and lists are all null, because nothing in this getter fills them. Texts from a
@@ -449,6 +490,84 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
                 // Created on the first read only; every later read returns this same object.
                 _current = new Locale();
                 return _current;
+            }
+        }
+
+        /// <summary>
+        /// The HardLocales entry in English, used where no translation gives a coded text.
+        /// </summary>
+        private const string DefaultHardLocale = "1840e9e8-846d-4e5a-8dc2-66b5b2eb1cb0";
+
+        /// <summary>
+        /// Reads a translation file (root element Locale) and copies its texts into Current, so
+        /// views bound to Current see them; texts the file lacks keep their value. Then every
+        /// coded text (a LocaleCodeEnum name such as Ok or ProgramSettingsCorrupted) still empty
+        /// takes its English HardLocales text. False when the file can't be read.
+        /// </summary>
+        public static bool Load(string fileName)
+        {
+            bool loaded = false;
+            try
+            {
+                // XmlSerializer refuses to read a type with a text whose setter is not public; those
+                // texts are not part of the file, so the serializer is told to leave them out.
+                var overrides = new XmlAttributeOverrides();
+                foreach (PropertyInfo property in typeof(Locale).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (property.GetSetMethod() == null)
+                    {
+                        overrides.Add(typeof(Locale), property.Name, new XmlAttributes { XmlIgnore = true });
+                    }
+                }
+
+                Locale fileLocale;
+                using (var stream = global::System.IO.File.OpenRead(fileName))
+                {
+                    fileLocale = (Locale)new XmlSerializer(typeof(Locale), overrides).Deserialize(stream);
+                }
+
+                foreach (PropertyInfo property in typeof(Locale).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (property.GetIndexParameters().Length == 0 && property.GetSetMethod() != null && property.GetValue(fileLocale, null) != null)
+                    {
+                        property.SetValue(Current, property.GetValue(fileLocale, null), null);
+                    }
+                }
+                loaded = true;
+            }
+            catch (global::System.Exception)
+            {
+            }
+
+            foreach (KeyValuePair<LocaleCodeEnum, string> hardText in HardLocales[DefaultHardLocale])
+            {
+                PropertyInfo property = typeof(Locale).GetProperty(hardText.Key.ToString());
+                if (property != null && property.GetValue(Current, null) == null)
+                {
+                    property.SetValue(Current, hardText.Value, null);
+                }
+            }
+
+            return loaded;
+        }
+
+        /// <summary>
+        /// The text named by key, written with spaces and in any case ("START NEW SCAN" gives
+        /// StartNewScan); a key in capitals gives the text in capitals. A key naming no text is
+        /// given back as it is.
+        /// </summary>
+        public string this[string key]
+        {
+            get
+            {
+                PropertyInfo property = typeof(Locale).GetProperty(key.Replace(" ", string.Empty),
+                    BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                string text = property != null && property.PropertyType == typeof(string) ? (string)property.GetValue(this, null) : null;
+                if (text == null)
+                {
+                    return key;
+                }
+                return key == key.ToUpper() ? text.ToUpper() : text;
             }
         }
 

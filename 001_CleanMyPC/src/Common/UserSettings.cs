@@ -581,6 +581,7 @@ namespace CleanMyPC.Common
                 }
                 else
                 {
+                    registryCmpc = Registry.LocalMachine.CreateSubKey(Program.RegistryCMPC);
                     if (on)
                     {
                         registryCmpc.SetValue("LastTimeCheckedForUpdates", "-1");
@@ -657,6 +658,7 @@ namespace CleanMyPC.Common
                 }
                 else
                 {
+                    registryCmpc = Registry.LocalMachine.CreateSubKey(Program.RegistryCMPC);
                     registryCmpc.SetValue("LastTimeCheckedForUpdates", "-1");
                 }
             }
@@ -962,7 +964,7 @@ namespace CleanMyPC.Common
             //getting parent culture if available
 
             System.Globalization.CultureInfo culture = cultureInfo;
-            while (culture.Parent != System.Globalization.CultureInfo.InvariantCulture)
+            while (!culture.Parent.Equals(System.Globalization.CultureInfo.InvariantCulture))
             {
                 culture = culture.Parent;
             }
@@ -1140,7 +1142,7 @@ namespace CleanMyPC.Common
         /// NotClonningAttribute wins over the custom-clone marker, so clones never receive this
         /// list.
         /// </summary>
-        CleanerStatisticList cleanStatistics;
+        CleanerStatisticList cleanStatistics = new CleanerStatisticList();
         [XmlArray(ElementName = "CleanStatistic")]
         [NotClonningAttribute]
         [ImlementsCustomClonningAttribute]
@@ -1365,7 +1367,7 @@ namespace CleanMyPC.Common
             }
         }
 
-        ScanStatisticList lastTimeScanned;
+        ScanStatisticList lastTimeScanned = new ScanStatisticList();
         [NotClonningAttribute]
         [ImlementsCustomClonningAttribute]
         [XmlArray(ElementName = "LastTimeScanned")]
@@ -1375,12 +1377,9 @@ namespace CleanMyPC.Common
             get { return lastTimeScanned; }
             set
             {
-                if (lastTimeScanned != null)
+                if (lastTimeScanned != value)
                 {
-                    if (lastTimeScanned != value)
-                    {
-                        lastTimeScanned = value;
-                    }
+                    lastTimeScanned = value;
                 }
             }
         }
@@ -1535,7 +1534,7 @@ namespace CleanMyPC.Common
             }
         }
 
-        CleanerStatisticList scanStatistics;
+        CleanerStatisticList scanStatistics = new CleanerStatisticList();
         [XmlArray(ElementName = "ScanStatistic")]
         [NotClonningAttribute]
         [ImlementsCustomClonningAttribute]
@@ -1593,6 +1592,30 @@ namespace CleanMyPC.Common
         }
 
         public string Version { get; set; }
+
+        public LoadSettings LoadSettings { get; set; }
+
+        /// <summary>
+        /// Since 1.5 the welcome (trial) screen is shown by default.
+        /// </summary>
+        public bool ShowWelcomeScreen { get; set; } = true;
+
+        /// <summary>
+        /// The file's signature over its values, set by the settings patches (Patcher).
+        /// </summary>
+        [NotSentAttribute]
+        public string SignatureH { get; set; }
+
+        /// <summary>
+        /// The distributor and its pages; the remote configuration can set them.
+        /// </summary>
+        public string Distributor { get; set; }
+
+        public string ContactUsPage { get; set; }
+
+        public string BuyLicenseKeyPage { get; set; }
+
+        public string BuyLicenseKeyPageSpecialoffer { get; set; }
 
         #region Christmas sale2017
 

@@ -186,7 +186,7 @@ namespace CleanMyPC.Patching
                 string fileXml = xmlFileName;
                 // Processes other than the common one write to the reserve folder (see
                 // SaveObject). Whichever of the two files is newer wins.
-                string fileBak = XmlParser<UserSettings>.GetReserveFolderPath() + Path.DirectorySeparatorChar + xmlFileName;
+                string fileBak = XmlParser<UserSettings>.GetReserveFolderPath() + Path.DirectorySeparatorChar + Path.GetFileName(xmlFileName);
 
                 if (File.Exists(fileBak))
                 {
@@ -252,7 +252,7 @@ namespace CleanMyPC.Patching
             {
                 bool isCoded = false;
                 // isCoded может извлечь свойство как из базового класса, так и класса наследника
-                isCoded = (bool)settingsType.BaseType.GetProperty("IsCoded").GetValue(Activator.CreateInstance(settingsType), null);
+                isCoded = (bool)settingsType.BaseType.GetProperty("Crypt").GetValue(Activator.CreateInstance(settingsType), null);
 
                 if (isCoded)
                 {
@@ -323,7 +323,7 @@ namespace CleanMyPC.Patching
                             var di = Directory.CreateDirectory(resDir);
                         }
 
-                        XmlDecoder.SaveStreamtoFile(objStream, resDir + Path.DirectorySeparatorChar + xmlFileName);
+                        XmlDecoder.SaveStreamtoFile(objStream, resDir + Path.DirectorySeparatorChar + Path.GetFileName(xmlFileName));
                     }
                 }
             }
@@ -363,7 +363,7 @@ namespace CleanMyPC.Patching
                 {
                     // If IsCoded cannot be read or encryption throws, the unencrypted stream is
                     // returned and saved as is.
-                    if ((bool)settingsType.BaseType.GetProperty("IsCoded").GetValue(Activator.CreateInstance(settingsType), null))
+                    if ((bool)settingsType.BaseType.GetProperty("Crypt").GetValue(Activator.CreateInstance(settingsType), null))
                     {
                         mStream = XmlDecoder.EncryptStream(mStream);
                     }

@@ -206,8 +206,8 @@ namespace CleanMyPC.Windows
                             ReplaceFile(item, false);
                             if (fileReplaced)
                             {
-                                UserSettings.Current.DBVersion = item.Ecnlosure.Version;
-                                UserSettings.TempCurrent.DBVersion = item.Ecnlosure.Version;
+                                UserSettings.Current.DbVersion = item.Ecnlosure.Version;
+                                UserSettings.TempCurrent.DbVersion = item.Ecnlosure.Version;
                                 UserSettings.Current.LastUpdatedDate = DateTime.Now;
                                 UserSettings.Current.Save();
                                 SearchHelper.ProgramBase localBase = ScannerMasterClass.LoadBase(true);
@@ -288,8 +288,8 @@ namespace CleanMyPC.Windows
                         ReplaceFile(item, false);
                         if (fileReplaced)
                         {
-                            UserSettings.Current.DBVersion = item.Ecnlosure.Version;
-                            UserSettings.TempCurrent.DBVersion = item.Ecnlosure.Version;
+                            UserSettings.Current.DbVersion = item.Ecnlosure.Version;
+                            UserSettings.TempCurrent.DbVersion = item.Ecnlosure.Version;
                             UserSettings.Current.LastUpdatedDate = DateTime.Now;
                             UserSettings.Current.Save();
                             SearchHelper.ProgramBase localBase = ScannerMasterClass.LoadBase(true);
