@@ -4,8 +4,9 @@ using Microsoft.Win32;
 namespace Alvario.Common
 {
     /// <summary>
-    /// The program's side of the activation SDK. Counts the program's launches: the first check
-    /// in a run counts one launch in the program's registry key.
+    /// The program's side of the activation SDK. Counts the program's launches (the first check
+    /// in a run counts one launch in the program's registry key) and holds the language the SDK's
+    /// windows use. It activates nothing.
     /// </summary>
     public class DevMateCmpc
     {
@@ -58,6 +59,35 @@ namespace Alvario.Common
             }
 
             return 0;
+        }
+
+        public string Localization { get; private set; }
+
+        public void SetLocalization(string language)
+        {
+            Localization = language;
+        }
+
+        /// <summary>
+        /// True on the program's first start on this machine: the first call leaves the value
+        /// "FirstStartChecked" in the program's registry key, later calls find it. True also when
+        /// the key can't be opened.
+        /// </summary>
+        public static bool IsFirstStartCheck()
+        {
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(CleanMyPC.Program.RegistryCMPC))
+                {
+                    if (key.GetValue("FirstStartChecked") != null)
+                        return false;
+                    key.SetValue("FirstStartChecked", 1);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return true;
         }
     }
 }

@@ -1,7 +1,8 @@
 namespace Alvario.Infrastructure.Interfaces
 {
     /// <summary>
-    /// The program's user settings as the other parts see them (UserSettings implements it).
+    /// The user's settings as the modules see them (the settings service hands them out). The
+    /// modules read nothing through it yet, so it names no members.
     /// </summary>
     public interface IUserSettings
     {

@@ -7,7 +7,7 @@ namespace Common
     /// unchecked after the next scan), the black list (items the user took out of the results; the
     /// scanner leaves them out) and the privacy records the user keeps.
     /// </summary>
-    public class UserLists
+    public class UserLists : XmlParser<UserLists>
     {
         private static UserLists _current;
         private static readonly object CurrentLock = new object();
