@@ -99,12 +99,16 @@ namespace CleanMyPC.Common
         }
 
         /// <summary>
-        /// Settings seam: adds the run to UserSettings.Current.TotalCleaned, sets LastTimeCleaned
-        /// to it when completed, and saves the settings. UserSettings comes with the settings
-        /// issue; its lines go here then.
+        /// Adds the run to UserSettings.Current.TotalCleaned, sets LastTimeCleaned to it when
+        /// completed, and saves the settings.
         /// </summary>
         private void SaveStatistics(bool completed)
         {
+            var settings = UserSettings.Current;
+            settings.TotalCleaned += cleanedSize;
+            if (completed)
+                settings.LastTimeCleaned = cleanedSize;
+            settings.Save();
         }
     }
 }
