@@ -14,6 +14,8 @@ namespace Alvario.Infrastructure
             QUESTION_RemoveFileConfirmation,
             StopProcess,
             UnableToLinkToStoreWebPage,
+            UninstallerCleanTooMany,
+            UninstallerFucked,
             UpdateRequired,
             WARNING_AccessError,
             WARNING_CantRemoveFile,
