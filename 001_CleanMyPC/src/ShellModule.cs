@@ -1,10 +1,8 @@
 using CleanMyPC.View;
 using CleanMyPC.View.HelpControls;
-using CleanMyPC.View.MainControls;
 using CleanMyPC.ViewModel;
 using CleanMyPC.ViewModel.HelpControls;
 using CleanMyPC.ViewModel.MainControls;
-using Common.Privacy.ViewModel;
 using Microsoft.Practices.Unity;
 using Alvario.Common.SpecialOffer.Service;
 using Alvario.Common.SpecialOffer.ViewModel;
@@ -17,6 +15,8 @@ using CleanMyPC.Common.Interfaces;
 using CleanMyPC.Common;
 using AutorunViewModel = CleanMyPC.ViewModel.AutorunViewModel;
 using CleanMyPC.Interfaces;
+using Alvario.Infrastructure.Uninstall.Interfaces;
+using Alvario.Modules.Uninstall.Explorer;
 
 namespace CleanMyPC
 {
@@ -56,6 +56,9 @@ namespace CleanMyPC
       container.RegisterType<IAnalyticsContainer, AnalyticsContainer>();
       container.RegisterType<IMessageManager, MessageManager>();
       container.RegisterType<IBlockMultipleUninstallerView, BlockMultipleUninstallerView>();
+      // The uninstall screen and the light explorer resolve the installed-programs explorer.
+      container.RegisterType<IInstalledProgramsExplorer, InstalledProgramsExplorer>();
+      container.RegisterType<ICommonInstalledProgramsExplorer, InstalledProgramsExplorer>();
       // This later registration replaces the transient ISettingsService mapping above, so
       // SettingsService resolves as one shared instance. It must stay after that line, or the
       // transient mapping would win.

@@ -41,7 +41,7 @@ namespace CleanMyPC.ViewModel.Shell
             // Replaces the held language with whatever the container returns now, then notifies
             // bindings.
             _language = _container.Resolve<ILanguage>();
-            RaisePropertyChanged("Language");
+            RaisePropertyChanged("LocaleLanguage");
         }
 
         public void WindowKeyDown(object sender, KeyEventArgs e)

@@ -212,7 +212,7 @@ namespace CleanMyPC.WCFServices.SingleInstance
 					{
 						text = singleInstanceServiceClient.GetID();
 					}
-					if (text == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString())
+					if (text == AutomaticCleanUp.AutomaticCleanUpType.Usb.ToString())
 					{
 						return true;
 					}
@@ -240,7 +240,7 @@ namespace CleanMyPC.WCFServices.SingleInstance
 			// For automatic cleanup roles, only the Program flags for non-admin cleanup copies
 			// matter. Other roles give way only to an admin copy. Those flags must be set before
 			// this call.
-			if (id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString() || id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString())
+			if (id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString() || id == AutomaticCleanUp.AutomaticCleanUpType.Usb.ToString())
 			{
 				if (!Program.existsNonAdminTrashInstance && !Program.existsNonAdminUsbInstance)
 				{
@@ -293,11 +293,11 @@ namespace CleanMyPC.WCFServices.SingleInstance
 			else
 			{
 				Program.InternalLog("InitializeAsFirstInstance: " + id + " - InitializeAsSecondInstance");
-				if (id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString() || id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString())
+				if (id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString() || id == AutomaticCleanUp.AutomaticCleanUpType.Usb.ToString())
 				{
 					// With "-o" the device id is read from list[2], the third command-line
 					// element. At least three elements must be present.
-					if (list.Contains("-o"))
+					if (list.Contains("-o") && list.Count > 2)
 					{
 						List<string> list2 = new List<string>();
 						string[] flashDrives = GetFlashDrives(id);

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using Alvario.Infrastructure.Interfaces;
+using CleanMyPC.Interfaces;
+using CleanMyPC.ViewModel;
+using CleanMyPC.ViewModel.Shell;
+using Unity;
+using Xunit;
+
+namespace CleanMyPC.Tests
+{
+    /// <summary>
+    /// The main window's navigation: the left menu's selection becomes the shown view, unless a
+    /// screen's licence dialog is open; the Help command opens the help window.
+    /// </summary>
+    public class ShellNavigationTests
+    {
+        private readonly Help help = new Help();
+        private readonly ShellViewModelModel shell;
+        private readonly Screen first = new Screen();
+        private readonly Screen second = new Screen();
+
+        public ShellNavigationTests()
+        {
+            shell = new ShellViewModelModel(new UnityContainer(), null, help);
+            shell.LeftMenuItems.Add(first);
+            shell.LeftMenuItems.Add(second);
+        }
+
+        [Fact]
+        public void SelectedScreenIsShownAndToldHowItWasChosen()
+        {
+            shell.LeftMenuSelectedItem = second;
+            Assert.Same(second.ViewCore, shell.CurrentView);
+            Assert.Equal(SelectedType.UserAction, Assert.Single(second.Selections));
+
+            shell.LeftMenuSelectedView(first);
+            Assert.Same(first.ViewCore, shell.CurrentView);
+            Assert.Equal(SelectedType.Script, Assert.Single(first.Selections));
+        }
+
+        [Fact]
+        public void NoSwitchWhileAScreensLicenceDialogIsOpen()
+        {
+            shell.LeftMenuSelectedItem = first;
+            first.IsShowTrialAction = true;
+
+            shell.LeftMenuSelectedItem = second;
+
+            Assert.Same(first.ViewCore, shell.CurrentView);
+            Assert.Empty(second.Selections);
+        }
+
+        [Fact]
+        public void HelpCommandOpensTheHelpWindow()
+        {
+            shell.LeftMenuSelectedItem = first;
+            shell.HelpWindowsCommand.Execute(null);
+            Assert.Equal(1, help.Shown);
+        }
+
+        private sealed class Screen : MainMenuItem, IMainViewModel
+        {
+            public readonly List<SelectedType> Selections = new List<SelectedType>();
+
+            public IMainView ViewCore { get; set; } = new View();
+            public bool IsShowTrialAction { get; set; }
+            public void Initialize() { }
+            public void SelectedMenuItem(SelectedType selectedType) { Selections.Add(selectedType); }
+        }
+
+        private sealed class View : IMainView
+        {
+        }
+
+        private sealed class Help : IHelpViewModel
+        {
+            public int Shown;
+            public void Show() { Shown++; }
+        }
+    }
+}
