@@ -26,18 +26,26 @@ namespace CleanMyPC.Tests
 
         private static int Revision(string path)
         {
+            int revision;
             using (var db = Connect(path))
             {
                 db.Open();
-                return new LeftoverDbRepository(db).GetAll().Single().Revision;
+                revision = new LeftoverDbRepository(db).GetAll().Single().Revision;
             }
+            // The repositories leave their readers to the finalizer (CheckInDb does the same), and
+            // until it runs they keep a read lock on the file.
+            SQLiteConnection.ClearAllPools();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            return revision;
         }
 
         [Fact]
         public void DbIsCopiedWhenMissingOrOutdatedAndKeptWhenCurrent()
         {
             var path = Path.Combine(dir, "leftovers.db");
-            new LeftoverDbRepository(Connect(path)).CheckInDb(path, true);
+            using (var connection = Connect(path))
+                new LeftoverDbRepository(connection).CheckInDb(path, true);
             Assert.Equal(4, Revision(path));
 
             // A file with an older revision is replaced by the bundled copy.
@@ -46,7 +54,8 @@ namespace CleanMyPC.Tests
                 db.Open();
                 new SQLiteCommand("update uns_leftoverdb set revision = 3", db).ExecuteNonQuery();
             }
-            new LeftoverDbRepository(Connect(path)).CheckInDb(path, true);
+            using (var connection = Connect(path))
+                new LeftoverDbRepository(connection).CheckInDb(path, true);
             Assert.Equal(4, Revision(path));
 
             // A current file keeps its rows.
@@ -55,7 +64,8 @@ namespace CleanMyPC.Tests
                 db.Open();
                 new ApplicationRepository(db).Insert(new ApplicationEntity { Name = "Kept", MetaData = "" });
             }
-            new LeftoverDbRepository(Connect(path)).CheckInDb(path, true);
+            using (var connection = Connect(path))
+                new LeftoverDbRepository(connection).CheckInDb(path, true);
             using (var db = Connect(path))
             {
                 db.Open();
@@ -81,7 +91,8 @@ namespace CleanMyPC.Tests
         public void LeftoverRulesAreLookedUpByNameAndApplication()
         {
             var path = Path.Combine(dir, "rules.db");
-            new LeftoverDbRepository(Connect(path)).CheckInDb(path, true);
+            using (var connection = Connect(path))
+                new LeftoverDbRepository(connection).CheckInDb(path, true);
             using (var db = Connect(path))
             {
                 db.Open();
