@@ -199,6 +199,9 @@ namespace Common.WCFServices
         private Timer reconnectTimer;
         private void SetReconnectTimer()
         {
+            // The timer of the previous registration is stopped, so only one re-registers.
+            if (reconnectTimer != null)
+                reconnectTimer.Dispose();
             reconnectTimer = new Timer((obj) =>
             {
                 // One-shot timer (period -1 ms) firing at 90% of the binding's receive timeout,
