@@ -18,12 +18,21 @@ namespace Alvario.Common.RegistryUtilities
         public RegistryKey rkHKLM = Registry.LocalMachine;
 
         /// <summary>
-        /// The size of the hibernation file in bytes; 0 when there is none.
+        /// The size in bytes of the hibernation file (hiberfil.sys at the root of the system
+        /// drive); 0 when there is none or it can't be read.
         /// </summary>
         public long GetHiberfileSize()
         {
-            var file = new FileInfo(Path.Combine(Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.Windows)), "hiberfil.sys"));
-            return file.Exists ? file.Length : 0;
+            try
+            {
+                string drive = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.Windows));
+                var file = new FileInfo(Path.Combine(string.IsNullOrEmpty(drive) ? "C:\\" : drive, "hiberfil.sys"));
+                return file.Exists ? file.Length : 0;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         /// <summary>
