@@ -45,7 +45,7 @@ namespace CleanMyPC.Tests
 
             // Not activated: the clean goes to the activation window, which can't load here (no
             // WPF under Mono), and nothing is deleted or counted.
-            Assert.Throws<FileNotFoundException>(() => screen.CleanCommand.Execute(null));
+            Assert.Contains("PresentationFramework", Record.Exception(() => screen.CleanCommand.Execute(null)).Message);
             Assert.NotNull(Registry.LocalMachine.OpenSubKey(Uninstall));
             Assert.Contains(found, screen.RegistryErrors);
             Assert.Equal(totalCleaned, UserSettings.Current.RegistryTotalCleaned);
