@@ -196,6 +196,13 @@ namespace CleanMyPC.Common
 
         private void ShowUnlockWindow(bool beforeClean)
         {
+            var unlockWindow = _unlockWindow as ViewModel.UnlockWindowsViewModel;
+            if (unlockWindow == null)
+                _unlockWindow = unlockWindow = new ViewModel.UnlockWindowsViewModel();
+            if (beforeClean)
+                unlockWindow.ShowBeforeClean();
+            else
+                unlockWindow.ShowAfterClean();
         }
     }
 }

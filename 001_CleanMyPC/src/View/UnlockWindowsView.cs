@@ -75,6 +75,24 @@ namespace CleanMyPC.View
             base.OnMouseLeftButtonDown(e);
         }
 
+        /// <summary>
+        /// "I have a key": the view model closes this window and opens the key entry; the press
+        /// is kept from starting a drag of the window.
+        /// </summary>
+        private void OfflineActivation_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var viewModel = DataContext as ViewModel.UnlockWindowsViewModel;
+            if (viewModel != null)
+                viewModel.HandleIHaveOnMouseLeftButtonUp(sender, e);
+        }
+
+        private void OfflineActivation_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            var viewModel = DataContext as ViewModel.UnlockWindowsViewModel;
+            if (viewModel != null)
+                viewModel.IHaveOnMouseLeftButtonUp(sender, e);
+        }
+
         private void UnlockWindowsView_OnKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)

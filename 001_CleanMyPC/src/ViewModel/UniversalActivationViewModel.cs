@@ -20,11 +20,10 @@ using Alvario.Common.Activation;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Common.Link;
 using Alvario.Common.WCF;
-using Alvario.Common.WCF.ClientProxy;
 using Alvario.Infrastructure;
+using Alvario.Infrastructure.Base;
 using Alvario.Infrastructure.GoogleAnalytics;
 using Alvario.Infrastructure.Interfaces;
-using Alvario.Infrastructure.MixpanelAnalytics;
 using Alvario.Infrastructure.WCF.ActivationWCF;
 using DevMateKit.DMActivation;
 
@@ -101,6 +100,20 @@ namespace CleanMyPC.ViewModel
         /// Passes if any ASCII letter or digit occurs anywhere: "Ann!" passes, "  --" fails.
         /// </summary>
         private static readonly Regex NameRegex = new Regex(@"([a-z]|[0-9])+", RegexOptions.IgnoreCase);
+
+        public UniversalActivationViewModel()
+        {
+            trimLimit = 30;
+            ActivateCommand = new CommandModel(ActivateClickCommand, CanActivateCommand);
+            CloseCommand = new CommandModel(CloseClickCommand);
+            EnterKeyCommand = new CommandModel(EnterKeyClickCommand);
+            FacebookCommand = new CommandModel(Facebook_onClick);
+            GoToStoreCommand = new CommandModel(GoToStoreClickCommand);
+            LearnMoreCommand = new CommandModel(LearnMoreClickCommand);
+            TweeterCommand = new CommandModel(Tweeter_onClick);
+            SetOnlineStoretext();
+        }
+
         #region Properties
 
         public string ActiavtionCode
@@ -603,6 +616,17 @@ namespace CleanMyPC.ViewModel
         {
             switch (UniversalActivationWindowsStep)
             {
+                // The steps the callers open the window at: the offer, or the key entry.
+                case UniversalActivationStep.None:
+                case UniversalActivationStep.First:
+                case UniversalActivationStep.Timer:
+                    UniversalActivationWindowsStep = UniversalActivationStep.Activation;
+                    goto case UniversalActivationStep.Activation;
+
+                case UniversalActivationStep.EnterKey:
+                    UniversalActivationWindowsStep = UniversalActivationStep.EnterCode;
+                    break;
+
                 case UniversalActivationStep.Activation:
                     RunFirstStartAnimation = true;
                     break;
@@ -618,7 +642,8 @@ namespace CleanMyPC.ViewModel
 
         public void SetNewWindows(ScreensAnalytics screensAnalytics,
             string eventGaLabel,
-            UniversalActivationStep activationStep, UniversalActivationType activationType,
+            UniversalActivationStep activationStep = UniversalActivationStep.Activation,
+            UniversalActivationType activationType = UniversalActivationType.MainActivation,
             UniversalActivationTime activationTime = UniversalActivationTime.Undefined, double sizeToBeCleaned = 0,
             string autorunName = "")
         {
@@ -932,7 +957,7 @@ namespace CleanMyPC.ViewModel
 
             // The sale link is used during the campaign period, the normal buy link otherwise. If
             // the browser cannot be started, a message is shown.
-            if (ApplicationConstants.DateConstants.IsInChristmas2017Campaign())
+            if (Alvario.Common.ApplicationConstants.DateConstants.IsInChristmas2017Campaign())
                 isSend = HelpfulClass.SafeStartBrowserLink(TdsLinks.GetBuySaleLink());
             else
                 isSend = HelpfulClass.SafeStartBrowserLink(TdsLinks.GetBuyLink());
@@ -1036,9 +1061,9 @@ namespace CleanMyPC.ViewModel
             var text = e.SourceDataObject.GetData(DataFormats.Text) as string;
             if (text != null)
             {
-                // Spaces used as separators and hyphens are removed from pasted keys.
-                text = text.Replace(ActivationApp.ActivationResources.SpaceActivationSeparator, string.Empty)
-                    .Replace("-", string.Empty); //delete seperators
+                // Spaces used as separators are removed from pasted keys; the hyphens stay, the key's
+                // pattern needs them.
+                text = text.Replace(ActivationApp.ActivationResources.SpaceActivationSeparator, string.Empty);
 
                 // Cancels the normal insert, so the text box gets only the cleaned text and not
                 // the raw clipboard text as well.

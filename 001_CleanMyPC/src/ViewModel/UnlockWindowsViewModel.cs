@@ -90,7 +90,7 @@ namespace CleanMyPC.ViewModel
                 TryFreeTextSecond = App.CurrentApp.Locale.TryFreeTextSecond;
                 // If the delegate is missing or has another signature, nothing changes. Any
                 // exception likewise leaves the properties as they were.
-                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>>;
+                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>> ?? Common.UnlockWindowsHelper.Current.TrialCounter;
                 if (ca != null)
                 {
                     // The long is cast unchecked, so values beyond int range wrap.
@@ -237,7 +237,7 @@ namespace CleanMyPC.ViewModel
             try
             {
                 TryFreeTextSecond = App.CurrentApp.Locale.TryFreeTextSecond;
-                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>>;
+                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>> ?? Common.UnlockWindowsHelper.Current.TrialCounter;
                 if (ca != null)
                 {
                     // Below the limit the text is left alone, keeping what Check last set.
@@ -299,7 +299,7 @@ namespace CleanMyPC.ViewModel
             try
             {
                 TryFreeTextSecond = App.CurrentApp.Locale.TryFreeTextSecond;
-                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>>;
+                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>> ?? Common.UnlockWindowsHelper.Current.TrialCounter;
                 if (ca != null)
                 {
                     var tt = ca.Invoke("pb2", value);

@@ -295,9 +295,9 @@ namespace CleanMyPC.Windows
 			{
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (ThreadStart)(() =>
                 {
-                    if (e.ActivationError == ActivationResults.NomalError || e.ActivationError == ActivationResults.WarningLowInternetTimeout)
+                    if (e.ActivationError == (int)ActivationResults.NomalError || e.ActivationError == (int)ActivationResults.WarningLowInternetTimeout)
                     {
-                        if (e.ActivationError == ActivationResults.WarningLowInternetTimeout)
+                        if (e.ActivationError == (int)ActivationResults.WarningLowInternetTimeout)
                             ErrorCount = ErrorCount + 1;
 
 

@@ -37,6 +37,19 @@ namespace Common
             return Environment.UserName;
         }
 
+        /// <summary>
+        /// The user's short name for links: the account name without spaces, with its domain
+        /// ("DOMAIN\\name") when withDomain, in lower case when lowerCase. The settings hold no
+        /// name of their own, so the account's is taken.
+        /// </summary>
+        public static string GetShortUserName(Alvario.Infrastructure.Interfaces.IUserSettings settings, bool withDomain, bool lowerCase)
+        {
+            string name = Environment.UserName.Replace(" ", string.Empty);
+            if (withDomain && !string.IsNullOrEmpty(Environment.UserDomainName))
+                name = Environment.UserDomainName + "\\" + name;
+            return lowerCase ? name.ToLowerInvariant() : name;
+        }
+
         private static OsVersion Detect(OperatingSystem os)
         {
             if (os.Platform != PlatformID.Win32NT)
