@@ -1,7 +1,8 @@
-// Stand-in of the outside activation SDK (DevMateKit), which no package registry serves. Only
-// what the program calls. It has no licence server behind it and refuses every licence:
-// FindDelegate finds no delegate, so nothing is ever activated, and a key sent to it is refused
-// with the server's error.
+// Stand-in of the outside activation, updates and feedback SDK (DevMateKit), which no package
+// registry serves. Only what the program calls. It has no licence, update or feedback server
+// behind it: FindDelegate finds no delegate, so nothing is ever activated and no trial counter is
+// kept by it; a key sent to it is refused with the server's error; its update window finds no
+// update; its feedback window writes what is sent to the program's log.
 using System;
 
 namespace DevMateKit.DMActivation
@@ -75,6 +76,94 @@ namespace DevMateKit.DMActivation.API
         public bool Deactivate()
         {
             return false;
+        }
+    }
+}
+
+namespace DevMateKit.DMUpdates.API
+{
+    /// <summary>
+    /// What the SDK's updater is told before it runs.
+    /// </summary>
+    public static class DMUpdatesFrameworkSettings
+    {
+        public static string UpdateArguments { get; set; }
+
+        /// <summary>
+        /// Run just before the updater starts the new version's installer.
+        /// </summary>
+        public static Action ActionBeforeStartUpdater { get; set; }
+
+        /// <summary>
+        /// The language of the updater's windows.
+        /// </summary>
+        public static string Localization { get; set; }
+    }
+
+    /// <summary>
+    /// The SDK's update window. The stand-in has no update server to ask, so it says so and
+    /// offers nothing to install.
+    /// </summary>
+    public class DMUpdatesWindow : System.Windows.Window
+    {
+        public DMUpdatesWindow(Action onCheck, Action onInstall, Action onCancel)
+            : this(onCheck, onInstall, onCancel, Alvario.Infrastructure.ScreensAnalytics.None, false)
+        {
+        }
+
+        public DMUpdatesWindow(Action onCheck, Action onInstall, Action onCancel, Alvario.Infrastructure.ScreensAnalytics screen, bool silent)
+        {
+            Title = "Updates";
+            SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
+            WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+            var close = new System.Windows.Controls.Button { Content = "OK", IsDefault = true, IsCancel = true };
+            close.Click += (sender, e) => Close();
+            var panel = new System.Windows.Controls.StackPanel { Margin = new System.Windows.Thickness(20) };
+            panel.Children.Add(new System.Windows.Controls.TextBlock { Text = "No update server is available: no update can be checked or installed." });
+            panel.Children.Add(close);
+            Content = panel;
+            Closed += (sender, e) =>
+            {
+                if (onCancel != null)
+                    onCancel();
+            };
+        }
+
+        public System.Windows.Media.ImageSource BigIconSource { get; set; }
+    }
+}
+
+namespace DevMateKit.DMFeedback.API
+{
+    public enum FeedbackTypes
+    {
+        FEEDBACK,
+        Bug,
+        ProblemReport
+    }
+
+    /// <summary>
+    /// The SDK's feedback window. The stand-in has no feedback server: what is sent goes to the
+    /// program's log.
+    /// </summary>
+    public class ReportWindow : System.Windows.Window
+    {
+        public ReportWindow(FeedbackTypes feedbackType, string attachedFile = null)
+        {
+            Title = feedbackType.ToString();
+            SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
+            WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+            var text = new System.Windows.Controls.TextBox { AcceptsReturn = true, MinWidth = 400, MinHeight = 150, TextWrapping = System.Windows.TextWrapping.Wrap };
+            var send = new System.Windows.Controls.Button { Content = "Send", IsDefault = true };
+            send.Click += (sender, e) =>
+            {
+                global::Common.Logger.Log("Feedback (" + feedbackType + (attachedFile != null ? ", " + attachedFile : string.Empty) + "): " + text.Text);
+                DialogResult = true;
+            };
+            var panel = new System.Windows.Controls.StackPanel { Margin = new System.Windows.Thickness(20) };
+            panel.Children.Add(text);
+            panel.Children.Add(send);
+            Content = panel;
         }
     }
 }

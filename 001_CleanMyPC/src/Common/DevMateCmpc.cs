@@ -69,6 +69,16 @@ namespace Alvario.Common
         }
 
         /// <summary>
+        /// Before the SDK's update window: the launch is counted and the updater speaks the
+        /// program's language.
+        /// </summary>
+        public void CheckUpdates()
+        {
+            CheckDevMate();
+            DevMateKit.DMUpdates.API.DMUpdatesFrameworkSettings.Localization = Localization;
+        }
+
+        /// <summary>
         /// True on the program's first start on this machine: the first call leaves the value
         /// "FirstStartChecked" in the program's registry key, later calls find it. True also when
         /// the key can't be opened.
