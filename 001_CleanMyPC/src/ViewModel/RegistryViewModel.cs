@@ -91,10 +91,8 @@ namespace CleanMyPC.ViewModel
         /// </summary>
         private void ScanAction(object obj)
         {
-            IsInProgress = true;
             RegistryErrors = new ObservableCollection<RegistryErrorItem>(RegistryHelper.FindBrokenEntries().Select(error => new RegistryErrorItem(error)));
             ProgressValue = 100;
-            IsInProgress = false;
             UpdateLeftPanel();
 
             RunMainViewAnimation = true;
@@ -116,7 +114,6 @@ namespace CleanMyPC.ViewModel
                 return;
             }
 
-            IsInProgress = true;
             int cleaned = RegistryHelper.DeleteEntries(entries.Select(item => item.Error));
             var settings = UserSettings.Current;
             settings.RegistryTotalCleaned += cleaned;
@@ -126,7 +123,6 @@ namespace CleanMyPC.ViewModel
             foreach (var item in entries)
                 RegistryErrors.Remove(item);
             ProgressValue = 100;
-            IsInProgress = false;
             UpdateLeftPanel();
 
             RunCompletedViewAnimation = true;
