@@ -124,8 +124,8 @@ namespace CleanMyPC
         }
 
         /// <summary>
-        /// After the interface language changed, the texts bound to the licence state are read
-        /// again.
+        /// After the interface language changed: the licence state is asked again for the texts
+        /// that follow it.
         /// </summary>
         public static void RefreshUI()
         {
@@ -154,7 +154,8 @@ namespace CleanMyPC
         }
 
         /// <summary>
-        /// Asks the SDK's activation check; only a delegate that returns 1 means activated.
+        /// Asks the SDK's activation check (only a delegate that returns 1 means activated) and
+        /// tells the bindings when the answer changed.
         /// </summary>
         public bool Refresh()
         {
@@ -168,12 +169,12 @@ namespace CleanMyPC
             {
             }
 
-            Value = activated;
-            var changed = PropertyChanged;
-            if (changed != null)
+            if (Value != activated)
             {
-                changed(this, new PropertyChangedEventArgs("Value"));
-                changed(this, new PropertyChangedEventArgs("IsActivated"));
+                Value = activated;
+                var changed = PropertyChanged;
+                if (changed != null)
+                    changed(this, new PropertyChangedEventArgs("Value"));
             }
             return activated;
         }

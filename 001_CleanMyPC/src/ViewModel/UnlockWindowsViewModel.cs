@@ -68,15 +68,16 @@ namespace CleanMyPC.ViewModel
         {
             this._buttonCloseCommand = new CommandModel(new Action<object>(this.CloseCommand));
             this._closeWindowCommand = new CommandModel(new Action<object>(this.CloseWindowsCommand));
-            App.CurrentApp.PropertyChanged += CurrentApp_PropertyChanged;
+            ActivationApp.IsActivatedContainer.PropertyChanged += CurrentApp_PropertyChanged;
             // Runs once here, so IsCanClean and the texts are set before any Show call.
             Check();
         }
 
         void CurrentApp_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // Recheck on IsActived only after the dialog has been created at least once.
-            if (e.PropertyName == "IsActived")
+            // Recheck on a change of the licence state only after the dialog has been created at
+            // least once.
+            if (e.PropertyName == "Value")
             {
                 if (this._window != null)
                     Check();
