@@ -32,6 +32,15 @@ namespace CleanMyPC.Common
 
         public bool IsSystemLang { get; set; }
 
+        /// <summary>
+        /// Whether the user may change the entry: English, which the program itself uses, is
+        /// always kept.
+        /// </summary>
+        public bool IsEnabled
+        {
+            get { return Name != "en"; }
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public override bool Equals(object obj)

@@ -16,6 +16,7 @@ using Common;
 using Common.DM;
 using Common.Link;
 using Alvario.Common.Link;
+using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Base;
 

@@ -15,7 +15,7 @@ namespace CleanMyPC.Windows
     using System.Windows.Media.Animation;
     using System.Windows.Media.Imaging;
 
-    using Common;
+    using global::Common;
 
     using CleanMyPC.Common;
     using CleanMyPC.Properties;
@@ -28,6 +28,8 @@ namespace CleanMyPC.Windows
     using Alvario.Infrastructure.Base;
 
     using AlvarioToWPF;
+
+    using MessageManager = CleanMyPC.Common.MessageManager;
 
     public partial class Help : CleanMyPcWindowBase
     {

@@ -22,6 +22,7 @@ using CleanMyPC.Converters;
 using CleanMyPC.Methods;
 using CleanMyPC.Updates;
 using Alvario.Common;
+using Alvario.Common.RegistryUtilities;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Base;
@@ -313,7 +314,7 @@ namespace CleanMyPC.Windows
                 {
                     // Unchecking the system language needs confirmation. If the user declines, the
                     // box is re-checked.
-                    if (!MessageManager.ShowMessage(MessageTypes.UncheckSystemLanguage, MainWindow.Current, context.DisplayName))
+                    if (!MessageManager.ShowMessage(MessageTypes.UncheckSystemLanguage, MainWindowHelper.Current.MainShellView, context.DisplayName))
                     {
                         checkBox.IsChecked = true;
                         return;

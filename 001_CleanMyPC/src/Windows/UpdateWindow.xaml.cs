@@ -20,6 +20,7 @@ using CleanMyPC_Win;
 using Common;
 using Microsoft.Win32;
 using Alvario.Common;
+using Alvario.Common.RegistryUtilities;
 using Alvario.Infrastructure.Base;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxImage = System.Windows.MessageBoxImage;
@@ -53,6 +54,7 @@ namespace CleanMyPC.Windows
         private Thread _downloadThread;
         static UpdateWindow _window = null;
         private string _currentFile;
+        private CmmXMLItem _currentItem;
         int _filesTodownloadCount = 0;
         List<DSAStructure> _downloadedFiles;
 
@@ -78,7 +80,7 @@ namespace CleanMyPC.Windows
 
 
             UpdateHeaderDescription.Content = string.Empty;
-            foreach (var item in rss.Items)
+            foreach (var item in Items)
             {
                 if (item.Enclosure.Tag == string.Empty)
                     UpdateHeaderDescription.Content +=
@@ -90,8 +92,10 @@ namespace CleanMyPC.Windows
                             string.Empty);
             }
 
-            UpdateHeaderDescription.Content = UpdateHeaderDescription.Content.ToString()
-                .Substring(0, UpdateHeaderDescription.Content.ToString().Length - 2);
+            // Drops the last ", "; a feed without items leaves the header empty.
+            if (UpdateHeaderDescription.Content.ToString().Length >= 2)
+                UpdateHeaderDescription.Content = UpdateHeaderDescription.Content.ToString()
+                    .Substring(0, UpdateHeaderDescription.Content.ToString().Length - 2);
             var buildReleaseNotesThreadStart = new ThreadStart(() =>
             {
                 BuildReleaseNotes();
@@ -108,6 +112,14 @@ namespace CleanMyPC.Windows
         }
 
         #endregion
+
+        /// <summary>
+        /// The feed's items; none when the window was given no feed.
+        /// </summary>
+        private List<CmmXMLItem> Items
+        {
+            get { return _rss == null ? new List<CmmXMLItem>() : _rss.Items; }
+        }
 
         #region Public Static Methods
 
@@ -205,13 +217,7 @@ namespace CleanMyPC.Windows
                         {
                             ReplaceFile(item, false);
                             if (fileReplaced)
-                            {
-                                UserSettings.Current.DbVersion = item.Ecnlosure.Version;
-                                UserSettings.TempCurrent.DbVersion = item.Ecnlosure.Version;
-                                UserSettings.Current.LastUpdatedDate = DateTime.Now;
-                                UserSettings.Current.Save();
-                                SearchHelper.ProgramBase localBase = ScannerMasterClass.LoadBase(true);
-                            }
+                                DataBaseUpdate.Installed(item.Ecnlosure);
                         }
                         else
                             ReplaceFile(item, true);
@@ -287,13 +293,7 @@ namespace CleanMyPC.Windows
                     {
                         ReplaceFile(item, false);
                         if (fileReplaced)
-                        {
-                            UserSettings.Current.DbVersion = item.Ecnlosure.Version;
-                            UserSettings.TempCurrent.DbVersion = item.Ecnlosure.Version;
-                            UserSettings.Current.LastUpdatedDate = DateTime.Now;
-                            UserSettings.Current.Save();
-                            SearchHelper.ProgramBase localBase = ScannerMasterClass.LoadBase(true);
-                        }
+                            DataBaseUpdate.Installed(item.Ecnlosure);
                     }
                     else
                         ReplaceFile(item, true);
@@ -360,17 +360,17 @@ namespace CleanMyPC.Windows
 
         private void CancelDownloadFile2ForInternetHelpers()
         {
-            internetHelper.CancelDownloadFile2();
+            internetHelper?.CancelDownloadFile2();
         }
 
         private void ResumeInternetHelpers()
         {
-            internetHelper.Resume();
+            internetHelper?.Resume();
         }
 
         private void SuspendIntrnetHelpers()
         {
-            internetHelper.Suspend();
+            internetHelper?.Suspend();
         }
 
         private void ReplaceFile(DSAStructure item, bool makeTempFile)
@@ -383,12 +383,8 @@ namespace CleanMyPC.Windows
 
             try
             {
-                if (dir != string.Empty)
-                {
-                    File.Copy(item.FilePath, dir, true);
-                    if (!makeTempFile)
-                        fileReplaced = true;
-                }
+                if (DataBaseUpdate.Replace(item, makeTempFile))
+                    fileReplaced = true;
             }
             catch (Exception ex)
             {
@@ -427,7 +423,7 @@ namespace CleanMyPC.Windows
 
         void BuildReleaseNotes()
         {
-            foreach (CmmXMLItem item in _rss.Items)
+            foreach (CmmXMLItem item in Items)
             {
                 if (item.Description.IndexOf("http://") >= 0)
                 {
@@ -447,7 +443,7 @@ namespace CleanMyPC.Windows
             StreamWriter w = new StreamWriter(ms);
             _counter = 0;
             w.Write(@"<html><head> <style type=""text/css"">body { width: 350px; }body, p { font-family: Tahoma; font-size: 10pt; }li { font-family: Tahoma; font-size: 10pt; } a {text-decoration: none;color: #4682B4;} a:hover {text-decoration:underline;}</style><title></title></head><body> ");
-            foreach (CmmXMLItem item in _rss.Items)
+            foreach (CmmXMLItem item in Items)
             {
                 if (item.Enclosure.Tag==string.Empty) 
                 w.Write(string.Format("<p><b>{0}</b></p>", ConvertToAppOrBase(item.Title, item.Enclosure.Type)));
@@ -476,15 +472,16 @@ namespace CleanMyPC.Windows
 
         private void DownloadFiles()
         {
-            _filesTodownloadCount = _rss.Items.Count;
+            _filesTodownloadCount = Items.Count;
             _downloadedFiles = new List<DSAStructure>();
-            foreach (CmmXMLItem item in _rss.Items)
+            foreach (CmmXMLItem item in Items)
             {
                 int index = item.Enclosure.URL.LastIndexOf(@"/");
                 string fileNameFromUpdateServer = item.Enclosure.URL.Substring(index + 1,
                     item.Enclosure.URL.Length - index - 1);
                 _currentFile = Environment.GetEnvironmentVariable(@"Temp") + @"\" +
                                Guid.NewGuid().ToString().Substring(0, 8) + fileNameFromUpdateServer;
+                _currentItem = item;
                 DownloadFile(item.Enclosure.URL);
                 if (isCanceled)
                 {
@@ -528,18 +525,12 @@ namespace CleanMyPC.Windows
             {
                 _filesTodownloadCount--;
                 internetHelper = null;
-                foreach (CmmXMLItem item in _rss.Items)
-                {
-                    int index = item.Enclosure.URL.LastIndexOf(@"/");
-                    string fileNameFromUpdateServer = item.Enclosure.URL.Substring(index + 1, item.Enclosure.URL.Length - index - 1);
-                    if (_currentFile.IndexOf(fileNameFromUpdateServer) >= 0)
-                    {
-                        DSAStructure newItem = new DSAStructure();
-                        newItem.FilePath = _currentFile;
-                        newItem.Ecnlosure = item.Enclosure;
-                        _downloadedFiles.Add(newItem);
-                    }
-                }
+                // The file just downloaded belongs to the item being downloaded (DownloadFile2
+                // returns after this handler), not to every item whose file name it contains.
+                DSAStructure newItem = new DSAStructure();
+                newItem.FilePath = _currentFile;
+                newItem.Ecnlosure = _currentItem.Enclosure;
+                _downloadedFiles.Add(newItem);
 
                 if (_filesTodownloadCount == 0)
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
