@@ -108,7 +108,7 @@ namespace CleanMyPC.ViewModel
         {
             var windowEula = new EulaView();
             windowEula.DataContext = this;
-            if (_window != null) windowEula.Owner = windowOwner;
+            if (windowOwner != null) windowEula.Owner = windowOwner;
 
             // Escape in the licence window closes it through go.
             windowEula.KeyDown += go;
@@ -332,10 +332,10 @@ namespace CleanMyPC.ViewModel
                     {
                         // Case labels must match the tab names in the view. The terms tab sends
                         // "0" and the licence tab sends "1"; any other tab sends nothing.
-                        case "TabTerm":
+                        case "TabItemHelp":
                             AnalyticsTracker.Current.SendEvent(ScreensAnalytics.EulaView, CategoryAnalytics.Button, ActionAnalytics.HelpsTermsClick, "0");
                             break;
-                        case "TabLicence":
+                        case "TabItemEula":
                             AnalyticsTracker.Current.SendEvent(ScreensAnalytics.EulaView, CategoryAnalytics.Button, ActionAnalytics.HelpsTermsClick, "1");
                             break;
                             

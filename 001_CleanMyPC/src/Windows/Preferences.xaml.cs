@@ -63,7 +63,7 @@ namespace CleanMyPC.Windows
             currentLanguage = UserSettings.Current.InterfaceLanguage;
             // Edits go to this copy, so closing without OK leaves Current unchanged.
             UserSettings.TempCurrent = UserSettings.Current.Clone(null);
-            ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current;
+            ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current.Clone();
             // Reset so that only toggles made in this window cause the reminder settings to be
             // saved on OK.
             ReminderSettingsGhost.TempCurrentChanged = false;
@@ -103,7 +103,7 @@ namespace CleanMyPC.Windows
         {
             currentLanguage = UserSettings.Current.InterfaceLanguage;
             UserSettings.TempCurrent = UserSettings.Current.Clone(null);
-            ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current;
+            ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current.Clone();
             ReminderSettingsGhost.TempCurrentChanged = false;
             InitializeComponent();
 

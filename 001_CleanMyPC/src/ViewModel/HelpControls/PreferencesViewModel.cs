@@ -88,10 +88,10 @@ namespace CleanMyPC.ViewModel.HelpControls
             // box.
             _currentLanguage = UserSettings.Current.InterfaceLanguage;
             
-            // TempCurrent is given the same object as Current here, not a clone.
-            // TempCurrentChanged starts false so that OK writes reminders only after
-            // DisabledByUserChanged has fired.
-            ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current;
+            // TempCurrent is given a copy of Current, so OK can compare the two and Cancel leaves
+            // Current as it was. TempCurrentChanged starts false so that OK writes reminders only
+            // after DisabledByUserChanged has fired.
+            ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current.Clone();
             ReminderSettingsGhost.TempCurrentChanged = false;
             
             // GetLanguages fills _languageList and schedules the Languages update on the
@@ -124,7 +124,7 @@ namespace CleanMyPC.ViewModel.HelpControls
                 // cached ones.
                 ReminderSettingsGhost.Current.Invalidate();
 
-                ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current;
+                ReminderSettingsGhost.TempCurrent = ReminderSettingsGhost.Current.Clone();
                 ReminderSettingsForTypes = ReminderSettingsGhost.TempCurrent.TypedSettings;
             }
         }
