@@ -314,7 +314,7 @@ namespace CleanMyPC.Windows
                 {
                     // Unchecking the system language needs confirmation. If the user declines, the
                     // box is re-checked.
-                    if (!MessageManager.ShowMessage(MessageTypes.UncheckSystemLanguage, MainWindowHelper.Current.MainShellView, context.DisplayName))
+                    if (!MessageManager.ShowMessage(MessageTypes.UncheckSystemLanguage, MainWindow.Current, context.DisplayName))
                     {
                         checkBox.IsChecked = true;
                         return;
