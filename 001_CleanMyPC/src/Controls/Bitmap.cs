@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace CleanMyPC.Controls
 {
     /// <summary>
-    /// The program's image element.
+    /// A picture of the program's windows (an Image).
     /// </summary>
     public class Bitmap : Image
     {

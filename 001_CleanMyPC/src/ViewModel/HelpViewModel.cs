@@ -12,6 +12,7 @@ using CleanMyPC.Interfaces;
 using CleanMyPC.View;
 using CleanMyPC.Windows;
 using DevMateKit;
+using DevMateKit.DMFeedback.API;
 using Common;
 using Common.DM;
 using Common.Link;

@@ -25,7 +25,6 @@ using Alvario.Infrastructure.Base;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using MessageBoxButton = System.Windows.MessageBoxButton;
-using TextBox = CleanMyPC.Controls.TextBox;
 
 #endregion
 

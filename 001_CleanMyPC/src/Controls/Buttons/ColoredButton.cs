@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace CleanMyPC.Controls.Buttons
 {
     /// <summary>
-    /// The program's text button.
+    /// The program's coloured push button (a Button).
     /// </summary>
     public class ColoredButton : Button
     {
