@@ -12,10 +12,12 @@ using CleanMyPC.Interfaces;
 using CleanMyPC.View;
 using CleanMyPC.Windows;
 using DevMateKit;
+using DevMateKit.DMFeedback.API;
 using Common;
 using Common.DM;
 using Common.Link;
 using Alvario.Common.Link;
+using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Base;
 
@@ -107,7 +109,7 @@ namespace CleanMyPC.ViewModel
         {
             var windowEula = new EulaView();
             windowEula.DataContext = this;
-            if (_window != null) windowEula.Owner = windowOwner;
+            if (windowOwner != null) windowEula.Owner = windowOwner;
 
             // Escape in the licence window closes it through go.
             windowEula.KeyDown += go;
@@ -331,10 +333,10 @@ namespace CleanMyPC.ViewModel
                     {
                         // Case labels must match the tab names in the view. The terms tab sends
                         // "0" and the licence tab sends "1"; any other tab sends nothing.
-                        case "TabTerm":
+                        case "TabItemHelp":
                             AnalyticsTracker.Current.SendEvent(ScreensAnalytics.EulaView, CategoryAnalytics.Button, ActionAnalytics.HelpsTermsClick, "0");
                             break;
-                        case "TabLicence":
+                        case "TabItemEula":
                             AnalyticsTracker.Current.SendEvent(ScreensAnalytics.EulaView, CategoryAnalytics.Button, ActionAnalytics.HelpsTermsClick, "1");
                             break;
                             
