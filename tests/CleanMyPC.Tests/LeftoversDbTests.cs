@@ -26,18 +26,14 @@ namespace CleanMyPC.Tests
 
         private static int Revision(string path)
         {
-            int revision;
+            // Read with a reader that is closed here: the repositories leave theirs to the
+            // finalizer, and until it runs they keep a read lock on the file.
             using (var db = Connect(path))
             {
                 db.Open();
-                revision = new LeftoverDbRepository(db).GetAll().Single().Revision;
+                using (var command = new SQLiteCommand("select revision from uns_leftoverdb", db))
+                    return Convert.ToInt32(command.ExecuteScalar());
             }
-            // The repositories leave their readers to the finalizer (CheckInDb does the same), and
-            // until it runs they keep a read lock on the file.
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            return revision;
         }
 
         [Fact]
