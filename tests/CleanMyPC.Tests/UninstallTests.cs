@@ -56,8 +56,9 @@ namespace CleanMyPC.Tests
             }
 
             public string Name => InstalledProgramModel.Name;
-            public UninstallLabels Labels { get; }
+            public UninstallLabels Labels { get; set; }
             public IInstalledProgramModel InstalledProgramModel { get; }
+            public bool IsWinStore => false;
         }
 
         private class Win32Probe : UninstallerWin32

@@ -5,6 +5,11 @@ namespace Alvario.Infrastructure.Interfaces
         bool? ShowDialog();
 
         /// <summary>
+        /// Closes the prompt once the user has chosen.
+        /// </summary>
+        void Close();
+
+        /// <summary>
         /// Gets or sets the models available.
         /// </summary>
         /// <value>The available models.</value>

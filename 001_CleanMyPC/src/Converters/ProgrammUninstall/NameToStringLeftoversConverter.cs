@@ -56,9 +56,9 @@ namespace CleanMyPC.Converters.ProgrammUninstall
             // own name.
             switch ( trashType )
             {
-                case TrashType.File:
+                case TrashType.Explorer:
                     return App.CurrentApp.Locale.FoldersAndFiles + countText;
-                case TrashType.RegistryKey:
+                case TrashType.RegistryTrash:
                     return App.CurrentApp.Locale.RegistryItems + countText;
                 case TrashType.DynamicKey:
                 case TrashType.ModifiedKey:
@@ -76,9 +76,9 @@ namespace CleanMyPC.Converters.ProgrammUninstall
         {
             switch ( trashType )
             {
-                case TrashType.File:
+                case TrashType.Explorer:
                     return App.CurrentApp.Locale.FoldersAndFilesDescription;
-                case TrashType.RegistryKey:
+                case TrashType.RegistryTrash:
                     return App.CurrentApp.Locale.RegistryItemsDescription;
                 case TrashType.DynamicKey:
                 case TrashType.ModifiedKey:

@@ -4,6 +4,7 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using Alvario.Infrastructure.Uninstall.Interfaces;
 using Alvario.Modules.Uninstall.ProgramLeftovers;
+using CleanMyPC.MainControls;
 
 namespace CleanMyPC.Converters.ProgrammUninstall
 {
@@ -27,8 +28,8 @@ namespace CleanMyPC.Converters.ProgrammUninstall
                     {
                         // File and registry group rows have no icon; the break leads to the null
                         // return.
-                        case TrashType.File:
-                        case TrashType.RegistryKey:
+                        case TrashType.Explorer:
+                        case TrashType.RegistryTrash:
                             break;
                         // DynamicKey and StorageKey use the same image.
                         case TrashType.DynamicKey:

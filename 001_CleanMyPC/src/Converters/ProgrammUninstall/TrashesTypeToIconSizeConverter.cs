@@ -21,8 +21,8 @@ namespace CleanMyPC.Converters.ProgrammUninstall
                     switch ( treeViewItemModel.TrashType )
                     {
                         // File and registry group rows reserve no icon space.
-                        case TrashType.File:
-                        case TrashType.RegistryKey:
+                        case TrashType.Explorer:
+                        case TrashType.RegistryTrash:
                             return 0d;
                         case TrashType.DynamicKey:
                         case TrashType.ModifiedKey:

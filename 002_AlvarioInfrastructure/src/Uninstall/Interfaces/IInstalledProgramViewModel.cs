@@ -7,8 +7,13 @@ namespace Alvario.Infrastructure.Uninstall.Interfaces
     {
         string Name { get; }
 
-        UninstallLabels Labels { get; }
+        UninstallLabels Labels { get; set; }
 
         IInstalledProgramModel InstalledProgramModel { get; }
+
+        /// <summary>
+        /// True for a Windows Store package.
+        /// </summary>
+        bool IsWinStore { get; }
     }
 }

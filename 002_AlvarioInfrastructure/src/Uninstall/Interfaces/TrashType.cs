@@ -2,7 +2,9 @@ namespace Alvario.Infrastructure.Uninstall.Interfaces
 {
     /// <summary>
     /// Kind of a leftover item: the Explorer and RegistryTrash groups, the files, folders, keys and
-    /// values under them, and the files and directories of a USB drive.
+    /// values under them, the files and directories of a USB drive, the other kinds of leftovers
+    /// the uninstall screen names (DynamicKey, ModifiedKey, StorageKey, SharedDll), and the row of
+    /// an application above its groups (ApplicationParent).
     /// </summary>
     public enum TrashType
     {
@@ -13,6 +15,11 @@ namespace Alvario.Infrastructure.Uninstall.Interfaces
         RegistryKeyTrash,
         RegistryValueTrash,
         File,
-        Directory
+        Directory,
+        DynamicKey,
+        ModifiedKey,
+        StorageKey,
+        SharedDll,
+        ApplicationParent
     }
 }
