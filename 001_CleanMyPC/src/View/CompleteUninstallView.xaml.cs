@@ -32,6 +32,12 @@ namespace CleanMyPC.View
             {
                 ((IMainViewModel)DataContext).ViewCore = (IMainView)this;
             }
+            // The list's right-click on a row goes to the view model, which sets the row's menu.
+            var viewModel = DataContext as CleanMyPC.ViewModel.MainControls.CompleteUninstallViewModel;
+            if (viewModel != null)
+            {
+                View.OnMouseRightUpInvoked += viewModel.View_OnMouseRightUpInvoked;
+            }
         }
     }
 }

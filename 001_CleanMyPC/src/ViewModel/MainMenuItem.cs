@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
+using System.Windows.Shell;
 using Alvario.Infrastructure;
 using CleanMyPC.Interfaces;
 
@@ -42,6 +43,12 @@ namespace CleanMyPC.ViewModel
         private double progressValue;
         private int zIndex;
         private ModuleView moduleViewNavigate;
+        private bool isShowInfoLabel;
+
+        /// <summary>
+        /// Kept as object so this class loads without the WPF assemblies.
+        /// </summary>
+        private object progressState;
 
         public string NameItem
         {
@@ -164,6 +171,32 @@ namespace CleanMyPC.ViewModel
             {
                 progressValue = value;
                 RaisePropertyChanged("ProgressValue");
+            }
+        }
+
+        /// <summary>
+        /// The task bar's progress state while this screen works.
+        /// </summary>
+        public TaskbarItemProgressState ProgressState
+        {
+            get { return progressState is TaskbarItemProgressState ? (TaskbarItemProgressState)progressState : TaskbarItemProgressState.None; }
+            set
+            {
+                progressState = value;
+                RaisePropertyChanged("ProgressState");
+            }
+        }
+
+        /// <summary>
+        /// Whether the screen shows its info label.
+        /// </summary>
+        public bool IsShowInfoLabel
+        {
+            get { return isShowInfoLabel; }
+            set
+            {
+                isShowInfoLabel = value;
+                RaisePropertyChanged("IsShowInfoLabel");
             }
         }
 

@@ -29,7 +29,7 @@ using Alvario.Common.WeakEventHelper;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Base;
 using Alvario.Infrastructure.Interfaces;
-using Alvario.Infrastructure.MessageManager;
+using MessageTypes = Alvario.Infrastructure.MessageManager.MessageTypes;
 using Alvario.Infrastructure.Uninstall.Enums;
 using Alvario.Infrastructure.Uninstall.Interfaces;
 using Alvario.Modules.Uninstall.AvailablePrograms;
@@ -53,7 +53,7 @@ namespace CleanMyPC.ViewModel.MainControls
 		/// </summary>
 		public const string ContextMenuUninstallerCallSource = "Uninstall Context Menu";
 
-		private readonly bool cleaning;
+		private bool cleaning;
 
 		private readonly IUnityContainer container;
 
@@ -667,7 +667,9 @@ namespace CleanMyPC.ViewModel.MainControls
 			};
 			multipleUninstallViewModel.OnApplicationChanged += eventListener.OnEvent;
 			isShowMultipleUninstallView = true;
+			cleaning = true;
 			multipleUninstallView.ShowDialog();
+			cleaning = false;
 			// Checked after the modal dialog closes, so the bug report opens in its place.
 			if (multipleUninstallViewModel.IsError)
 			{
@@ -688,7 +690,7 @@ namespace CleanMyPC.ViewModel.MainControls
 			object[] array = ((IEnumerable)obj).Cast<object>().ToArray();
 			// The argument must be an enumerable with at least two items: item 0 is a file path,
 			// item 1 an event label. A non-string label falls back to "Uninstaller Module".
-			string text = ((!(array[1] is string text2)) ? "Uninstaller Module" : text2);
+			string text = ((array.Length < 2 || !(array[1] is string text2)) ? "Uninstaller Module" : text2);
 			string filePath = array[0] as string;
 			if (string.IsNullOrWhiteSpace(filePath))
 			{
