@@ -13,6 +13,7 @@ using Alvario.Modules.Uninstall.InstalledProgram;
 using Alvario.Modules.Uninstall.MultipleUninstaller;
 using Alvario.Modules.Uninstall.ProgramLeftovers;
 using Microsoft.Win32;
+using SearchHelper.Uninstaller;
 using Unity;
 using Xunit;
 
@@ -191,6 +192,33 @@ namespace CleanMyPC.Tests
             viewModel.CloseCommand.Execute(null);
             Assert.Equal(new List<bool> { false, false, true }, trialAsked);
             Assert.Equal(1, window.Closed);
+        }
+
+        [Fact]
+        public void SingleProgramUninstallerFindsTheLeftoversAndRemovesThoseMarked()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            string folder = AddProgram(" Alpha");
+            ProgramInfo program = ScannerUninstallRegistry.GetUninstallObject(Path.Combine(folder, "bin", "app.dll"));
+            Assert.Equal(name + " Alpha", program.DisplayName);
+            Assert.False(ScannerUninstallRegistry.IsValidUninstallString(program));
+
+            var scanner = new Scanner();
+            scanner.StartScanTrashes(program);
+            var trashes = scanner.UninstallInfo.Trashes;
+            Assert.Equal(5, trashes.Count);
+            Assert.All(trashes, trash => Assert.True(trash.Deleted));
+            Assert.Equal(1, trashes.Sum(trash => trash.Size));
+
+            // The settings key is kept; the rest goes.
+            trashes.Single(trash => trash.DisplayName.EndsWith(@"Software\" + name + " Alpha", StringComparison.OrdinalIgnoreCase)).Deleted = false;
+            var removed = new ManualResetEventSlim();
+            scanner.TrashesRemoved += removed.Set;
+            scanner.StartRemoveTrashes();
+            Assert.True(removed.Wait(TimeSpan.FromMinutes(1)));
+            Assert.False(Directory.Exists(folder));
+            Assert.Null(Registry.LocalMachine.OpenSubKey(UninstallKey + @"\" + name + " Alpha"));
+            Assert.NotNull(Registry.CurrentUser.OpenSubKey(@"Software\" + name + " Alpha"));
         }
     }
 }
