@@ -17,12 +17,13 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
     /// <summary>
     /// Lists the installed programs through the registered IInstalledProgramsExplorer, leaving out
     /// those forbidden to uninstall. The scan runs on a worker thread; the events are raised there
-    /// and the shown list (View) is changed on the thread that created this view model.
+    /// and the shown list (View) is changed on the UI thread (the context of the last refresh
+    /// asked there).
     /// </summary>
     public class AvailableProgramsViewModel : ViewModelBase, IAvailableProgramsViewModel
     {
         private readonly IUnityContainer container;
-        private readonly SynchronizationContext synchronizationContext;
+        private SynchronizationContext synchronizationContext;
         private CancellationTokenSource cancellationTokenSource;
         private bool isBackgraundScanCompleted;
         private int sesionId;
@@ -68,6 +69,12 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
 
         public void Refresh()
         {
+            // The screen may be made before the UI thread has its context; a refresh asked from
+            // a worker keeps the one it has.
+            if (SynchronizationContext.Current != null)
+            {
+                synchronizationContext = SynchronizationContext.Current;
+            }
             Stop();
             var tokenSource = new CancellationTokenSource();
             cancellationTokenSource = tokenSource;

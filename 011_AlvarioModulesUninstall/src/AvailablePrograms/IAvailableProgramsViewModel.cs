@@ -26,7 +26,7 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
         event EventHandler<ScanCompletedEventArgs> UninstallCompleted;
 
         /// <summary>
-        /// The list as shown; changed on the thread that created this view model.
+        /// The list as shown; changed on the UI thread.
         /// </summary>
         ObservableCollection<IInstalledProgramViewModel> View { get; }
 
