@@ -3,14 +3,35 @@ using System.ServiceModel;
 using Alvario.Common.WCF;
 using Alvario.Infrastructure.WCF.ActivationWCF;
 using Common.ActivationNTServiceReference;
+using Common.SingleInstanceServiceReference;
 
 namespace Common.Wcf
 {
     /// <summary>
-    /// Makes the program's clients of the local WCF services.
+    /// Opens clients of the services other copies of the program, and the activation NT service,
+    /// host on this machine.
     /// </summary>
     public static partial class WCFClientHelper
     {
+        /// <summary>
+        /// A connected client of the single-instance service of the copy with this process id, or
+        /// null when that copy hosts none (yet).
+        /// </summary>
+        public static SingleInstanceServiceClient CreateSingleInstanceServiceClient(int processId)
+        {
+            var client = new SingleInstanceServiceClient(WCFHostParameters.GetBinding(),
+                new EndpointAddress(WCFHostParameters.GetAddress(WCFServiceName.SingleInstance, processId.ToString())));
+            try
+            {
+                client.Open();
+                return client;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         /// <summary>
         /// An open client of the activation NT service that calls callback back; null when the
         /// service can't be reached.
