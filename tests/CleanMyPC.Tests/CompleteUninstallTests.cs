@@ -36,12 +36,15 @@ namespace CleanMyPC.Tests
         {
             dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), name)).FullName;
             container.RegisterType<IInstalledProgramsExplorer, InstalledProgramsExplorer>();
+            // The removers take emptied parent keys too; these keep the shared keys from emptying.
+            Registry.LocalMachine.CreateSubKey(UninstallKey + @"\" + name + "Keep").Close();
+            Registry.CurrentUser.CreateSubKey(@"Software\" + name + "Keep").Close();
         }
 
         public void Dispose()
         {
             Directory.Delete(dir, true);
-            foreach (string suffix in new[] { " Alpha", " Beta", "Forbidden" })
+            foreach (string suffix in new[] { " Alpha", " Beta", "Forbidden", "Keep" })
             {
                 Registry.LocalMachine.DeleteSubKeyTree(UninstallKey + @"\" + name + suffix, false);
                 Registry.CurrentUser.DeleteSubKeyTree(@"Software\" + name + suffix, false);
