@@ -52,8 +52,8 @@ namespace CleanMyPC.Converters.ProgrammUninstall
                 countText = "  " + count + " ";
             }
 
-            // File and RegistryKey rows show a localized group label. Key and DLL rows show their
-            // own name.
+            // The files and registry group rows show a localized group label. Key and DLL rows
+            // show their own name.
             switch ( trashType )
             {
                 case TrashType.Explorer:
