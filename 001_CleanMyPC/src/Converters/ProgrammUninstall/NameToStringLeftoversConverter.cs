@@ -52,13 +52,13 @@ namespace CleanMyPC.Converters.ProgrammUninstall
                 countText = "  " + count + " ";
             }
 
-            // File and RegistryKey rows show a localized group label. Key and DLL rows show their
-            // own name.
+            // The files and registry group rows show a localized group label. Key and DLL rows
+            // show their own name.
             switch ( trashType )
             {
-                case TrashType.File:
+                case TrashType.Explorer:
                     return App.CurrentApp.Locale.FoldersAndFiles + countText;
-                case TrashType.RegistryKey:
+                case TrashType.RegistryTrash:
                     return App.CurrentApp.Locale.RegistryItems + countText;
                 case TrashType.DynamicKey:
                 case TrashType.ModifiedKey:
@@ -76,9 +76,9 @@ namespace CleanMyPC.Converters.ProgrammUninstall
         {
             switch ( trashType )
             {
-                case TrashType.File:
+                case TrashType.Explorer:
                     return App.CurrentApp.Locale.FoldersAndFilesDescription;
-                case TrashType.RegistryKey:
+                case TrashType.RegistryTrash:
                     return App.CurrentApp.Locale.RegistryItemsDescription;
                 case TrashType.DynamicKey:
                 case TrashType.ModifiedKey:
