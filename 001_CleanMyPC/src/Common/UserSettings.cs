@@ -262,7 +262,7 @@ namespace CleanMyPC.Common
             PathToSave = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CleanMyPC\Settings.bin";
             PathToXmlBase = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CleanMyPC\programbase.xml";
             PathToTempXmlBase = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CleanMyPC\temp_programbase.xml";
-            PathToXmlAutorun = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CleanMyPC\programbase.xml";
+            PathToXmlAutorun = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CleanMyPC\autorun.xml";
         }
 
         private static UserSettings _current;

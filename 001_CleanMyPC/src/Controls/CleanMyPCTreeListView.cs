@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace CleanMyPC.Controls
+{
+    /// <summary>
+    /// The program's tree of groups and their items (a TreeView), as the screens' views name it.
+    /// </summary>
+    public class CleanMyPCTreeListView : TreeView
+    {
+    }
+}
