@@ -68,15 +68,16 @@ namespace CleanMyPC.ViewModel
         {
             this._buttonCloseCommand = new CommandModel(new Action<object>(this.CloseCommand));
             this._closeWindowCommand = new CommandModel(new Action<object>(this.CloseWindowsCommand));
-            App.CurrentApp.PropertyChanged += CurrentApp_PropertyChanged;
+            ActivationApp.IsActivatedContainer.PropertyChanged += CurrentApp_PropertyChanged;
             // Runs once here, so IsCanClean and the texts are set before any Show call.
             Check();
         }
 
         void CurrentApp_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // Recheck on IsActived only after the dialog has been created at least once.
-            if (e.PropertyName == "IsActived")
+            // Recheck on a change of the licence state only after the dialog has been created at
+            // least once.
+            if (e.PropertyName == "Value")
             {
                 if (this._window != null)
                     Check();
@@ -90,7 +91,7 @@ namespace CleanMyPC.ViewModel
                 TryFreeTextSecond = App.CurrentApp.Locale.TryFreeTextSecond;
                 // If the delegate is missing or has another signature, nothing changes. Any
                 // exception likewise leaves the properties as they were.
-                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>>;
+                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>> ?? Common.UnlockWindowsHelper.Current.TrialCounter;
                 if (ca != null)
                 {
                     // The long is cast unchecked, so values beyond int range wrap.
@@ -237,7 +238,7 @@ namespace CleanMyPC.ViewModel
             try
             {
                 TryFreeTextSecond = App.CurrentApp.Locale.TryFreeTextSecond;
-                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>>;
+                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>> ?? Common.UnlockWindowsHelper.Current.TrialCounter;
                 if (ca != null)
                 {
                     // Below the limit the text is left alone, keeping what Check last set.
@@ -299,7 +300,7 @@ namespace CleanMyPC.ViewModel
             try
             {
                 TryFreeTextSecond = App.CurrentApp.Locale.TryFreeTextSecond;
-                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>>;
+                var ca = ActivationFramework.Current.FindDelegate(7790994) as Func<string, int, Tuple<string, int>> ?? Common.UnlockWindowsHelper.Current.TrialCounter;
                 if (ca != null)
                 {
                     var tt = ca.Invoke("pb2", value);
