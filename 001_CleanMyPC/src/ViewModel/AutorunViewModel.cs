@@ -165,7 +165,7 @@ namespace CleanMyPC.ViewModel
                     {
                         ctx.SetNewWindows(ScreensAnalytics.ActivationAutorun
                             , NameItem
-                            , UniversalActivationStep.Activation
+                            , UniversalActivationStep.First
                             , UniversalActivationType.AutoRuns
                             , UniversalActivationTime.None
                             , 0, element.Value);

@@ -189,7 +189,7 @@ namespace CleanMyPC.ViewModel
                     {
                         ctx.SetNewWindows(ScreensAnalytics.ActivationExtensions
                             , NameItem
-                            , UniversalActivationStep.Activation
+                            , UniversalActivationStep.First
                             , UniversalActivationType.Extensions);
                         installView.Owner = MainWindowHelper.Current.MainShellView;
                         installView.ShowDialog();
