@@ -1,6 +1,9 @@
 using Microsoft.Practices.Unity;
 using Alvario.Infrastructure.Interfaces;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using CleanMyPC.ViewModel;
 
 namespace CleanMyPC.View
 {
@@ -18,6 +21,13 @@ namespace CleanMyPC.View
             if (DataContext is IMainViewModel)
             {
                 ((IMainViewModel)DataContext).ViewCore = this;
+            }
+
+            // Checking or unchecking a record tells the view model, which enables Clean.
+            var viewModel = DataContext as PrivacyGuardViewModel;
+            if (viewModel != null)
+            {
+                lvPrivacyData.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(viewModel.OnUserStateInteraction));
             }
         }
     }

@@ -1,6 +1,9 @@
 using Microsoft.Practices.Unity;
 using Alvario.Infrastructure.Interfaces;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using CleanMyPC.ViewModel;
 
 namespace CleanMyPC.View
 {
@@ -20,6 +23,17 @@ namespace CleanMyPC.View
                 ((IMainViewModel)DataContext).ViewCore = this;
             }
 
+            // The list's keys, right clicks and check boxes go to the view model's handlers.
+            var viewModel = DataContext as ShredderViewModel;
+            if (viewModel != null)
+            {
+                FileList.OnDeleteItemsInvoked += viewModel.CleanMyPCListView_OnDeleteItemsInvoked;
+                FileList.OnMouseRightUpInvoked += viewModel.FileList_MouseRightUpInvoked;
+                FileList.OnEnterItemInvoked += viewModel.CleanMyPCListView_OnEnterItemInvoked;
+                FileList.OnSpaceItemInvoked += viewModel.CleanMyPCListView_OnSpaceItemInvoked;
+                FileList.MouseRightButtonUp += viewModel.FileList_MouseRightButtonUp;
+                FileList.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(viewModel.CheckBox_Checked));
+            }
         }
     }
 }

@@ -16,7 +16,7 @@ using Alvario.Common.RegistryUtilities;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Interfaces;
 using Microsoft.Practices.Unity;
-using SearchHelper.ExtensionModule;
+using SearchHelper.Extensions;
 using SearchHelper.PrivacyFinder;
 #endregion
 
@@ -176,12 +176,17 @@ namespace CleanMyPC.ViewModel
 
         /// <summary>
         /// ShowDialog returns a nullable bool. Both null and false count as a refusal, so this
-        /// returns true only when the user confirms the ForceQuit dialog.
+        /// returns true only when the user confirms the ForceQuit dialog. Raised on the erase's
+        /// worker thread, so the dialog is shown on the UI thread.
         /// </summary>
         public bool privacyController_ProgramsNeedToBeClosed(HolderProgramMonitor monitor)
         {
-            var f = new CleanMyPC.Windows.ForceQuit() { Monitor = monitor, Owner = App.CurrentApp.MainWindow };
-            var result = f.ShowDialog();
+            bool? result = null;
+            DispatcherHelper.Invoke(DispatcherPriority.Normal, () =>
+            {
+                var f = new CleanMyPC.Windows.ForceQuit() { Monitor = monitor, Owner = App.CurrentApp.MainWindow };
+                result = f.ShowDialog();
+            });
 
             if (result != true) return false;
             else return true;
@@ -210,8 +215,8 @@ namespace CleanMyPC.ViewModel
         }
 
         /// <summary>
-        /// Only StartClean receives this token, so cancelling affects an erase in progress. The
-        /// state switch then restores the Clean and Refresh buttons.
+        /// StartScan and StartClean each take the token of a fresh source, so cancelling stops the
+        /// scan or erase in progress. The state switch then restores the Clean and Refresh buttons.
         /// </summary>
         private void StopAction(object o)
         {
@@ -352,11 +357,13 @@ namespace CleanMyPC.ViewModel
 
             IsInProgress = true;
             IsIndeterminate = true;
+            _cancellationTokenSource = new CancellationTokenSource();
+            CancellationToken cancellationToken = _cancellationTokenSource.Token;
 
             Task.Factory.StartNew(
                 () =>
                 {
-                    PrivacyController.StartSearch(true);
+                    PrivacyController.StartSearch(true, cancellationToken);
                     this.ApplyGrayList();
                     this.ProgressValue = 100;
                     this.IsIndeterminate = false;

@@ -535,6 +535,7 @@ namespace CleanMyPC.ViewModel
             {
                 MessageManager.ShowMessage(MessageManager.MessageTypes.INFO_NoItemsInList,
                     MainWindowHelper.Current.MainShellView, App.CurrentApp.Locale.Erase);
+                SetNormal();
                 return;
             }
 
@@ -820,7 +821,7 @@ namespace CleanMyPC.ViewModel
 
         /// <summary>
         /// One protected path rejects the whole batch and nothing is added. Protected files are
-        /// matched by exact lower-case path. Protected folders are matched anywhere in the path,
+        /// matched by whole path, ignoring case. Protected folders are matched anywhere in the path,
         /// ignoring case and taken as given. The folder check in IsFolderEnableToRemove trims a
         /// trailing backslash first.
         /// </summary>
@@ -829,7 +830,7 @@ namespace CleanMyPC.ViewModel
             var forbiddenFiles = new List<string>();
             foreach (string file in files)
             {
-                if (DeleteListInfo.ForbiddenFiles.Contains(file.ToLower()))
+                if (DeleteListInfo.ForbiddenFiles.Contains(file, StringComparer.OrdinalIgnoreCase))
                 {
                     forbiddenFiles.Add(file);
                 }
@@ -1016,8 +1017,8 @@ namespace CleanMyPC.ViewModel
             if (result != DialogResult.OK)
                 return;
 
-            // The chosen path is read by reflection from a property named SelectedItem.
-            var dir = (currentFolderBrowserDialog.GetType().GetProperty("SelectedItem")?.GetValue(currentFolderBrowserDialog, null) as string);
+            // The chosen path is read by reflection from SelectedPath, which both dialogs have.
+            var dir = (currentFolderBrowserDialog.GetType().GetProperty("SelectedPath")?.GetValue(currentFolderBrowserDialog, null) as string);
 
             DirectoryInfo info = null;
             FileInfo[] files = null;

@@ -1,0 +1,12 @@
+namespace CleanMyPC
+{
+    /// <summary>
+    /// What a screen's list is doing.
+    /// </summary>
+    public enum CleanMyPCItemsControlState
+    {
+        Normal,
+        Scanning,
+        Cleaning
+    }
+}
