@@ -1,0 +1,16 @@
+namespace CleanMyPC.Controls
+{
+    /// <summary>
+    /// Where a tool page (or the My Computer slider) is in its scan/clean cycle.
+    /// </summary>
+    public enum CleanMyPCItemsControlState
+    {
+        Normal,
+        Scanning,
+        ScanningPaused,
+        ScanningComplete,
+        Cleaning,
+        CleaningPaused,
+        CleaningComplete
+    }
+}
