@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace CleanMyPC.Controls
 {
     /// <summary>
-    /// A label of the program's pages.
+    /// A text label of the program's windows (a Label).
     /// </summary>
     public class CleanMyPCLabel : Label
     {
