@@ -78,8 +78,8 @@ namespace SearchHelper
         }
 
         /// <summary>
-        /// The scanner of the category named name, or null when the rules have no section for it
-        /// or My Computer has no such child.
+        /// The scanner of the category named name (of all categories for My Computer's own name),
+        /// or null when the rules have no section for it or My Computer has no such child.
         /// </summary>
         public SpecificScanner GetScanner(string name)
         {
@@ -88,10 +88,16 @@ namespace SearchHelper
             if (programBase == null || programBase.Sections == null || myComputer == null)
                 return null;
 
-            List<XmlSection> sections = programBase.Sections.FindAll(section => section.Scanner == name);
             ResultInfo target = null;
-            // The tree belongs to the thread that made it.
-            myComputer.Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() => target = myComputer.Find(name)));
+            bool wholeComputer = false;
+            // The tree belongs to the thread that made it. My Computer's own name scans every
+            // category.
+            myComputer.Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+            {
+                wholeComputer = myComputer.Name == name;
+                target = wholeComputer ? myComputer : myComputer.Find(name);
+            }));
+            List<XmlSection> sections = wholeComputer ? programBase.Sections : programBase.Sections.FindAll(section => section.Scanner == name);
             if (sections.Count == 0 || target == null)
                 return null;
             return new SpecificScanner(sections, target);

@@ -87,7 +87,8 @@ namespace SearchHelper
                 OnTreeThread(() =>
                 {
                     if (_stopped || files.Count == 0) return;
-                    ResultInfo node = _target.FindOrCreate(section.Name);
+                    // A scan of all My Computer puts each section under its category.
+                    ResultInfo node = _target.FindOrCreate(section.Scanner == _target.Name ? section.Name : section.Scanner + "|" + section.Name);
                     if (section.Exe != null) node.ExeFile = section.Exe;
                     foreach (FileInfo file in files)
                     {

@@ -22,5 +22,20 @@ namespace CleanMyPC.Common
             AnalyticsTracker.Current.SendEvent(screen, CategoryAnalytics.Sharing, ActionAnalytics.Twitter);
             return HelpfulClass.SafeStartBrowserLink(TdsLinks.GetLink("twitter"));
         }
+
+        /// <summary>
+        /// The share buttons after a clean: the page that posts how much the last clean removed.
+        /// </summary>
+        public static bool TweetResultForLastTimeCleaned()
+        {
+            AnalyticsTracker.Current.SendEvent(ScreensAnalytics.None, CategoryAnalytics.Sharing, ActionAnalytics.Twitter);
+            return HelpfulClass.SafeStartBrowserLink(TdsLinks.GetLink("tweet", "size", UserSettings.Current.LastTimeCleaned.ToString()));
+        }
+
+        public static bool FacebookShareForLastTimeCleaned()
+        {
+            AnalyticsTracker.Current.SendEvent(ScreensAnalytics.None, CategoryAnalytics.Sharing, ActionAnalytics.Facebook);
+            return HelpfulClass.SafeStartBrowserLink(TdsLinks.GetLink("facebook_share", "size", UserSettings.Current.LastTimeCleaned.ToString()));
+        }
     }
 }

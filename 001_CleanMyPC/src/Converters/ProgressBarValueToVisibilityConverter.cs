@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
-namespace CleanMyPC.Converters
+namespace CleanMyPC.Controls
 {
     /// <summary>
     /// Shown while the progress (0 to 100) has not reached 100, that is while a scan was left

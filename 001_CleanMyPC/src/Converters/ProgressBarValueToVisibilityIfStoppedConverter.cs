@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
-namespace CleanMyPC.Converters
+namespace CleanMyPC.Controls
 {
     /// <summary>
     /// values[0] the progress (0 to 100), values[1] whether the scan was started by the user:

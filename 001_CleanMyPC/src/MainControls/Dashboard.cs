@@ -34,6 +34,10 @@ namespace CleanMyPC.MainControls
         /// </summary>
         public void HideMonitorTips(bool itIsSafeTip, bool tweetFeedTip, bool activationTip)
         {
+            if (itIsSafeTip && ItIsSafeMonitorTip != null)
+                ItIsSafeMonitorTip.Visibility = Visibility.Collapsed;
+            if (tweetFeedTip && TweetFeedMonitorTip != null)
+                TweetFeedMonitorTip.Visibility = Visibility.Collapsed;
             if (activationTip && AfterCleanActivationMonitorTip != null)
                 AfterCleanActivationMonitorTip.Visibility = Visibility.Collapsed;
         }

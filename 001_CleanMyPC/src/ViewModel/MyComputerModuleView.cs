@@ -1,11 +1,17 @@
 namespace CleanMyPC.ViewModel
 {
     /// <summary>
-    /// The part of the My Computer screen its view shows. Minimal form: the one the special
-    /// offer's banners are hidden for.
+    /// The part of the My Computer screen its view shows: the welcome, a scan or clean in
+    /// progress, a finished scan or clean, or the found items (ShowDetailsView, for which the
+    /// special offer's banners are hidden).
     /// </summary>
     public enum MyComputerModuleView
     {
-        ShowDetailsView
+        ShowDetailsView,
+        WelcomeView,
+        ProgressScanView,
+        ScanCompletedView,
+        ProgressCleanView,
+        CleanCompletedView
     }
 }
