@@ -416,9 +416,10 @@ namespace CleanMyPC.Controls
 						// Cleaning starts from the monitor's end event once listed programs are no
 						// longer running. The ForceQuit dialog is shown modally only when some of
 						// them are running at start.
+						// The monitor tells from its own thread.
 						monitor.MonitoringEnded += delegate
 						{
-							StartCleanInternal(returnedSize);
+							Dispatcher.BeginInvoke((ThreadStart)(() => StartCleanInternal(returnedSize)));
 						};
 
 						monitor.Start(1000);

@@ -131,7 +131,7 @@ namespace CleanMyPC.MainControls
                                          IsEnabled = false
                                      }
                          };
-            bs.StopButtonProvider.ChangeBindingPath("MainWindow.Element.Cleaners.Count");
+            bs.StopButtonProvider.ChangeBindingPath("StopScan");
 
             bs.StartButtonProvider.ButtonClicked += StartButtonProvider_ButtonClicked;
             bs.StopButtonProvider.ButtonClicked += StopButtonProvider_ButtonClicked;
@@ -215,6 +215,8 @@ namespace CleanMyPC.MainControls
             if (cl != null && ri != null)
             {
                 cl.MenuItem.CheckBox.SetBinding(ToggleButton.IsCheckedProperty, new Binding { Source = ri, Path = new PropertyPath("Delete") });
+                // The tree carries the cleaner's state, which the bindings below read.
+                BindingOperations.SetBinding(ri, ResultInfo.StateProperty, new Binding { Source = cl, Path = new PropertyPath("State") });
 
                 // Set binding for Clean button
                 MultiBinding mb = new MultiBinding();
@@ -224,10 +226,10 @@ namespace CleanMyPC.MainControls
         
                 mb.Bindings.Add(new Binding {Source = ri, Path = new PropertyPath("State")});
                 mb.Bindings.Add(new Binding {Source = ri, Path = new PropertyPath("Delete")});
-                mb.Bindings.Add(new Binding {Source = cl, Path = new PropertyPath("SelectedSize")});
+                mb.Bindings.Add(new Binding {Source = ri, Path = new PropertyPath("SelectedSize")});
                 // The Clean button also depends on the dashboard slider's state, so
                 // Dashboard.Current must exist when TargetResultInfo is set.
-                mb.Bindings.Add(new Binding {Source = Dashboard.Current.Slider, Path = new PropertyPath("State")});
+                mb.Bindings.Add(new Binding {Source = Dashboard.Current.Slider, Path = new PropertyPath("MasterState")});
             
                 BindingOperations.SetBinding(cl.ButtonsState.CleanButtonProvider, ButtonStateProvider.IsEnabledProperty, mb);
                 BindingOperations.SetBinding(cl.ButtonsState.CleanButtonProvider, ButtonStateProvider.VisibilityProperty,
@@ -470,7 +472,7 @@ namespace CleanMyPC.MainControls
                         HolderProgramMonitor monitor = new HolderProgramMonitor(extensions);
                         // When any holder is matched, cleaning starts only from MonitoringEnded,
                         // whether or not the ForceQuit dialog is shown.
-                        monitor.MonitoringEnded += () => this.DoStartClean(returnedSize);
+                        monitor.MonitoringEnded += () => Dispatcher.BeginInvoke((ThreadStart)(() => this.DoStartClean(returnedSize)));
                         monitor.Start(1000);
                         if (monitor.RunningHolders.Count > 0)
                         {
@@ -677,7 +679,9 @@ namespace CleanMyPC.MainControls
 
                 // The exclusions from the current tree are saved before the children are cleared.
                 // ApplyGrayList in ScanEnded then unchecks the same items in the new results.
-                CreateGrayList(TargetResultInfo, true);
+                // A scan the dashboard starts comes after it checked everything, so nothing
+                // unchecked is left to save: the gray list saved before the last clean stands.
+                if (selfControlled) CreateGrayList(TargetResultInfo, true);
                 TargetResultInfo.ClearChildren();
 
 
@@ -1118,14 +1122,16 @@ namespace CleanMyPC.MainControls
             return b;
         }
 
+        private CleanMyPCTreeListView _contextMenuTree;
+
         private void miRemoveFromList_Click(object sender, RoutedEventArgs e)
         {
-            CleanersContentView.DoDeleteOrBlackList(true);
+            _contextMenuTree.DoDeleteOrBlackList(true);
         }
 
         private void miAddToBlackList_Click(object sender, RoutedEventArgs e)
         {
-            CleanersContentView.DoDeleteOrBlackList(false);
+            _contextMenuTree.DoDeleteOrBlackList(false);
         }
 
         private void TopMostCheckBox_Loaded(object sender, RoutedEventArgs e)
@@ -1242,7 +1248,7 @@ namespace CleanMyPC.MainControls
             MenuItem.BottomLabel.SetBinding(ContentControl.ContentProperty, mb);
         }
 
-        private void CleanersContentView_DeleteItemsInvoked(object sender, CleanMyPCTreeListView.DeleteEventArgs e)
+        internal void CleanersContentView_DeleteItemsInvoked(object sender, CleanMyPCTreeListView.DeleteEventArgs e)
         {
             var treeView = sender as CleanMyPCTreeListView;
 
@@ -1330,7 +1336,7 @@ namespace CleanMyPC.MainControls
             }
         }
 
-        private void CleanersContentView_EnterItemInvoked(CleanMyPCTreeListView treeView)
+        internal void CleanersContentView_EnterItemInvoked(CleanMyPCTreeListView treeView)
         {
             CleanMyPCTreeListViewItem lblockToChange = treeView.SelectedItems[0];
             // The converter is called directly with parameter true to decide what Enter opens. It
@@ -1358,9 +1364,11 @@ namespace CleanMyPC.MainControls
             }
         }
 
-        private void CleanersContentView_MouseRightUpItemInvoked(object sender, CleanMyPCTreeListView.ItemMouseUpEventArgs e)
+        internal void CleanersContentView_MouseRightUpItemInvoked(object sender, CleanMyPCTreeListView.ItemMouseUpEventArgs e)
         {
             var treeView = sender as CleanMyPCTreeListView;
+            // The menu's remove items act on the tree it opens on (the My Computer screen's).
+            _contextMenuTree = treeView;
 
             if (treeView.SelectedItems.Count > 0)
             {

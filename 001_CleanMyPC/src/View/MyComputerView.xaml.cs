@@ -1,6 +1,9 @@
 using Microsoft.Practices.Unity;
 using Alvario.Infrastructure.Interfaces;
 using System.Windows.Controls;
+using CleanMyPC.Controls;
+using CleanMyPC.MainControls;
+using CleanMyPC.ViewModel;
 
 namespace CleanMyPC.View
 {
@@ -19,6 +22,29 @@ namespace CleanMyPC.View
             {
                 ((IMainViewModel)DataContext).ViewCore = this;
             }
+        }
+
+        /// <summary>
+        /// The results tree's keys and menu are the junk cleaner's (check, remove, ignore list).
+        /// </summary>
+        private Cleaner Cleaner
+        {
+            get { return ((MyComputerViewModel)DataContext).Dashboard.ChildCleaner; }
+        }
+
+        private void CleanersContentView_DeleteItemsInvoked(object sender, CleanMyPCTreeListView.DeleteEventArgs e)
+        {
+            Cleaner.CleanersContentView_DeleteItemsInvoked(sender, e);
+        }
+
+        private void CleanersContentView_EnterItemInvoked(CleanMyPCTreeListView treeView)
+        {
+            Cleaner.CleanersContentView_EnterItemInvoked(treeView);
+        }
+
+        private void CleanersContentView_MouseRightUpItemInvoked(object sender, CleanMyPCTreeListView.ItemMouseUpEventArgs e)
+        {
+            Cleaner.CleanersContentView_MouseRightUpItemInvoked(sender, e);
         }
     }
 }

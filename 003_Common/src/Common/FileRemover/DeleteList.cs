@@ -358,7 +358,7 @@ namespace Common.FileRemover
                 string pat1 = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+";
 
                 string file = FileName;
-                file = Regex.Replace(file, pat0, pat1);
+                file = Regex.Replace(file, pat0, m => Regex.Match(m.Value, pat1).Value);
                 file = file.Replace(@"\\", @"\");
 
                 FileInfo onlyFile = new FileInfo(file);
@@ -411,7 +411,7 @@ namespace Common.FileRemover
                     string pat1 = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+";
 
                     string file = path;
-                    file = Regex.Replace(file, pat0, pat1);
+                    file = Regex.Replace(file, pat0, m => Regex.Match(m.Value, pat1).Value);
                     file = file.Replace(@"\\", @"\");
 
 
