@@ -679,9 +679,7 @@ namespace CleanMyPC.MainControls
 
                 // The exclusions from the current tree are saved before the children are cleared.
                 // ApplyGrayList in ScanEnded then unchecks the same items in the new results.
-                // A scan the dashboard starts comes after it checked everything, so nothing
-                // unchecked is left to save: the gray list saved before the last clean stands.
-                if (selfControlled) CreateGrayList(TargetResultInfo, true);
+                CreateGrayList(TargetResultInfo, true);
                 TargetResultInfo.ClearChildren();
 
 

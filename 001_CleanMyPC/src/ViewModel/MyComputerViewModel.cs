@@ -20,10 +20,10 @@ namespace CleanMyPC.ViewModel
 {
     /// <summary>
     /// The My Computer screen: scans all My Computer for junk with the rules file and cleans the
-    /// checked items. It runs the junk cleaner's own controls: the dashboard's slider drives the
-    /// scan and clean of its cleaner, whose results are the My Computer tree (one category per
-    /// scanner of the rules), and this view model shows the part of the view the slider's state
-    /// calls for.
+    /// checked items. It runs the junk cleaner's own controls: it presses the buttons of the
+    /// dashboard's cleaner, whose results are the My Computer tree (one category per scanner of
+    /// the rules); the dashboard's slider follows that cleaner, and this view model shows the
+    /// part of the view the slider's state calls for.
     /// </summary>
     internal sealed class MyComputerViewModel : MainMenuItem, IMyComputerViewModel
     {
@@ -122,7 +122,7 @@ namespace CleanMyPC.ViewModel
 
             MainFunctionalButton = new FunctionalButtonViewModel();
             MainFunctionalButton.ScanAction = o => StartScan();
-            MainFunctionalButton.StopAction = o => dashboard.Slider.Stop();
+            MainFunctionalButton.StopAction = o => Stop();
             MainFunctionalButton.CleanAction = o => Clean();
             MainFunctionalButton.SetDefaultScan();
 
@@ -196,10 +196,22 @@ namespace CleanMyPC.ViewModel
         public ICommand BuyCommand { get; private set; }
 
         /// <summary>
-        /// Starts a new scan of all My Computer unless a scan or a clean runs.
+        /// Starts a new scan of all My Computer unless a scan or a clean runs. The slider follows
+        /// the cleaner once the view has loaded it, so a scan asked for before waits for that.
         /// </summary>
         private void StartScan()
         {
+            if (!dashboard.Slider.IsLoaded)
+            {
+                RoutedEventHandler loaded = null;
+                loaded = (s, e) =>
+                {
+                    dashboard.Slider.Loaded -= loaded;
+                    StartScan();
+                };
+                dashboard.Slider.Loaded += loaded;
+                return;
+            }
             var state = dashboard.Slider.MasterState;
             if (state == CleanMyPCItemsControlState.Scanning || state == CleanMyPCItemsControlState.Cleaning)
             {
@@ -212,22 +224,30 @@ namespace CleanMyPC.ViewModel
             IsSuggestView = false;
             ScanningPath = string.Empty;
             dashboard.SetCurrentViewType(Dashboard.ViewType.DashBoard);
-            dashboard.Slider.TryStartScan();
+            dashboard.ChildCleaner.ButtonsState.StartButtonProvider.RaiseClickEvent(this, new RoutedEventArgs());
         }
 
         /// <summary>
-        /// Cleans the checked items. A copy that is not activated cleans only within its trial
-        /// quota; past it the unlock window is shown instead.
+        /// The cleaner's Clean button: a copy that is not activated cleans only within its trial
+        /// quota (past it the unlock window is shown instead).
         /// </summary>
         private void Clean()
         {
-            if (!ActivationApp.IsActivated && !UnlockWindowsHelper.Current.CanClean())
-            {
-                UnlockWindowsHelper.Current.ShowBeforeClean();
-                return;
-            }
             dashboard.HideMonitorTips(false, false, true);
-            dashboard.Slider.StartClean();
+            dashboard.ChildCleaner.ButtonsState.CleanButtonProvider.RaiseClickEvent(this, new RoutedEventArgs());
+        }
+
+        /// <summary>
+        /// Stops the scan (the cleaner's Stop button) or the clean (its Clean button, which stops
+        /// a running clean).
+        /// </summary>
+        private void Stop()
+        {
+            var buttons = dashboard.ChildCleaner.ButtonsState;
+            if (dashboard.ChildCleaner.ScanningState == CleanMyPCItemsControlState.Cleaning)
+                buttons.CleanButtonProvider.RaiseClickEvent(this, new RoutedEventArgs());
+            else
+                buttons.StopButtonProvider.RaiseClickEvent(this, new RoutedEventArgs());
         }
 
         private void ShowDetails()
