@@ -1,57 +1,57 @@
 using System;
 using System.Diagnostics;
+using System.Threading;
 using System.Windows;
-using Alvario.Infrastructure.Base;
 using SearchHelper.Extensions;
 
 namespace CleanMyPC.Windows
 {
     /// <summary>
-    /// Asks the user to close the programs that hold what is to be cleaned. It shows the running
-    /// ones of the monitor it is given and closes by itself (DialogResult true) once the monitor
-    /// finds none running; Force Quit ends their processes, Cancel closes it with false.
+    /// Asks the user to close the programs that hold files about to be cleaned (the monitor's
+    /// running holders). It closes with true once none of them runs any more; Force quit ends
+    /// them, Cancel closes with false.
     /// </summary>
-    public partial class ForceQuit : CleanMyPcWindowBase
+    public partial class ForceQuit : Window
     {
+        private HolderProgramMonitor monitor;
+        private bool ended;
+
         public ForceQuit()
         {
             InitializeComponent();
         }
 
-        /// <summary>
-        /// The started monitor of the programs to be closed.
-        /// </summary>
-        public HolderProgramMonitor Monitor { get; set; }
-
-        private void ForceQuit_OnLoaded(object sender, RoutedEventArgs e)
+        public HolderProgramMonitor Monitor
         {
-            HoldersList.ItemsSource = Monitor.RunningHolders;
-            Monitor.MonitoringEnded += Monitor_MonitoringEnded;
-            // The monitor may have ended before the window was shown.
-            if (Monitor.RunningHolders.Count == 0)
-                Monitor_MonitoringEnded();
-        }
-
-        private void ForceQuit_OnClosed(object sender, EventArgs e)
-        {
-            Monitor.MonitoringEnded -= Monitor_MonitoringEnded;
-        }
-
-        /// <summary>
-        /// Raised on the monitor's timer thread.
-        /// </summary>
-        private void Monitor_MonitoringEnded()
-        {
-            Dispatcher.BeginInvoke(new Action(() =>
+            get { return monitor; }
+            set
             {
-                if (IsVisible)
-                    DialogResult = true;
-            }));
+                monitor = value;
+                // The monitor tells from its own thread.
+                monitor.MonitoringEnded += () => Dispatcher.BeginInvoke((ThreadStart)Ended);
+            }
         }
 
-        private void ForceQuitButton_OnClick(object sender, RoutedEventArgs e)
+        private void Ended()
         {
-            foreach (ExtensionHolder holder in Monitor.RunningHolders)
+            ended = true;
+            if (IsLoaded)
+                DialogResult = true;
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (ended)
+            {
+                DialogResult = true;
+                return;
+            }
+            ProgramsList.ItemsSource = monitor.RunningHolders;
+        }
+
+        private void QuitButton_Click(object sender, RoutedEventArgs e)
+        {
+            foreach (ExtensionHolder holder in monitor.RunningHolders)
             {
                 foreach (Process process in Process.GetProcessesByName(holder.ProcessName))
                 {

@@ -1,12 +1,16 @@
 namespace CleanMyPC
 {
     /// <summary>
-    /// What a screen's list is doing.
+    /// Where a tool page (or the My Computer slider) is in its scan/clean cycle.
     /// </summary>
     public enum CleanMyPCItemsControlState
     {
         Normal,
         Scanning,
-        Cleaning
+        ScanningPaused,
+        ScanningComplete,
+        Cleaning,
+        CleaningPaused,
+        CleaningComplete
     }
 }

@@ -6,7 +6,7 @@ using System.Windows.Data;
 namespace CleanMyPC.Converters
 {
     /// <summary>
-    /// Collapsed for true, Visible otherwise.
+    /// True hides (Collapsed), anything else shows.
     /// </summary>
     public class BoolToVisibilityInvertedConverter : IValueConverter
     {
@@ -17,7 +17,7 @@ namespace CleanMyPC.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            return value is Visibility && (Visibility)value != Visibility.Visible;
         }
     }
 }

@@ -1,22 +1,22 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using CleanMyPC.Common;
 
 namespace CleanMyPC.Converters
 {
     /// <summary>
-    /// The left menu's size text for a list the user picks from: values are the selected size and
-    /// the whole size in bytes, shown as "selected of whole".
+    /// The line under a left-menu entry that lists what the user picked: values[0] the selected
+    /// size, values[1] the whole size, e.g. "Selected 2 MB of 5 MB".
     /// </summary>
     public class LeftMenuSizeToStringInvertedConverter : IMultiValueConverter
     {
-        private static readonly SizeToStringConverter SizeConverter = new SizeToStringConverter();
-
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            return string.Format("{0} {1} {2}", SizeConverter.Convert(values[0], targetType, parameter, culture),
-                Locale.Current.Of ?? "of", SizeConverter.Convert(values[1], targetType, parameter, culture));
+            var size = new SizeToStringConverter();
+            var locale = App.CurrentApp.Locale;
+            return string.Format("{0} {1} {2} {3}", locale.Selected ?? "Selected",
+                size.Convert(values[0], typeof(string), null, culture), locale.Of ?? "of",
+                size.Convert(values[1], typeof(string), null, culture));
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 namespace Common.VirtualMachine
 {
     /// <summary>
-    /// Paths the secure erase must leave alone on the machine the program runs on, on top of the
-    /// system's own (DeleteListInfo). The base holds the restrictions of an ordinary machine,
-    /// which adds none.
+    /// The extra places secure erase must not touch on the machine the program runs on
+    /// (DeleteListInfo adds them to its forbidden lists). A plain machine adds none.
     /// </summary>
     public class VirtualMachineRestrictionsBase
     {
@@ -18,27 +17,21 @@ namespace Common.VirtualMachine
             SecureEraseForbiddenFiles = new List<string>();
         }
 
-        /// <summary>
-        /// The restrictions of this machine.
-        /// </summary>
         public static VirtualMachineRestrictionsBase Current
         {
             get { return current; }
         }
 
         /// <summary>
-        /// Folders that may not be erased themselves (whole-path match).
+        /// Folders that may not be erased themselves.
         /// </summary>
         public List<string> SecureEraseForbiddenDirectories { get; private set; }
 
         /// <summary>
-        /// Folders nothing inside of may be erased (matched anywhere in a path).
+        /// Folders nothing inside may be erased.
         /// </summary>
         public List<string> SecureEraseForbiddenDirectoriesToDeleteIn { get; private set; }
 
-        /// <summary>
-        /// Files that may not be erased (whole-path match).
-        /// </summary>
         public List<string> SecureEraseForbiddenFiles { get; private set; }
     }
 }
