@@ -3,9 +3,12 @@
 set -uo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-dotnet build tests/CleanMyPC.Tests/CleanMyPC.Tests.csproj -nologo -v q 2>&1 | grep -E "error|Warn|Error" | grep -v "^\s*0 " || true
+BUILD_LOG=$(mktemp)
+if ! dotnet build tests/CleanMyPC.Tests/CleanMyPC.Tests.csproj -nologo -v q > "$BUILD_LOG" 2>&1; then
+  grep -E " error " "$BUILD_LOG" | sort -u
+  echo "build failed"; echo "0 passed, 1 failed"; exit 1
+fi
 DLL=tests/CleanMyPC.Tests/bin/Debug/net48/CleanMyPC.Tests.dll
-[ -f "$DLL" ] || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 OUT=$(mktemp)
 mono "$RUNNER" "$DLL" -noappdomain -parallel none "$@" 2>&1 | tee "$OUT"

@@ -17,6 +17,7 @@ using AutorunViewModel = CleanMyPC.ViewModel.AutorunViewModel;
 using CleanMyPC.Interfaces;
 using Alvario.Infrastructure.Uninstall.Interfaces;
 using Alvario.Modules.Uninstall.Explorer;
+using Alvario.Modules.Uninstall.AvailablePrograms;
 
 namespace CleanMyPC
 {
@@ -59,6 +60,7 @@ namespace CleanMyPC
       // The uninstall screen and the light explorer resolve the installed-programs explorer.
       container.RegisterType<IInstalledProgramsExplorer, InstalledProgramsExplorer>();
       container.RegisterType<ICommonInstalledProgramsExplorer, InstalledProgramsExplorer>();
+      container.RegisterType<IAvailableProgramsViewModel, AvailableProgramsViewModel>();
       // This later registration replaces the transient ISettingsService mapping above, so
       // SettingsService resolves as one shared instance. It must stay after that line, or the
       // transient mapping would win.

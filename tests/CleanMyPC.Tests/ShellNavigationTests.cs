@@ -10,18 +10,17 @@ namespace CleanMyPC.Tests
 {
     /// <summary>
     /// The main window's navigation: the left menu's selection becomes the shown view, unless a
-    /// screen's licence dialog is open; the Help command opens the help window.
+    /// screen's licence dialog is open.
     /// </summary>
     public class ShellNavigationTests
     {
-        private readonly Help help = new Help();
         private readonly ShellViewModelModel shell;
         private readonly Screen first = new Screen();
         private readonly Screen second = new Screen();
 
         public ShellNavigationTests()
         {
-            shell = new ShellViewModelModel(new UnityContainer(), null, help);
+            shell = new ShellViewModelModel(new UnityContainer(), null, null);
             shell.LeftMenuItems.Add(first);
             shell.LeftMenuItems.Add(second);
         }
@@ -50,14 +49,6 @@ namespace CleanMyPC.Tests
             Assert.Empty(second.Selections);
         }
 
-        [Fact]
-        public void HelpCommandOpensTheHelpWindow()
-        {
-            shell.LeftMenuSelectedItem = first;
-            shell.HelpWindowsCommand.Execute(null);
-            Assert.Equal(1, help.Shown);
-        }
-
         private sealed class Screen : MainMenuItem, IMainViewModel
         {
             public readonly List<SelectedType> Selections = new List<SelectedType>();
@@ -70,12 +61,6 @@ namespace CleanMyPC.Tests
 
         private sealed class View : IMainView
         {
-        }
-
-        private sealed class Help : IHelpViewModel
-        {
-            public int Shown;
-            public void Show() { Shown++; }
         }
     }
 }

@@ -38,6 +38,7 @@ namespace CleanMyPC.Controls
         {
             ItemHeight = double.NaN;
             CanCheckUncheck = true;
+            CanDeleteFromList = true;
         }
 
         /// <summary>
@@ -63,6 +64,11 @@ namespace CleanMyPC.Controls
         public double ItemHeight { get; set; }
 
         public bool CanCheckUncheck { get; set; }
+
+        /// <summary>
+        /// Whether the Delete key hands the selected rows to OnDeleteItemsInvoked.
+        /// </summary>
+        public bool CanDeleteFromList { get; set; }
 
         /// <summary>
         /// The columns of the list's grid view (made on first use).
@@ -116,7 +122,7 @@ namespace CleanMyPC.Controls
             {
                 case Key.Delete:
                     var handler = OnDeleteItemsInvoked;
-                    if (handler != null)
+                    if (handler != null && CanDeleteFromList)
                     {
                         handler(this, new DeleteEventArgs(SelectedItems.Cast<object>()
                             .Select(item => ItemContainerGenerator.ContainerFromItem(item) as CleanMyPCListViewItem)

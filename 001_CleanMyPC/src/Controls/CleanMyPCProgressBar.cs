@@ -33,6 +33,15 @@ namespace CleanMyPC.Controls
             }
         }
 
+        /// <summary>
+        /// Shows a running bar while the amount of work is not known.
+        /// </summary>
+        public bool IndefiniteProgress
+        {
+            get { return IsIndeterminate; }
+            set { IsIndeterminate = value; }
+        }
+
         public bool IsBoundToTaskbar
         {
             get { return isBoundToTaskbar; }

@@ -12,7 +12,7 @@ using Alvario.Infrastructure.Interfaces;
 
 namespace CleanMyPC.View
 {
-    public partial class ShellView : Window
+    public partial class ShellView : MainWindow
     {
         /// <summary>
         /// Builds no content and sets no DataContext; only the container overload below initializes
