@@ -74,6 +74,7 @@ namespace CleanMyPC
                 ShowSplash(ref closeSplash);
 
                 var container = new UnityContainer();
+                RegisterShellModule(container);
                 RegisterModules(container);
                 RunModules(container);
                 settings.DebugModeOperation = container.Resolve<IDebugModeOperation>();
@@ -150,11 +151,11 @@ namespace CleanMyPC
         }
 
         /// <summary>
-        /// Registers the shell's classes and the four modules' in the container.
+        /// Registers the four modules' classes in the container (the shell's come first, from
+        /// ShellModule).
         /// </summary>
         internal static void RegisterModules(IUnityContainer container)
         {
-            RegisterShellModule(container);
             new LoggingContainer().Register(container);
             new DebugModeContainer().Register(container);
             new LanguageContainer().Register(container);
