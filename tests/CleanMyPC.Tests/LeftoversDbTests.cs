@@ -26,13 +26,10 @@ namespace CleanMyPC.Tests
 
         private static int Revision(string path)
         {
-            // Read with a reader that is closed here: the repositories leave theirs to the
-            // finalizer, and until it runs they keep a read lock on the file.
             using (var db = Connect(path))
             {
                 db.Open();
-                using (var command = new SQLiteCommand("select revision from uns_leftoverdb", db))
-                    return Convert.ToInt32(command.ExecuteScalar());
+                return new LeftoverDbRepository(db).GetAll().Single().Revision;
             }
         }
 

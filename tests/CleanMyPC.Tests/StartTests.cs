@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Transactions;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Infrastructure.Language;
@@ -98,6 +99,9 @@ namespace CleanMyPC.Tests
             }
 
             Assert.Null(WCFClientHelper.CreateSingleInstanceServiceClient(id));
+            // Mono's TCP channels open a TransactionScope they never dispose: its transaction stays
+            // this thread's ambient one, and SQLite connections later opened here would enlist in it.
+            Transaction.Current = null;
         }
 
         /// <summary>
