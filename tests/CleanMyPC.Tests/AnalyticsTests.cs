@@ -35,7 +35,9 @@ namespace CleanMyPC.Tests
             new AnalyticsContainer().Register(container);
             Operation = container.Resolve<IAnalyticsOperation>();
             Operation.Initialize();
-            Operation.Run();
+            // What Run() does first; Run() itself starts the first-launch send, which is left to
+            // that send's test so that no second timer sends alongside it.
+            AnalyticsTracker.Current.AnalyticsOperation = Operation;
         }
 
         public void Dispose()
@@ -155,7 +157,9 @@ namespace CleanMyPC.Tests
                 Assert.Equal(AnalyticsConverter.Current.Cid, properties["cid"]);
                 Assert.Contains(((IEnumerable)properties["appInfo"]).Cast<IDictionary>(), a => (string)a["Name"] == "Analytics Test App");
                 // The send is stamped (right after the post returns), so the next launches wait 30 days.
-                for (int i = 0; i < 50 && AnalyticsController.CheckSendAppStatistic(); i++)
+                // Until then the key is read without closing it: in Mono's registry a Close drops the
+                // key for every thread that has it open, and the stamp being written would be lost.
+                for (int i = 0; i < 50 && Registry.LocalMachine.OpenSubKey(AppKey).GetValue("FirstLaunch") == null; i++)
                     System.Threading.Thread.Sleep(100);
                 Assert.False(AnalyticsController.CheckSendAppStatistic());
             }
