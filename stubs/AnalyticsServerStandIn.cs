@@ -115,9 +115,16 @@ namespace CleanMyPC.Stubs
                     Monitor.PulseAll(_hits);
                 }
                 byte[] answer = Encoding.ASCII.GetBytes("1");
-                context.Response.ContentLength64 = answer.Length;
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.ContentLength64 = answer.Length;
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // Disposed while answering the last hit a test waited for: nobody is left to answer.
+                }
             }
         }
 
