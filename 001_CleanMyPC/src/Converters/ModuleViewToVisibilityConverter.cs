@@ -7,7 +7,8 @@ namespace CleanMyPC.Converters
 {
     /// <summary>
     /// Shows a part of a screen while the view model's ModuleViewNavigate is the part named by
-    /// the parameter (TutorialView, MainView or CompletedView).
+    /// the parameter (TutorialView, MainView or CompletedView); the My Computer screen's
+    /// MyComputerModuleView parts (WelcomeView, ...) the same way.
     /// </summary>
     public class ModuleViewToVisibilityConverter : IValueConverter
     {
