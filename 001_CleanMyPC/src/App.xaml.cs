@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -16,7 +15,7 @@ namespace CleanMyPC
     /// later start hands over through the single-instance service. Program.Main creates and runs
     /// it; the licence state is ActivationApp's.
     /// </summary>
-    public partial class App : Application, INotifyPropertyChanged
+    public partial class App : Application
     {
         public App()
         {
@@ -62,17 +61,6 @@ namespace CleanMyPC
         public string this[string key]
         {
             get { return Locale.Current[key]; }
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public void RaisePropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
         }
 
         /// <summary>

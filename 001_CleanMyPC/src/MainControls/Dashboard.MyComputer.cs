@@ -67,8 +67,6 @@ namespace CleanMyPC.MainControls
 
         public UtilMenuItem MenuItem { get; private set; }
 
-        public ViewType CurrentViewType { get; private set; }
-
         /// <summary>
         /// The tip before a clean that cleaning is safe.
         /// </summary>
@@ -98,7 +96,6 @@ namespace CleanMyPC.MainControls
         /// </summary>
         public void SetCurrentViewType(ViewType viewType)
         {
-            CurrentViewType = viewType;
             sliderContainer.Visibility = viewType == ViewType.DashBoard ? Visibility.Visible : Visibility.Collapsed;
             ChildCleaner.Visibility = viewType == ViewType.List ? Visibility.Visible : Visibility.Collapsed;
         }

@@ -6,9 +6,9 @@ using System.Windows.Media;
 namespace CleanMyPC.MainControls
 {
     /// <summary>
-    /// The junk cleaner's dashboard. Minimal form for the licence windows: the special offer and
-    /// the activation tip shown after a clean, which go once the copy is activated, and the text
-    /// measure the limitation window fits its titles with.
+    /// The junk cleaner's dashboard. Minimal form for the licence windows: the activation tip
+    /// shown after a clean, which goes once the copy is activated, and the text measure the
+    /// limitation window fits its titles with.
     /// </summary>
     public partial class Dashboard : UserControl
     {
@@ -19,14 +19,13 @@ namespace CleanMyPC.MainControls
 
         public static Dashboard Current { get; private set; }
 
-        public FrameworkElement Offer { get; set; }
-
         public FrameworkElement AfterCleanActivationMonitorTip { get; set; }
 
+        /// <summary>
+        /// This dashboard shows no special offer, so there is none to hide on activation.
+        /// </summary>
         public void HideOffer()
         {
-            if (Offer != null)
-                Offer.Visibility = Visibility.Collapsed;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Windows.Input;
 using CleanMyPC.Controls;
 using CleanMyPC.MainControls;
@@ -38,11 +37,6 @@ namespace CleanMyPC
         public LeftMenuList LeftList { get; private set; }
 
         /// <summary>
-        /// True while a page scans or cleans.
-        /// </summary>
-        public bool IsScanningOrCleaning { get; private set; }
-
-        /// <summary>
         /// Raised after each re-check of the pages' states.
         /// </summary>
         public event Action ScanningStateChecked;
@@ -52,10 +46,6 @@ namespace CleanMyPC
         /// </summary>
         public void CheckScanningState()
         {
-            Func<CleanMyPCItemsControlState, bool> busy = state =>
-                state == CleanMyPCItemsControlState.Scanning || state == CleanMyPCItemsControlState.Cleaning;
-            IsScanningOrCleaning = CleanMyPCItemsControl.Controls.Any(page => busy(page.ScanningState))
-                                   || (Dashboard.Current != null && busy(Dashboard.Current.ScanningState));
             var handler = ScanningStateChecked;
             if (handler != null) handler();
         }
