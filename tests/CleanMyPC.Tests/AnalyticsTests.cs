@@ -31,7 +31,7 @@ namespace CleanMyPC.Tests
             AnalyticsClientOptions.DefaultProxyUrl = Server.BaseUrl;
             var container = new UnityContainer();
             new LoggingContainer().Register(container);
-            container.RegisterInstance<IDebugModeOperation>(new DebugModeOff());
+            container.RegisterInstance<IDebugModeOperation>(new ModuleDouble("debug", new List<string>()));
             new AnalyticsContainer().Register(container);
             Operation = container.Resolve<IAnalyticsOperation>();
             Operation.Initialize();
@@ -44,28 +44,6 @@ namespace CleanMyPC.Tests
         {
             AnalyticsTracker.Current.AnalyticsOperation = null;
             Server.Dispose();
-        }
-
-        private class DebugModeOff : IDebugModeOperation
-        {
-            public event EventHandler<GALogEventArgs> GALogStatusChange;
-            public void Initialize() { }
-            public void Run() { }
-            public bool CheckActivation() { return false; }
-            public void ShowDebugModeWindow() { }
-            public bool IsDebugMode { get { return false; } }
-            public bool LoadIsUseGaCode { get; set; }
-            public string LoadGaCode { get; set; }
-            public bool LoadIsUseMixPanelCode { get; set; }
-            public string LoadMixPanelCode { get; set; }
-            public bool LoadIsEnableGaLog { get; set; }
-            public bool LoadIsEnableMixpanelLog { get; set; }
-            public bool LoadIsEnableDataHubLog { get; set; }
-            public bool LoadIsCrashMe { get; set; }
-            public bool LoadIsTestUpdate { get; set; }
-            public bool LoadIsFakeClean { get; set; }
-            public bool LoadIsDebugRemoteConfiguration { get; set; }
-            public void SetGaLog(bool value) { }
         }
     }
 

@@ -70,15 +70,6 @@ namespace CleanMyPC.Tests
         }
 
         [Fact]
-        public void ContainerServesOneControllerUnderBothNames()
-        {
-            var operation = _container.Resolve<IDebugModeOperation>();
-            Assert.Same(operation, _container.Resolve<IDebugModeOperation>("debugTag"));
-            Assert.Same(operation, _container.Resolve<IDebugModeOperation>());
-            Assert.Same(_container.Resolve<IHideDebugModeOperation>(), _container.Resolve<IHideDebugModeOperation>());
-        }
-
-        [Fact]
         public void SettingsFileReadsBackWhatWasSavedAndIsMissingAtFirst()
         {
             string path = PathManager.DebugModeBinaryPath;

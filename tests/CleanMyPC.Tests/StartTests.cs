@@ -67,10 +67,10 @@ namespace CleanMyPC.Tests
             Assert.Same(container.Resolve<ILanguage>(), container.Resolve<ILanguage>("LanguageViewModel"));
 
             var calls = new List<string>();
-            container.RegisterInstance<ILoggingOperation>(new Module("logging", calls));
-            container.RegisterInstance<IDebugModeOperation>(new Module("debug", calls));
-            container.RegisterInstance<ILanguageOperation>(new Module("language", calls));
-            container.RegisterInstance<IAnalyticsOperation>(new Module("analytics", calls));
+            container.RegisterInstance<ILoggingOperation>(new ModuleDouble("logging", calls));
+            container.RegisterInstance<IDebugModeOperation>(new ModuleDouble("debug", calls));
+            container.RegisterInstance<ILanguageOperation>(new ModuleDouble("language", calls));
+            container.RegisterInstance<IAnalyticsOperation>(new ModuleDouble("analytics", calls));
             Program.RunModules(container);
 
             Assert.Equal(new[]
@@ -102,46 +102,6 @@ namespace CleanMyPC.Tests
             // Mono's TCP channels open a TransactionScope they never dispose: its transaction stays
             // this thread's ambient one, and SQLite connections later opened here would enlist in it.
             Transaction.Current = null;
-        }
-
-        /// <summary>
-        /// Stands in for one module's controller and notes its start calls.
-        /// </summary>
-        private sealed class Module : ILoggingOperation, IDebugModeOperation, ILanguageOperation, IAnalyticsOperation
-        {
-            private readonly string name;
-            private readonly List<string> calls;
-
-            public Module(string name, List<string> calls)
-            {
-                this.name = name;
-                this.calls = calls;
-            }
-
-            public void Initialize() { calls.Add(name + ".Initialize"); }
-            public void Run() { calls.Add(name + ".Run"); }
-            public bool CheckActivation() { return false; }
-            public void SendAnalytics(IAnalyticsEvent eventAnalytic) { }
-            public void LoggingGoogleAnalytics(IAnalyticsEvent analyticsEvent, string message) { }
-            public void LoggingGataHub(IAnalyticsEvent analyticsEvent, string message) { }
-            public void LoggingMixPanel(IAnalyticsEvent analyticsEvent, string message) { }
-            public void LoggingInfo(string message) { }
-            public void LoggingException(Exception exception) { }
-            public event EventHandler<GALogEventArgs> GALogStatusChange { add { } remove { } }
-            public void ShowDebugModeWindow() { }
-            public void SetGaLog(bool value) { }
-            public bool IsDebugMode { get { return false; } }
-            public bool LoadIsUseGaCode { get; set; }
-            public string LoadGaCode { get; set; }
-            public bool LoadIsUseMixPanelCode { get; set; }
-            public string LoadMixPanelCode { get; set; }
-            public bool LoadIsEnableGaLog { get; set; }
-            public bool LoadIsEnableMixpanelLog { get; set; }
-            public bool LoadIsEnableDataHubLog { get; set; }
-            public bool LoadIsCrashMe { get; set; }
-            public bool LoadIsTestUpdate { get; set; }
-            public bool LoadIsFakeClean { get; set; }
-            public bool LoadIsDebugRemoteConfiguration { get; set; }
         }
     }
 }

@@ -34,32 +34,42 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
             List<IInstalledProgramModel> installedProgramModels,
             CancellationToken cancellationToken)
         {
+            return Collect("Win32FileSystemLeftoversCollector", (result, found) =>
+            {
+                foreach (var folder in leftoverSearchRule.SpecificFolders)
+                {
+                    var directory = new DirectoryInfo(folder.RuleItem);
+                    if (directory.Exists)
+                    {
+                        this.AddFolder(directory, result, found, cancellationToken);
+                    }
+                }
+
+                var patterns = leftoverSearchRule.Patterns
+                    .Select(item => new Regex(item.RuleItem, RegexOptions.IgnoreCase))
+                    .ToList();
+                if (patterns.Count > 0)
+                {
+                    foreach (var root in GetSearchRoots())
+                    {
+                        this.Search(new DirectoryInfo(root.Key), root.Value, SearchDepth, patterns, result, found, cancellationToken);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Runs a collector's search on a worker: Completed when it ends, Interrupted when it is
+        /// cancelled, Error (logged) when it fails; found keeps each path once.
+        /// </summary>
+        internal static Task<LeftoversCollectorResult> Collect(string collector, Action<LeftoversCollectorResult, HashSet<string>> search)
+        {
             return Task<LeftoversCollectorResult>.Factory.StartNew(() =>
             {
                 var result = new LeftoversCollectorResult();
-                var found = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 try
                 {
-                    foreach (var folder in leftoverSearchRule.SpecificFolders)
-                    {
-                        var directory = new DirectoryInfo(folder.RuleItem);
-                        if (directory.Exists)
-                        {
-                            this.AddFolder(directory, result, found, cancellationToken);
-                        }
-                    }
-
-                    var patterns = leftoverSearchRule.Patterns
-                        .Select(item => new Regex(item.RuleItem, RegexOptions.IgnoreCase))
-                        .ToList();
-                    if (patterns.Count > 0)
-                    {
-                        foreach (var root in GetSearchRoots())
-                        {
-                            this.Search(new DirectoryInfo(root.Key), root.Value, SearchDepth, patterns, result, found, cancellationToken);
-                        }
-                    }
-
+                    search(result, new HashSet<string>(StringComparer.OrdinalIgnoreCase));
                     result.TaskResult = TaskResult.Completed;
                 }
                 catch (OperationCanceledException)
@@ -68,7 +78,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                 }
                 catch (Exception exception)
                 {
-                    LoggersUM.Current.LogError("[Win32FileSystemLeftoversCollector.GetLeftovers]:", exception);
+                    LoggersUM.Current.LogError("[" + collector + ".GetLeftovers]:", exception);
                     result.TaskResult = TaskResult.Error;
                 }
 

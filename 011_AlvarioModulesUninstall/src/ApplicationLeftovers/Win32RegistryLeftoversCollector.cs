@@ -9,8 +9,6 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
     using Microsoft.Win32;
     using Alvario.Common.Uninstall.Leftovers;
     using Alvario.Infrastructure.Uninstall.Interfaces;
-    using Alvario.Modules.Logging;
-    using Alvario.Modules.Uninstall.Explorer;
 
     /// <summary>
     /// Searches the registry for the leftovers of a rule: the keys under the software branches
@@ -32,64 +30,46 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
             List<IInstalledProgramModel> installedProgramModels,
             CancellationToken cancellationToken)
         {
-            return Task<LeftoversCollectorResult>.Factory.StartNew(() =>
+            return Win32FileSystemLeftoversCollector.Collect("Win32RegistryLeftoversCollector", (result, found) =>
             {
-                var result = new LeftoversCollectorResult();
-                var found = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-                try
+                var patterns = leftoverSearchRule.Patterns
+                    .Select(item => new Regex(item.RuleItem, RegexOptions.IgnoreCase))
+                    .ToList();
+                if (patterns.Count > 0)
                 {
-                    var patterns = leftoverSearchRule.Patterns
-                        .Select(item => new Regex(item.RuleItem, RegexOptions.IgnoreCase))
-                        .ToList();
-                    if (patterns.Count > 0)
+                    foreach (var root in new[] { Registry.CurrentUser, Registry.LocalMachine })
                     {
-                        foreach (var root in new[] { Registry.CurrentUser, Registry.LocalMachine })
+                        using (var software = OpenKey(root, "Software"))
                         {
-                            using (var software = OpenKey(root, "Software"))
-                            {
-                                this.Search(software, SearchDepth, patterns, result, found, cancellationToken);
-                            }
+                            this.Search(software, SearchDepth, patterns, result, found, cancellationToken);
+                        }
 
-                            using (var wow = OpenKey(root, @"Software\WOW6432Node"))
-                            {
-                                this.Search(wow, SearchDepth, patterns, result, found, cancellationToken);
-                            }
+                        using (var wow = OpenKey(root, @"Software\WOW6432Node"))
+                        {
+                            this.Search(wow, SearchDepth, patterns, result, found, cancellationToken);
+                        }
 
-                            using (var run = OpenKey(root, RunKey))
+                        using (var run = OpenKey(root, RunKey))
+                        {
+                            if (run != null)
                             {
-                                if (run != null)
+                                foreach (var valueName in run.GetValueNames().Where(name => patterns.Any(pattern => pattern.IsMatch(name))))
                                 {
-                                    foreach (var valueName in run.GetValueNames().Where(name => patterns.Any(pattern => pattern.IsMatch(name))))
-                                    {
-                                        Add(run.Name, valueName, result, found);
-                                    }
+                                    Add(run.Name, valueName, result, found);
                                 }
                             }
                         }
                     }
+                }
 
-                    foreach (var model in installedProgramModels.Where(model => !string.IsNullOrEmpty(model.RegistryPath)))
+                foreach (var model in installedProgramModels.Where(model => !string.IsNullOrEmpty(model.RegistryPath)))
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    if (Alvario.Common.RegistryUtilities.RegistryHelper.RegistryKeyExists(model.RegistryPath))
                     {
-                        cancellationToken.ThrowIfCancellationRequested();
-                        if (Alvario.Common.RegistryUtilities.RegistryHelper.RegistryKeyExists(model.RegistryPath))
-                        {
-                            Add(model.RegistryPath, null, result, found);
-                        }
+                        Add(model.RegistryPath, null, result, found);
                     }
-
-                    result.TaskResult = TaskResult.Completed;
                 }
-                catch (OperationCanceledException)
-                {
-                    result.TaskResult = TaskResult.Interrupted;
-                }
-                catch (Exception exception)
-                {
-                    LoggersUM.Current.LogError("[Win32RegistryLeftoversCollector.GetLeftovers]:", exception);
-                    result.TaskResult = TaskResult.Error;
-                }
-
-                return result;
             });
         }
 

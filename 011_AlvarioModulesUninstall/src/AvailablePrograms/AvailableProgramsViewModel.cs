@@ -105,7 +105,7 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
             List<IInstalledProgramViewModel> removed = Temp.Where(program => installedProgramModels.Contains(program.InstalledProgramModel)).ToList();
             Temp = Temp.Except(removed).ToList();
             TotalFoundTemp = Temp.Count;
-            Post(delegate
+            Post(synchronizationContext, delegate
             {
                 foreach (IInstalledProgramViewModel program in removed)
                 {
@@ -127,14 +127,17 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
                        : string.Equals(listed.RegistryPath, found.RegistryPath, StringComparison.OrdinalIgnoreCase));
         }
 
-        private void Post(Action action)
+        /// <summary>
+        /// Runs the action on the context's thread, or here when there is none.
+        /// </summary>
+        internal static void Post(SynchronizationContext context, Action action)
         {
-            if (synchronizationContext == null)
+            if (context == null)
             {
                 action();
                 return;
             }
-            synchronizationContext.Post(state => action(), null);
+            context.Post(state => action(), null);
         }
 
         private void Scan(int session, CancellationToken cancellationToken)
@@ -152,7 +155,7 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
                 Temp = temp;
                 TotalFoundTemp = models.Count;
                 IsBackgraundScanCompleted = true;
-                Post(View.Clear);
+                Post(synchronizationContext, View.Clear);
                 ScanCompleted?.Invoke(this, new ScanCompletedEventArgs(false, models.Count));
                 for (int i = 0; i < models.Count; i++)
                 {
@@ -162,7 +165,7 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
                     }
                     var program = new InstalledProgramViewModel(models[i]);
                     temp.Add(program);
-                    Post(() => View.Add(program));
+                    Post(synchronizationContext, () => View.Add(program));
                     ScanProgress?.Invoke(this, new ProgressEventArgs(100.0 * (i + 1) / models.Count));
                 }
                 ScanCompleted?.Invoke(this, new ScanCompletedEventArgs(true, models.Count));

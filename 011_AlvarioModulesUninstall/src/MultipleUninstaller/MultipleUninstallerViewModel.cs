@@ -15,6 +15,7 @@ using Alvario.Infrastructure.Uninstall.Leftovers;
 using Alvario.Modules.Logging;
 using Alvario.Modules.Uninstall.ApplicationLeftovers;
 using Alvario.Modules.Uninstall.ApplicationUninstaller;
+using Alvario.Modules.Uninstall.AvailablePrograms;
 using Alvario.Modules.Uninstall.Explorer;
 using Alvario.Modules.Uninstall.InstalledApplication;
 using Alvario.Modules.Uninstall.InstalledProgram;
@@ -241,16 +242,6 @@ namespace Alvario.Modules.Uninstall.MultipleUninstaller
             return root;
         }
 
-        private void Post(Action action)
-        {
-            if (synchronizationContext == null)
-            {
-                action();
-                return;
-            }
-            synchronizationContext.Post(state => action(), null);
-        }
-
         private void RunUninstall()
         {
             try
@@ -273,14 +264,14 @@ namespace Alvario.Modules.Uninstall.MultipleUninstaller
                 }
                 CurrentProgram = null;
                 WaitedProcessName = null;
-                Post(delegate
+                AvailableProgramsViewModel.Post(synchronizationContext, delegate
                 {
                     UpdateTrialData?.Invoke(this);
                     OnApplicationChanged?.Invoke(this, new InstalledApplicationChangedEventArgs(changes));
                 });
                 if (isCancelAll)
                 {
-                    Post(view.Close);
+                    AvailableProgramsViewModel.Post(synchronizationContext, view.Close);
                     return;
                 }
 
