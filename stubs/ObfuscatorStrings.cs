@@ -1,6 +1,7 @@
-// Stand-in of the obfuscator's runtime string class (A.ce184c0457aa6066436297f70c2a8e3ca). The
-// original decodes a string by its number; this stand-in decodes nothing and hands back the
-// number as text, so each number still gives one distinct name.
+// Stand-in of the obfuscator's runtime string classes (A.ce184c0457aa6066436297f70c2a8e3ca and L).
+// The originals decode hidden strings; these stand-ins decode nothing: the first hands back the
+// number as text, so each number still gives one distinct name, and L hands back its argument
+// unchanged.
 namespace A
 {
     public static class ce184c0457aa6066436297f70c2a8e3ca
@@ -9,5 +10,13 @@ namespace A
         {
             return number.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
+    }
+}
+
+public static class L
+{
+    public static string L156607242(string text)
+    {
+        return text;
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in of the System.Net.Json library (JSON objects for .NET 2.0), which no package registry
 // serves. Only the types the program builds: an object of named string values, written out as
-// JSON text by ToString.
+// JSON text by ToString (strings quoted by Newtonsoft.Json).
 using System.Collections.Generic;
 using System.Text;
 
@@ -19,25 +19,7 @@ namespace System.Net.Json
 
         internal static void WriteString(StringBuilder text, string value)
         {
-            text.Append('"');
-            foreach (char c in value ?? string.Empty)
-            {
-                switch (c)
-                {
-                    case '"': text.Append("\\\""); break;
-                    case '\\': text.Append("\\\\"); break;
-                    case '\n': text.Append("\\n"); break;
-                    case '\r': text.Append("\\r"); break;
-                    case '\t': text.Append("\\t"); break;
-                    default:
-                        if (c < ' ')
-                            text.Append("\\u").Append(((int)c).ToString("x4"));
-                        else
-                            text.Append(c);
-                        break;
-                }
-            }
-            text.Append('"');
+            text.Append(Newtonsoft.Json.JsonConvert.ToString(value ?? string.Empty));
         }
 
         public override string ToString()

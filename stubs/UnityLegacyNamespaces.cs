@@ -7,9 +7,6 @@ using System.Collections.Generic;
 
 namespace Microsoft.Practices.Unity
 {
-    internal static class UnityNamespace
-    {
-    }
 }
 
 namespace Microsoft.Practices.ObjectBuilder2

@@ -30,10 +30,6 @@ namespace Common.ActivationNTServiceReference
         void OnActivated();
     }
 
-    public interface IActivationNTServiceChannel : IActivationNTService, IClientChannel
-    {
-    }
-
     /// <summary>
     /// The program's duplex client of the activation NT service.
     /// </summary>
