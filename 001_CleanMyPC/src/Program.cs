@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows;
+using Alvario.Common;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Infrastructure.Model;
 using CleanMyPC.Common;
@@ -76,6 +77,8 @@ namespace CleanMyPC
                 var container = new UnityContainer();
                 RegisterShellModule(container);
                 RegisterModules(container);
+                // The launch is counted once, before the modules (analytics reads the count).
+                DevMateCmpc.Current.CheckDevMate();
                 RunModules(container);
                 settings.DebugModeOperation = container.Resolve<IDebugModeOperation>();
 

@@ -20,13 +20,9 @@ namespace CleanMyPC.Tests
         private readonly string _savedSettings = UserSettings.PathToSave;
         private readonly string _savedBase = UserSettings.PathToXmlBase;
         private readonly string _savedTempBase = UserSettings.PathToTempXmlBase;
-        private readonly CultureInfo _savedCulture = Thread.CurrentThread.CurrentCulture;
 
         public DataBaseUpdateTests()
         {
-            // The settings file keeps LastUpdatedDate as "dd.MM.yyyy HH:mm" and reads it with the
-            // current culture (left as it is, see SettingsTests).
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             UserSettings.PathToSave = Path.Combine(_folder, "Settings.bin");
             UserSettings.PathToXmlBase = Path.Combine(_folder, "programbase.xml");
             UserSettings.PathToTempXmlBase = Path.Combine(_folder, "temp_programbase.xml");
@@ -38,7 +34,6 @@ namespace CleanMyPC.Tests
 
         public void Dispose()
         {
-            Thread.CurrentThread.CurrentCulture = _savedCulture;
             UserSettings.Current = null;
             UserSettings.PathToSave = _savedSettings;
             UserSettings.PathToXmlBase = _savedBase;

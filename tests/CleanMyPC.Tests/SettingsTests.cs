@@ -23,11 +23,12 @@ namespace CleanMyPC.Tests
         private const long OneGig = 1073741824L;
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         private readonly string savedPath = UserSettings.PathToSave;
+        private readonly CultureInfo savedCulture = Thread.CurrentThread.CurrentCulture;
 
         public SettingsTests()
         {
-            // The file keeps its dates as "dd.MM.yyyy HH:mm" and reads them with the current culture.
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            // Month first, while the file keeps its dates as "dd.MM.yyyy HH:mm".
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             UserSettings.PathToSave = Path.Combine(folder, "Settings.bin");
             UserSettings.CanUpdateFromRemoteConfiguration = false;
             UserSettings.Current = null;
@@ -36,6 +37,7 @@ namespace CleanMyPC.Tests
 
         public void Dispose()
         {
+            Thread.CurrentThread.CurrentCulture = savedCulture;
             UserSettings.Current = null;
             UserSettings.PathToSave = savedPath;
             UserSettings.CanUpdateFromRemoteConfiguration = true;
@@ -90,6 +92,18 @@ namespace CleanMyPC.Tests
             Assert.Equal(500, read.LastTimeScanned.FindOrCreateByName("user").FoundSize);
             Assert.Equal(3, read.CleanStatistics.FindOrCreateByName("Cache").ActionsCount);
             Assert.DoesNotContain("Preferences", File.ReadAllText(UserSettings.PathToSave));
+        }
+
+        [Fact]
+        public void DatesAfterTheTwelfthReadBackInAMonthFirstCulture()
+        {
+            var date = new DateTime(2026, 12, 25, 18, 30, 0);
+            WriteFile(s => { s.Version = "1.5.3.0"; s.LastUpdatedDate = date; s.LastScanDate = date; s.PrivacyLastCheckDate = date; s.RegistryLastScanDate = date; s.DbVersion = "77"; });
+
+            var read = UserSettings.Current;
+
+            Assert.Equal("77", read.DbVersion);
+            Assert.Equal(new[] { date, date, date, date }, new[] { read.LastUpdatedDate, read.LastScanDate, read.PrivacyLastCheckDate, read.RegistryLastScanDate });
         }
 
         [Fact]

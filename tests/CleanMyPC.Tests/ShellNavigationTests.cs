@@ -32,9 +32,13 @@ namespace CleanMyPC.Tests
             Assert.Same(second.ViewCore, shell.CurrentView);
             Assert.Equal(SelectedType.UserAction, Assert.Single(second.Selections));
 
+            var changed = new List<string>();
+            shell.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
             shell.LeftMenuSelectedView(first);
             Assert.Same(first.ViewCore, shell.CurrentView);
             Assert.Equal(SelectedType.Script, Assert.Single(first.Selections));
+            // The window's list, and the content that follows it, show a selection made in code.
+            Assert.Contains(nameof(shell.LeftMenuSelectedItem), changed);
         }
 
         [Fact]

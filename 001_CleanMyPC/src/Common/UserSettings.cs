@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using Common;
@@ -1322,8 +1323,8 @@ namespace CleanMyPC.Common
         }
 
         /// <summary>
-        /// The XML carries LastScanDate through this string. The round trip keeps only minutes, and
-        /// DateTime.Parse uses the current culture and throws on text it cannot read.
+        /// The XML carries LastScanDate through this string. The round trip keeps only minutes; it is
+        /// read back in the form it is written, whatever the culture, and throws on text of another form.
         /// </summary>
         [NotClonningAttribute]
         [NotSentAttribute]
@@ -1331,11 +1332,11 @@ namespace CleanMyPC.Common
         {
             get
             {
-                return LastScanDate.ToString("dd.MM.yyyy HH:mm");
+                return LastScanDate.ToString("dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
             set
             {
-                LastScanDate = DateTime.Parse(value);
+                LastScanDate = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
         }
 
@@ -1419,11 +1420,11 @@ namespace CleanMyPC.Common
         {
             get
             {
-                return LastUpdatedDate.ToString("dd.MM.yyyy HH:mm");
+                return LastUpdatedDate.ToString("dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
             set
             {
-                LastUpdatedDate = DateTime.Parse(value);
+                LastUpdatedDate = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
         }
 
@@ -1450,11 +1451,11 @@ namespace CleanMyPC.Common
         {
             get
             {
-                return PrivacyLastCheckDate.ToString("dd.MM.yyyy HH:mm");
+                return PrivacyLastCheckDate.ToString("dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
             set
             {
-                PrivacyLastCheckDate = DateTime.Parse(value);
+                PrivacyLastCheckDate = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
                 RaisePropertyChanged("PrivacyLastCheckDateString");
             }
         }
@@ -1498,11 +1499,11 @@ namespace CleanMyPC.Common
         {
             get
             {
-                return RegistryLastScanDate.ToString("dd.MM.yyyy HH:mm");
+                return RegistryLastScanDate.ToString("dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
             set
             {
-                RegistryLastScanDate = DateTime.Parse(value);
+                RegistryLastScanDate = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
             }
         }
 

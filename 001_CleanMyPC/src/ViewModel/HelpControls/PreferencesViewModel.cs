@@ -344,7 +344,7 @@ namespace CleanMyPC.ViewModel.HelpControls
             UserSettings.Current.PrivacyLastCheckDate = DateTime.Now;
         }
 
-        private void RunUpdateWindow()
+        internal static void RunUpdateWindow()
         {
             var registryHelper = new RegistryHelper();
             RegistryKey cpmpcInformationSubKey = null;
@@ -390,7 +390,7 @@ namespace CleanMyPC.ViewModel.HelpControls
             var result = dmUpdateWindow.ShowDialog();
         }
 
-        private void InstallUpdate()
+        private static void InstallUpdate()
         {
             Application.Current.Shutdown();
         }

@@ -11,8 +11,10 @@ using CleanMyPC.Interfaces;
 using CleanMyPC.View;
 using CleanMyPC.View.Activation;
 using CleanMyPC.View.HelpControls;
+using CleanMyPC.ViewModel.HelpControls;
 using CleanMyPC.ViewModel.MainControls;
 using Microsoft.Practices.Unity;
+using Alvario.Common;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Common.Helper;
 using Alvario.Infrastructure;
@@ -330,6 +332,8 @@ namespace CleanMyPC.ViewModel.Shell
         {
             this._leftMenuSelectedItem = item;
             this.LeftMenuSelectedItemChange(this._leftMenuSelectedItem, SelectedType.Script);
+            // The window's list (and the content that follows it) shows the selection.
+            this.RaisePropertyChanged(() => this.LeftMenuSelectedItem);
         }
 
         public void ShellView_OnClosing(object sender, CancelEventArgs e)
@@ -426,6 +430,14 @@ namespace CleanMyPC.ViewModel.Shell
                 AnalyticsTracker.Current.SourceApplication = MixpanelSourceAnalytics.CleanMyCPanel;
             // Set last, after the menu is filled.
             AnalyticsTracker.Current.IsMainWindowsLoad = true;
+            // Opens on the first screen, My Computer.
+            this.LeftMenuSelectedView();
+            // A due update check runs as Preferences' "Check now" does.
+            if (UserSettings.Current.CheckCheckForUpdatesAutomatically())
+            {
+                DevMateCmpc.Current.CheckUpdates();
+                PreferencesViewModel.RunUpdateWindow();
+            }
         }
 
         private void LeftMenuSelectedItemChange(IMainMenuItem menuItem, SelectedType selectedType = SelectedType.UserAction)
