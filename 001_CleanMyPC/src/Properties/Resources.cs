@@ -4,8 +4,8 @@ using System.Drawing.Drawing2D;
 namespace CleanMyPC.Properties
 {
     /// <summary>
-    /// The program's images, drawn here since the program ships no image files: the splash
-    /// screen's background and its close and minimize glyphs.
+    /// The splash screen's images, drawn here rather than shipped as files: its background and
+    /// its close and minimize glyphs.
     /// </summary>
     internal partial class Resources
     {
