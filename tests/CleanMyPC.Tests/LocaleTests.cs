@@ -33,5 +33,20 @@ namespace CleanMyPC.Tests
             Assert.False(Locale.Load(file));
             Assert.Equal("All clean", Locale.Current.IsClean);
         }
+
+        [Fact]
+        public void TheShippedFileHoldsTheTextsTheKeyEulaAndUnlockPathsFormatOrPassOn()
+        {
+            Assert.True(Locale.Load(Path.Combine(Path.GetDirectoryName(typeof(Locale).Assembly.Location), "Locales", "en.xml")));
+
+            Locale texts = Locale.Current;
+            foreach (string text in new[] { texts.ErrorSerialNumber, texts.IfYouHave, texts.HWTabLicenseAgreementText, texts.TryFreeText,
+                                            texts.TryFreeTextAfter, texts.TryFreeTextSecond, texts.Copyright, texts.IhaveaLicence })
+            {
+                Assert.False(string.IsNullOrEmpty(text));
+            }
+            // The unlock prompt formats the size the trial counter gives (UnlockWindowsViewModel).
+            Assert.Contains("120 MB", string.Format(texts.TryFreeText, "120 MB"));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using CleanMyPC.Settings;
 using Common;
@@ -500,8 +501,9 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
 
         /// <summary>
         /// Reads a translation file (root element Locale) and copies its texts into Current, so
-        /// views bound to Current see them; texts the file lacks keep their value. Then every
-        /// coded text (a LocaleCodeEnum name such as Ok or ProgramSettingsCorrupted) still empty
+        /// views bound to Current see them, those with an internal setter too; texts the file lacks
+        /// keep their value. Then every coded text (a LocaleCodeEnum name such as Ok or
+        /// ProgramSettingsCorrupted) still empty
         /// takes its English HardLocales text. False when the file can't be read.
         /// </summary>
         public static bool Load(string fileName)
@@ -509,8 +511,9 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
             bool loaded = false;
             try
             {
-                // XmlSerializer refuses to read a type with a text whose setter is not public; those
-                // texts are not part of the file, so the serializer is told to leave them out.
+                // XmlSerializer refuses to read a type with a text whose setter is not public; the
+                // serializer is told to leave those out, and they are read from the file's elements
+                // of their name below.
                 var overrides = new XmlAttributeOverrides();
                 foreach (PropertyInfo property in typeof(Locale).GetProperties(BindingFlags.Public | BindingFlags.Instance))
                 {
@@ -526,11 +529,16 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
                     fileLocale = (Locale)new XmlSerializer(typeof(Locale), overrides).Deserialize(stream);
                 }
 
+                XElement root = XDocument.Load(fileName).Root;
                 foreach (PropertyInfo property in typeof(Locale).GetProperties(BindingFlags.Public | BindingFlags.Instance))
                 {
                     if (property.GetIndexParameters().Length == 0 && property.GetSetMethod() != null && property.GetValue(fileLocale, null) != null)
                     {
                         property.SetValue(Current, property.GetValue(fileLocale, null), null);
+                    }
+                    else if (property.GetSetMethod() == null && property.GetSetMethod(true) != null && root.Element(property.Name) != null)
+                    {
+                        property.GetSetMethod(true).Invoke(Current, new object[] { root.Element(property.Name).Value });
                     }
                 }
                 loaded = true;
@@ -2796,8 +2804,8 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
 
         /// <summary>
         /// This setter is internal, and XmlSerializer maps only properties with a public getter and
-        /// a public setter. So this text is never read from or written to a translation file, and
-        /// it stays null until code in this assembly assigns it. The same holds for every
+        /// a public setter. So the serializer neither reads nor writes this text; Load reads it
+        /// from the translation file's element of the same name. The same holds for every
         /// internal-set property from here through ThirdPartyLibrary.
         /// </summary>
         public string FeedBackTitle { get; internal set; }
@@ -2817,8 +2825,8 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
         #region TrialActivation
 
         /// <summary>
-        /// The setter is internal, so this text is assigned from code and is never read from the
-        /// translation file.
+        /// The setter is internal, so Load reads this text from the translation file itself, not
+        /// through XmlSerializer.
         /// </summary>
         public string StartUsing { get; internal set; }
         #endregion
@@ -2826,8 +2834,8 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
         #region UpdateFail
 
         /// <summary>
-        /// The setter is internal, so this text is assigned from code and is never read from the
-        /// translation file.
+        /// The setter is internal, so Load reads this text from the translation file itself, not
+        /// through XmlSerializer.
         /// </summary>
         public string ErrorOffline { get; internal set; }
 
@@ -2850,7 +2858,8 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
         #region Share
 
         /// <summary>
-        /// The Share texts have internal setters, so XmlSerializer neither reads nor writes them.
+        /// The Share texts have internal setters, so XmlSerializer neither reads nor writes them;
+        /// Load reads them from the file itself.
         /// </summary>
         public string Tweet { get; internal set; }
 
@@ -2864,8 +2873,8 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
         #region Try Window
 
         /// <summary>
-        /// The Try Window texts have internal setters, so they stay null unless code in this
-        /// assembly assigns them.
+        /// The Try Window texts have internal setters, so Load reads them from the translation
+        /// file itself.
         /// </summary>
         public string TryCleanMyPc { get; internal set; }
         public string TryFreeText { get; internal set; }
@@ -2879,8 +2888,8 @@ Fai clic su ""Esegui come amministratore"" per autorizzare CleanMyPC o fai clic 
         #region Info page
 
         /// <summary>
-        /// The setters of these two texts are internal, so they do not come from the translation
-        /// file.
+        /// The setters of these two texts are internal, so Load reads them from the translation
+        /// file itself.
         /// </summary>
         public string IhaveaLicence { get; internal set; }
         public string ThirdPartyLibrary { get; internal set; }
