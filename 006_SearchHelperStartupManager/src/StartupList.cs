@@ -94,6 +94,13 @@ namespace SearchHelper.StartupManager
             if (element.IsEnabled)
             {
                 element.Create();
+                if (!IsWritten(element))
+                {
+                    // Writing it back failed (an empty command, a Run key that is gone): the
+                    // entry stays off and stays in the file.
+                    element.IsEnabled = false;
+                    return;
+                }
             }
             else if (element.IsRegistryElement)
             {
@@ -114,6 +121,22 @@ namespace SearchHelper.StartupManager
             using (Stream stream = File.Create(_disabledFile))
             {
                 Serializer.Serialize(stream, Elements.Where(item => !item.IsEnabled).ToList());
+            }
+        }
+
+        /// <summary>
+        /// Whether the entry's registry value or startup shortcut is there.
+        /// </summary>
+        private static bool IsWritten(StartupElement element)
+        {
+            if (!element.IsRegistryElement)
+            {
+                return element.Section >= StartupSection.StartUp && element.Section < StartupSection.SpecialCount
+                    && File.Exists(Path.Combine(element.SectionString, element.Value));
+            }
+            using (RegistryKey key = element.GetKey())
+            {
+                return key != null && key.GetValue(element.Value) != null;
             }
         }
 

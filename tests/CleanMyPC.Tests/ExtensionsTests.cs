@@ -52,6 +52,16 @@ namespace CleanMyPC.Tests
         }
 
         [Fact]
+        public void TheScreensScanCommandIsThereBeforeTheScreenIsFirstSelected()
+        {
+            // The shell builds the view, which binds the commands, before Initialize runs.
+            var screen = new CleanMyPC.ViewModel.ExtensionViewModel(null);
+            screen.ScanCommand.Execute(null);
+            Assert.True(screen.IsScanning);
+            Assert.NotNull(screen.CleanCommand);
+        }
+
+        [Fact]
         public void RemoveDeletesOnlyTheCheckedExtensions()
         {
             var controller = new ExtensionsController();

@@ -61,6 +61,33 @@ namespace CleanMyPC.Tests
         }
 
         [Fact]
+        public void AnEntryThatCannotBeWrittenBackStaysOffAndInTheFile()
+        {
+            string file = Path.Combine(_dir, "disabled.xml");
+            var list = new StartupList(file);
+            list.Refresh();
+            StartupElement tray = list.Elements.Single(e => e.Value == "CmpcTestTray");
+            tray.IsEnabled = false;
+            tray.FilePath = string.Empty;
+
+            tray.IsEnabled = true;
+            Assert.False(tray.IsEnabled);
+            Assert.Null(Registry.LocalMachine.OpenSubKey(Run).GetValue("CmpcTestTray"));
+            list = new StartupList(file);
+            list.Refresh();
+            Assert.False(list.Elements.Single(e => e.Value == "CmpcTestTray").IsEnabled);
+        }
+
+        [Fact]
+        public void TheScreensRefreshCommandIsThereBeforeTheScreenIsFirstSelected()
+        {
+            // The shell builds the view, which binds the command, before Initialize runs.
+            var screen = new CleanMyPC.ViewModel.AutorunViewModel(null);
+            screen.RefreshCommand.Execute(null);
+            Assert.Contains(screen.Elements, e => e.Value == "CmpcTestTray");
+        }
+
+        [Fact]
         public void SectionStringParsesBackToEachRegistrySection()
         {
             for (var section = StartupSection.HKLMRun; section <= StartupSection.WOW6432NodePolicyRun; section++)

@@ -18,11 +18,14 @@ namespace CleanMyPC.Controls
     /// A result tree shown as list rows: ItemsSource takes the top items (a ResultInfo's
     /// VisualChild) and the rows are those items with the visible children of every expanded
     /// item under it. Delete and Enter, and a right click on a row, are handed to the page.
+    /// Rows of other types are shown through the page's own templates (ItemTemplate, or a
+    /// DataTemplate for their type), the items of a HierarchicalDataTemplate's ItemsSource under them.
     /// </summary>
     public class CleanMyPCTreeListView : ListView
     {
-        private readonly ObservableCollection<ResultInfo> rows = new ObservableCollection<ResultInfo>();
-        private readonly Dictionary<ResultInfo, int> levels = new Dictionary<ResultInfo, int>();
+        private readonly ObservableCollection<object> rows = new ObservableCollection<object>();
+        private readonly Dictionary<object, int> levels = new Dictionary<object, int>();
+        private readonly GridView gridView = new GridView();
         private readonly List<INotifyCollectionChanged> watchedLists = new List<INotifyCollectionChanged>();
         private readonly List<ResultInfo> watchedItems = new List<ResultInfo>();
         private IEnumerable source;
@@ -39,7 +42,7 @@ namespace CleanMyPC.Controls
             CanCheckUncheck = true;
             CanDeleteFromList = true;
             SelectionMode = SelectionMode.Extended;
-            View = new GridView();
+            View = gridView;
             Columns.Add(new CleanMyPCGridViewColumn { CellTemplate = NameTemplate(), Width = 400 });
             Columns.Add(new CleanMyPCGridViewColumn
             {
@@ -79,7 +82,7 @@ namespace CleanMyPC.Controls
 
         public GridViewColumnCollection Columns
         {
-            get { return ((GridView)View).Columns; }
+            get { return gridView.Columns; }
         }
 
         public bool CanCheckUncheck { get; set; }
@@ -100,7 +103,7 @@ namespace CleanMyPC.Controls
         public List<CleanMyPCTreeListViewItem> GetListViewItemContaiers(bool selectedOnly)
         {
             var result = new List<CleanMyPCTreeListViewItem>();
-            foreach (ResultInfo row in rows)
+            foreach (object row in rows)
             {
                 var container = ItemContainerGenerator.ContainerFromItem(row) as CleanMyPCTreeListViewItem;
                 if (container != null && (!selectedOnly || container.IsSelected))
@@ -126,7 +129,7 @@ namespace CleanMyPC.Controls
             if (handler != null) handler(this, new DeleteEventArgs(justDelete));
         }
 
-        internal int LevelOf(ResultInfo item)
+        internal int LevelOf(object item)
         {
             int level;
             return levels.TryGetValue(item, out level) ? level : 0;
@@ -205,19 +208,20 @@ namespace CleanMyPC.Controls
             watchedItems.Clear();
             levels.Clear();
 
-            var newRows = new List<ResultInfo>();
+            var newRows = new List<object>();
             if (source != null)
             {
                 AddRows(source, 0, newRows, expanded);
             }
+            View = newRows.Count > 0 && !(newRows[0] is ResultInfo) ? null : gridView;
             rows.Clear();
-            foreach (ResultInfo row in newRows)
+            foreach (object row in newRows)
             {
                 rows.Add(row);
             }
         }
 
-        private void AddRows(IEnumerable items, int level, List<ResultInfo> newRows, DependencyPropertyDescriptor expanded)
+        private void AddRows(IEnumerable items, int level, List<object> newRows, DependencyPropertyDescriptor expanded)
         {
             var list = items as INotifyCollectionChanged;
             if (list != null)
@@ -225,10 +229,21 @@ namespace CleanMyPC.Controls
                 list.CollectionChanged += WatchedListChanged;
                 watchedLists.Add(list);
             }
-            foreach (ResultInfo item in items.OfType<ResultInfo>().ToList())
+            foreach (object row in items.Cast<object>().ToList())
             {
-                newRows.Add(item);
-                levels[item] = level;
+                newRows.Add(row);
+                levels[row] = level;
+                var item = row as ResultInfo;
+                if (item == null)
+                {
+                    var template = TryFindResource(new DataTemplateKey(row.GetType())) as HierarchicalDataTemplate;
+                    var children = template == null ? null : template.ItemsSource as Binding;
+                    if (children != null)
+                    {
+                        AddRows((IEnumerable)row.GetType().GetProperty(children.Path.Path).GetValue(row), level + 1, newRows, expanded);
+                    }
+                    continue;
+                }
                 expanded.AddValueChanged(item, ExpandedChanged);
                 watchedItems.Add(item);
                 if (item.IsExpanded)
@@ -310,7 +325,7 @@ namespace CleanMyPC.Controls
         /// </summary>
         public int Level
         {
-            get { return Owner == null || DataItem == null ? 0 : Owner.LevelOf(DataItem); }
+            get { return Owner == null || Content == null ? 0 : Owner.LevelOf(Content); }
         }
 
         public bool IsMultiSelected

@@ -39,6 +39,8 @@ namespace CleanMyPC.ViewModel
             ItemDescription = Locale.Current.AutorunServicesDescription;
             IconFile = "Images/autorun.png";
             _startupList = new StartupList(UserSettings.PathToXmlAutorun);
+            // Created with the view model: the view binds it when the shell builds it.
+            RefreshCommand = new CommandModel(RefreshAction);
         }
 
         #region Properties
@@ -89,7 +91,6 @@ namespace CleanMyPC.ViewModel
             MainFunctionalButton.CleanAction = StartUsingAction;
             ExpandedHelpViewBtn = new CommandModel(ExpandedHelpViewBtn_OnClick);
             ToggleCommand = new CommandModel(ToggleAction);
-            RefreshCommand = new CommandModel(RefreshAction);
             HelpView = Locale.Current.AutorunServicesHelpView;
 
             Refresh();

@@ -47,6 +47,9 @@ namespace CleanMyPC.ViewModel
             NameItem = Locale.Current.ExtensionManager;
             ItemDescription = Locale.Current.ExtensionManagerDescription;
             IconFile = "Images/extensions.png";
+            // Created with the view model: the view binds them when the shell builds it.
+            ScanCommand = new CommandModel(ScanAction);
+            CleanCommand = new CommandModel(CleanAction);
         }
 
         #region Properties
@@ -115,8 +118,6 @@ namespace CleanMyPC.ViewModel
             MainFunctionalButton.SetDefaultScan(App.CurrentApp["Start Using"]);
             MainFunctionalButton.ScanAction = ScanAction;
             ExpandedHelpViewBtn = new CommandModel(ExpandedHelpViewBtn_OnClick);
-            ScanCommand = new CommandModel(ScanAction);
-            CleanCommand = new CommandModel(CleanAction);
             HelpView = Locale.Current.ExtensionManagerHelpView;
 
             RunTutorialViewAnimation = true;
