@@ -22,6 +22,9 @@ namespace CleanMyPC.Tests
                 File.WriteAllText(Path.Combine(drive, ".DS_Store"), "123");
                 File.WriteAllText(Path.Combine(drive, "Photos", "._a.jpg"), "12");
                 File.WriteAllText(Path.Combine(drive, "Photos", "a.jpg"), "1234567");
+                // "._img" is no folder of "._img.jpg": both are found and removed.
+                File.WriteAllText(Path.Combine(drive, "Photos", "._img"), "1");
+                File.WriteAllText(Path.Combine(drive, "Photos", "._img.jpg"), "1234");
 
                 var manager = new UsbDeviceManager();
                 var scanned = new ManualResetEventSlim();
@@ -30,8 +33,8 @@ namespace CleanMyPC.Tests
                 Assert.True(scanned.Wait(30000));
 
                 Assert.Equal("USB\\1", manager.PnpId);
-                Assert.Equal(3, manager.UsbLeftovers.Count);
-                Assert.Equal(10, manager.TrashSize);
+                Assert.Equal(5, manager.UsbLeftovers.Count);
+                Assert.Equal(15, manager.TrashSize);
 
                 var cleaned = new ManualResetEventSlim();
                 long cleanedSize = 0;
@@ -47,8 +50,8 @@ namespace CleanMyPC.Tests
                 manager.StartClean();
                 Assert.True(cleaned.Wait(30000));
 
-                Assert.Equal(10, cleanedSize);
-                Assert.Equal(3, count);
+                Assert.Equal(15, cleanedSize);
+                Assert.Equal(5, count);
                 Assert.False(denied);
                 // Only the root's .Trashes is a leftover; the one in a folder stays.
                 Assert.Equal(new[] { Path.Combine(drive, "Photos"), Path.Combine(drive, "Photos", ".Trashes"), Path.Combine(drive, "Photos", "a.jpg") },

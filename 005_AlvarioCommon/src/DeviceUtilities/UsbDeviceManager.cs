@@ -228,10 +228,11 @@ namespace Alvario.Common.DeviceUtilities
 
         /// <summary>
         /// Groups items so nested hits collapse into their shortest-Id ancestor. Items are ordered
-        /// by Id length, the shortest remaining Id heads a group, and every item whose Id starts
-        /// with it joins that group; the loop repeats on what is left. Example: "E:\a",
-        /// "E:\a\x.tmp", "E:\b" yield { "E:\a", "E:\a\x.tmp" } and then { "E:\b" }. The match is a
-        /// plain string prefix, with no path-separator check.
+        /// by Id length, the shortest remaining Id heads a group, and every item at or under it
+        /// joins that group; the loop repeats on what is left. Example: "E:\a",
+        /// "E:\a\x.tmp", "E:\b" yield { "E:\a", "E:\a\x.tmp" } and then { "E:\b" }. An item joins when
+        /// its Id is the head's or starts with the head's and a directory separator, so "E:\._a"
+        /// does not take "E:\._a.jpg".
         /// </summary>
         private IEnumerable<IEnumerable<ILeftoverItemModel>> GetRootItems(IEnumerable<ILeftoverItemModel> resultList)
         {
@@ -241,7 +242,7 @@ namespace Alvario.Common.DeviceUtilities
                 var firstItem = result.FirstOrDefault();
                 if (firstItem == null)
                     continue;
-                var fileSystemInfoModels = result.Where(item => item.Id.StartsWith(firstItem.Id)).ToList();
+                var fileSystemInfoModels = result.Where(item => item.Id == firstItem.Id || item.Id.StartsWith(firstItem.Id + Path.DirectorySeparatorChar)).ToList();
                 yield return fileSystemInfoModels;
                 result = result.Except(fileSystemInfoModels).ToList();
             }
