@@ -677,11 +677,11 @@ namespace CleanMyPC.Controls
 					// shown value is left as it was.
 					if (progressDiff != 0)
 					{
-						// Extrapolates linearly from progress made since _startTime. Total time is
-						// 100 * elapsed / progressDiff, and the time left is that total minus
-						// elapsed. Example: 30 s elapsed and progress up 20 points gives 150 s
-						// total, so 120 s left.
-						TimeSpan ts = TimeSpan.FromMilliseconds((100 * elapsedTime) / progressDiff - elapsedTime);
+						// Extrapolates linearly from progress made since _startTime. Time for the
+						// range left at _startTime is (100 - _lastProgress) * elapsed / progressDiff,
+						// and the time left is that total minus elapsed. Example: 30 s elapsed and
+						// progress up 20 points from 0 gives 150 s total, so 120 s left.
+						TimeSpan ts = TimeSpan.FromMilliseconds(((100 - _lastProgress) * elapsedTime) / progressDiff - elapsedTime);
 						SetTimeLeft(ToNiceString(ts));
 					}
                 }
@@ -1347,8 +1347,18 @@ namespace CleanMyPC.Controls
                 _onStoryBoardComplete = onComplete;
 
 				// Invoke blocks this pool thread until proc has run on the UI thread. The event is
-				// set again only at the end of Storyboard_Completed.
-				var res = Dispatcher.Invoke(DispatcherPriority.Normal, proc);
+				// set again at the end of Storyboard_Completed, or here when proc started no slide.
+				var res = Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+				{
+					var before = NewContent.Child;
+					proc();
+					if (NewContent.Child == before)
+					{
+						OnStoryboardComplete();
+						IsAnimationInProgress = false;
+						_resetEvent.Set();
+					}
+				}));
 
 			});
 		}
