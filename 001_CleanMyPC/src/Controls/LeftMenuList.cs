@@ -104,6 +104,11 @@ namespace CleanMyPC.Controls
 
             // Both template parts are needed. If either name is absent from the template, no items
             // are shown and mouse selection does nothing.
+            if (pItemsPanel != null)
+            {
+                pItemsPanel.Children.Clear();
+            }
+
             svItemsScroller = Template.FindName("svItemsScroller", this) as ScrollViewer;
             pItemsPanel = Template.FindName("pItemsPanel", this) as Panel;
             ShowItems();
@@ -235,6 +240,7 @@ namespace CleanMyPC.Controls
                 return;
             }
 
+            pItemsPanel.Children.Clear();
             foreach (UIElement item in Items)
             {
                 int itemIndex = pItemsPanel.Children.Add(item);
