@@ -84,7 +84,7 @@ namespace CleanMyPC.Windows
             listBox1.ItemsSource = languages;
 
             lBReminderTypeSettings.ItemsSource = ReminderSettingsGhost.TempCurrent.TypedSettings;
-            var binding = new Binding("PopupsSettings.IsDisabledByUser");
+            var binding = new Binding("IsDisabledByUser");
             // Inverted because a checked box means the popups are enabled, while the stored flag
             // means disabled.
             binding.Converter = new BoolToInvertedBoolConverter();
