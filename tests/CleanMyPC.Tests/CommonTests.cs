@@ -20,6 +20,8 @@ namespace CleanMyPC.Tests
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".log");
             Logger.Open(file);
             Logger.Log(new DateTime(2024, 3, 5, 7, 8, 9, 120), "first");
+            // Reopening right after a line keeps that line and goes on in the same file.
+            Logger.Reopen();
             Logger.Log(new DateTime(2024, 3, 5, 17, 8, 9), "second");
             // Closing right away still lets the queued lines reach the file.
             Logger.Close();

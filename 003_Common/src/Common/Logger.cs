@@ -95,8 +95,20 @@ namespace Common
 
     public void Close()
     {
-      _writer.Close();
-      this.Dispatcher.InvokeShutdown();
+      // Runs on the writer's own thread after the writes already queued there, and returns once
+      // the file is closed.
+      ManualResetEvent closed = new ManualResetEvent(false);
+      this.Dispatcher.BeginInvoke(
+              DispatcherPriority.Normal,
+              new Action(
+              () =>
+              {
+                if (_writer != null)
+                  _writer.Close();
+                this.Dispatcher.InvokeShutdown();
+                closed.Set();
+              }));
+      closed.WaitOne();
     }
 
     #endregion
@@ -223,9 +235,9 @@ namespace Common
 
     public static void Close()
     {
-      // Closed on the writer's own thread after the lines already queued at the same priority,
-      // so they are written before the file closes.
-      _writer.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(_writer.Close));
+      // LogWriter.Close runs on the writer's own thread after the lines already queued at the
+      // same priority, so they are written before the file closes.
+      _writer.Close();
     }
 
     #endregion
