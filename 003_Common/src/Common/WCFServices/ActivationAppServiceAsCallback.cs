@@ -68,6 +68,7 @@ namespace Common.WCFServices
                 if (Instance != null)
                 {
                     Instance.Dispose();
+                    Instance = null;
                 }
             }
         }
