@@ -29,8 +29,9 @@ namespace Alvario.Data.LeftoversData
 
         /// <summary>
         /// With getFromResources set, an existing file is kept only when its lowest stored revision
-        /// equals _revision. Otherwise it is overwritten by the embedded copy. Errors during the
-        /// check are swallowed and leave the file as is. Without it, tables are built on the
+        /// equals _revision. Otherwise it is overwritten by the embedded copy. If the check fails,
+        /// the connection is closed and the file is overwritten by the embedded copy; a failing
+        /// overwrite then raises its error. Without it, tables are built on the
         /// connection, which this path does not open.
         /// </summary>
         public void CheckInDb(string path, bool getFromResources)
@@ -68,7 +69,14 @@ namespace Alvario.Data.LeftoversData
                     }
                     catch (Exception)
                     {
+                        _db.Close();
+                        SQLiteConnection.ClearAllPools();
 
+                        GC.Collect();
+                        GC.WaitForPendingFinalizers();
+                        GC.Collect();
+
+                        GetFromResourcesAndSave(path, @"Alvario.Data.LeftoversData.leftovers.db");
                     }
                 }
                 else
