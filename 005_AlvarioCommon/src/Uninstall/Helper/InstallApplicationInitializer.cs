@@ -247,7 +247,7 @@ namespace Alvario.Common.Uninstall.Helper
             string subkey = keys;
 
             string regex = nameProgram.Replace(@"\", @"\\");
-            regex = regex + @"\Chrome.exe[\s',]*($| /)";
+            regex = regex + @"[^\\]+\.exe[\s',]*($| /)";
 
             try
             {
@@ -313,7 +313,7 @@ namespace Alvario.Common.Uninstall.Helper
                 ? name
                 : string.Format(Settings.Default.InstallApplicationAppxIdentityResourceFormat, identity, name.Split(':')[1].TrimStart('/'));
 
-            if (SHLoadIndirectString(string.Format(Settings.Default.InstallApplicationAppxSaveIndirectPath, Path.Combine(installPath, Settings.Default.InstallApplicationAppxResourcesPrifile), appModels), winStoreAppNameBuffer, -1, IntPtr.Zero) == 0)
+            if (SHLoadIndirectString(string.Format(Settings.Default.InstallApplicationAppxSaveIndirectPath, Path.Combine(installPath, Settings.Default.InstallApplicationAppxResourcesPrifile), appModels), winStoreAppNameBuffer, winStoreAppNameBuffer.Capacity, IntPtr.Zero) == 0)
             {
                 return winStoreAppNameBuffer.ToString();
             }
@@ -322,7 +322,7 @@ namespace Alvario.Common.Uninstall.Helper
             // both tries failed.
             appModels = string.Format(Settings.Default.InstallApplicationAppxIdentityResourceFormat2, identity, name.Split(':')[1].TrimStart('/'));
 
-            if (SHLoadIndirectString(string.Format(Settings.Default.InstallApplicationAppxSaveIndirectPath, Path.Combine(installPath, Settings.Default.InstallApplicationAppxResourcesPrifile), appModels), winStoreAppNameBuffer, -1, IntPtr.Zero) == 0)
+            if (SHLoadIndirectString(string.Format(Settings.Default.InstallApplicationAppxSaveIndirectPath, Path.Combine(installPath, Settings.Default.InstallApplicationAppxResourcesPrifile), appModels), winStoreAppNameBuffer, winStoreAppNameBuffer.Capacity, IntPtr.Zero) == 0)
             {
                 return winStoreAppNameBuffer.ToString();
             }
