@@ -28,11 +28,17 @@ namespace Alvario.Modules.Analytics.Mixpanel
         {
             var request = WebRequest.Create(uri + "?" + query);
 
-            var stream = request.GetResponse().GetResponseStream();
-
-            if (stream != null)
+            using (var response = request.GetResponse())
             {
-                return new StreamReader(stream).ReadToEnd();
+                var stream = response.GetResponseStream();
+
+                if (stream != null)
+                {
+                    using (var reader = new StreamReader(stream))
+                    {
+                        return reader.ReadToEnd();
+                    }
+                }
             }
             return null;
         }
