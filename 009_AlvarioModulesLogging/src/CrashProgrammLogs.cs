@@ -13,7 +13,7 @@ namespace Alvario.Modules.Logging
         {
             // Same 25 MB cap as the other log managers, applied to top-level files of the current
             // working directory.
-            return GetLogFiles(strPathToLog, new[] { ".dmp" }, new[] { "*.log" }, System.IO.SearchOption.TopDirectoryOnly, 1024*1024*25);
+            return GetLogFiles(strPathToLog, new[] { "" }, new[] { "*.dmp" }, System.IO.SearchOption.TopDirectoryOnly, 1024*1024*25);
         }
     }
 }

@@ -51,6 +51,7 @@ namespace CleanMyPC.Tests
             File.WriteAllText(Path.Combine(dir, "java_service_1.log"), "a");
             File.WriteAllText(Path.Combine(dir, "java_service_2.txt"), "b");
             File.WriteAllText(Path.Combine(dir, "other.log"), "c");
+            File.WriteAllText(Path.Combine(dir, "crash.dmp"), "d");
             using (var big = File.Create(Path.Combine(dir, "java_service_big.log")))
                 big.SetLength(26 * 1024 * 1024);
 
@@ -62,6 +63,8 @@ namespace CleanMyPC.Tests
             Assert.DoesNotContain("other.log", names);
             // Past 25 MB only the files already taken stay: one of the two matching files is left out.
             Assert.Single(names);
+            // Crash dumps are collected by their own collector.
+            Assert.Equal(new[] { "crash.dmp" }, new CrashProgrammLogs().GetLogFiles(dir).OutLogs.Select(f => f.Name));
             Directory.Delete(dir, true);
         }
 
