@@ -141,10 +141,11 @@ namespace CleanMyPC.Tests
                 new ViewModel(shared),
                 new ViewModel(Program(name + "Removed", dir + "Removed"), UninstallLabels.RemovePrograms),
                 new ViewModel(Program(name + "Root", root)),
+                new ViewModel(Program("")),
             });
 
             var patterns = rule.Patterns.Select(p => new Regex(p.RuleItem)).ToList();
-            // "... Suite 1.0" and "... Suite" once each, "... Pro 3.0" without its shared short name, "...Root" once.
+            // "... Suite 1.0" and "... Suite" once each, "... Pro 3.0" without its shared short name, "...Root" once, none for no name.
             Assert.Equal(4, patterns.Count);
             Assert.Contains(patterns, p => p.IsMatch(name + " Suite"));
             Assert.DoesNotContain(patterns, p => p.IsMatch(name + " Pro"));

@@ -76,7 +76,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
 
 			// The short name is used only when no other installed program shares it, so the
 			// pattern cannot also catch that program's entries.
-			if (!installedProgramModel.IsSameShortNameExistInInstalledPrograms)
+			if (!installedProgramModel.IsSameShortNameExistInInstalledPrograms && !string.IsNullOrWhiteSpace(installedProgramModel.ShortName))
 			{
 				patterns.Add(new LeftoverSearchRuleItem(installedProgramModel.ShortName, installedProgramModel));
 			}
