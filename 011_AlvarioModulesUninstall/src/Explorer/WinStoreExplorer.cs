@@ -38,7 +38,7 @@ namespace Alvario.Modules.Uninstall.Explorer
                 {
                     pipleline.Runspace = runSpace;
 
-                    pipleline.AddScript("Get-AppxPackage");
+                    pipleline.AddScript(ignoreFramework ? "Get-AppxPackage | Where-Object { -not $_.IsFramework }" : "Get-AppxPackage");
                     // Each returned package object becomes one AppObject.
                     var psObjectsCollection = pipleline.Invoke().ToList<PSObject>();
 
