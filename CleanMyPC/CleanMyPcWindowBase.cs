@@ -27,9 +27,9 @@ namespace CleanMyPC
             // Briefly setting Topmost to true, then restoring the saved value, pushes the window
             // to the front even when base.Activate alone does not, without changing its Topmost
             // setting.
-            bool issue22Workaround = this.Topmost;
+            bool topmost = this.Topmost;
             this.Topmost = true;
-            this.Topmost = issue22Workaround;
+            this.Topmost = topmost;
         }
 
         public virtual bool IsInProgress
