@@ -12,7 +12,7 @@ namespace CleanMyPC.MainControls
 	{
 		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
-			int num;
+			int size;
 			// Any failure, such as fewer than two values, returns null, leaving no image rather
 			// than the default picture.
 			try
@@ -21,18 +21,17 @@ namespace CleanMyPC.MainControls
 				// file, e.g. defsoft32.png.
 				if (!global::System.Convert.ToBoolean(values[1]))
 				{
-					num = 16;
+					size = 16;
 				}
 				else
 				{
-					num = 32;
+					size = 32;
 				}
-				int num2 = num;
-				BitmapSource bitmapSource = new IconToBitmapSourceConverter().Convert(values[0], typeof(BitmapSource), (object)num2, CultureInfo.CurrentCulture) as BitmapSource;
+				BitmapSource bitmapSource = new IconToBitmapSourceConverter().Convert(values[0], typeof(BitmapSource), size, CultureInfo.CurrentCulture) as BitmapSource;
 				if (bitmapSource == null)
 				{
 					bitmapSource = new BitmapImage(new Uri("/" + CultureConstants.DefaultApplicationName +
-                        ";component/Images/AppIcons/defsoft" + (object)num2 + ".png", UriKind.RelativeOrAbsolute));
+                        ";component/Images/AppIcons/defsoft" + size + ".png", UriKind.RelativeOrAbsolute));
 				}
 				return bitmapSource;
 			}
