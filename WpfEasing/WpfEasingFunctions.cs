@@ -268,18 +268,18 @@ namespace WpfEasing {
         }
 
         protected override double EaseInCore(double normalizedTime) {
-            double num1 = Math.Max(0, Oscillations);
-            double num2 = Math.Max(0, Springiness);
-            double num3;
+            double oscillations = Math.Max(0, Oscillations);
+            double springiness = Math.Max(0, Springiness);
+            double envelope;
             // Springiness 0 would make the exponential envelope 0/0, so a linear envelope is used
             // instead.
-            if (num2 == 0)
-                num3 = normalizedTime;
+            if (springiness == 0)
+                envelope = normalizedTime;
             else
-                num3 = (Math.Exp(num2 * normalizedTime) - 1) / (Math.Exp(num2) - 1);
+                envelope = (Math.Exp(springiness * normalizedTime) - 1) / (Math.Exp(springiness) - 1);
             // The frequency 2*pi*n + pi/2 makes the sine equal 1 at t = 1, so the curve ends at
             // the envelope's value of 1. With Oscillations 0 only a quarter wave remains.
-            return num3 * Math.Sin(((2 * Math.PI * num1) + (Math.PI / 2)) * normalizedTime);
+            return envelope * Math.Sin(((2 * Math.PI * oscillations) + (Math.PI / 2)) * normalizedTime);
         }
     }
 
