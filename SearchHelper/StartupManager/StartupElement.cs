@@ -175,36 +175,36 @@ namespace SearchHelper.StartupManager
                     // The input is stored upper-cased, and only when it maps to a section. Empty
                     // or unmatched text sets Unknown and leaves the previous string in place.
                     value = value.ToUpper();
-                    string text = StartupElement.HKLMRun.ToUpper();
-                    string text2 = StartupElement.HKLMRunOnce.ToUpper();
-                    string text3 = StartupElement.HKLMRunOnceEx.ToUpper();
-                    string text4 = StartupElement.HKLMPolicyRun.ToUpper();
-                    byte b = 0;
+                    string runKey = StartupElement.HKLMRun.ToUpper();
+                    string runOnceKey = StartupElement.HKLMRunOnce.ToUpper();
+                    string runOnceExKey = StartupElement.HKLMRunOnceEx.ToUpper();
+                    string policyRunKey = StartupElement.HKLMPolicyRun.ToUpper();
+                    byte section = 0;
                     // Registry paths are tested with EndsWith (a Run path is the start of the
                     // RunOnce ones) and the first match wins. Startup folders must match the whole
                     // upper-cased path exactly.
                     if (!value.Contains(StartupElement.WOW6432Node))
                     {
                         // Current-user keys are the sections GetBaseKey opens under that hive.
-                        b = value.StartsWith(Registry.CurrentUser.Name) ? (byte)StartupSection.WOW6432NodeRun : (byte)StartupSection.HKLMRun;
-                        if (!value.EndsWith(text))
+                        section = value.StartsWith(Registry.CurrentUser.Name) ? (byte)StartupSection.WOW6432NodeRun : (byte)StartupSection.HKLMRun;
+                        if (!value.EndsWith(runKey))
                         {
-                            b += 1;
-                            if (!value.EndsWith(text2))
+                            section += 1;
+                            if (!value.EndsWith(runOnceKey))
                             {
-                                b += 1;
-                                if (!value.EndsWith(text3))
+                                section += 1;
+                                if (!value.EndsWith(runOnceExKey))
                                 {
-                                    b += 1;
-                                    if (!value.EndsWith(text4))
+                                    section += 1;
+                                    if (!value.EndsWith(policyRunKey))
                                     {
-                                        b = (byte)StartupSection.StartUp;
-                                        string text5 = HelpfulClass.GetSpecialFolderPath(CSIDL.CSIDL_COMMON_STARTUP).ToUpper();
-                                        if (value != text5)
+                                        section = (byte)StartupSection.StartUp;
+                                        string commonStartup = HelpfulClass.GetSpecialFolderPath(CSIDL.CSIDL_COMMON_STARTUP).ToUpper();
+                                        if (value != commonStartup)
                                         {
-                                            b += 1;
-                                            string text6 = HelpfulClass.GetSpecialFolderPath(CSIDL.CSIDL_STARTUP).ToUpper();
-                                            if (value != text6)
+                                            section += 1;
+                                            string userStartup = HelpfulClass.GetSpecialFolderPath(CSIDL.CSIDL_STARTUP).ToUpper();
+                                            if (value != userStartup)
                                             {
                                                 Section = StartupSection.Unknown;
                                                 return;
@@ -219,7 +219,7 @@ namespace SearchHelper.StartupManager
                     // WOW6432Node gives 0 (Unknown); a local machine path gives HKLMRun through
                     // HKLMPolicyRun, a current user path the WOW6432Node sections, and the folders
                     // StartUp (CSIDL_COMMON_STARTUP) and AllUsersStartUp (CSIDL_STARTUP).
-                    Section = (StartupSection)b;
+                    Section = (StartupSection)section;
                     // This runs after Section is assigned, so it replaces the string the Section
                     // setter rebuilt with the caller's upper-cased text.
                     _sectionString = value;
