@@ -99,21 +99,21 @@ namespace CleanMyPC.WCFServices.SingleInstance
 				if (process.Id != id)
 				{
 					SingleInstanceServiceClient singleInstanceServiceClient = WCFClientHelper.CreateSingleInstanceServiceClient(process.Id);
-					string text = string.Empty;
+					string runningId = string.Empty;
 					if (singleInstanceServiceClient != null)
 					{
-						text = singleInstanceServiceClient.GetID();
+						runningId = singleInstanceServiceClient.GetID();
 						singleInstanceServiceClient.Close();
 					}
 					// An admin copy blocks every new launch whatever role is asked for, so the
 					// loop stops at once.
-					if (text == "admin")
+					if (runningId == "admin")
 					{
 						return false;
 					}
 					// Without an explicit id, the role to compare is this process's current one.
-					string text2 = additionalId ?? Program.CurrentID;
-					if (text == text2)
+					string wantedId = additionalId ?? Program.CurrentID;
+					if (runningId == wantedId)
 					{
 						result = false;
 						break;
@@ -299,16 +299,16 @@ namespace CleanMyPC.WCFServices.SingleInstance
 					// element. At least three elements must be present.
 					if (list.Contains("-o") && list.Count > 2)
 					{
-						List<string> list2 = new List<string>();
+						List<string> shownDrives = new List<string>();
 						string[] flashDrives = GetFlashDrives(id);
 						if (flashDrives != null)
 						{
-							list2 = new List<string>(flashDrives);
+							shownDrives = new List<string>(flashDrives);
 						}
 						// A new-window request, a device not already shown, or the trash role
 						// passes the command line on. A device already shown only gets its window
 						// brought forward.
-						if (list.Contains(Common.CommandLine.NewWindowArgument()) || (!list2.Contains(list[2]) || id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString()))
+						if (list.Contains(Common.CommandLine.NewWindowArgument()) || (!shownDrives.Contains(list[2]) || id == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString()))
 						{
 							SignalFirstInstance(commandLineArgs, id);
 						}
