@@ -478,11 +478,10 @@ namespace CleanMyPC.MainControls
                         {
                             // The dialog is modal and owned by the main window. It shares the
                             // monitor, so closing the held programs lets monitoring end.
-                            ForceQuit qw = new ForceQuit();
-                            qw.Owner = MainWindow.Current;
-                            ForceQuit forceQuit = qw;
+                            ForceQuit forceQuit = new ForceQuit();
+                            forceQuit.Owner = MainWindow.Current;
                             forceQuit.Monitor = monitor;
-                            bool? q = forceQuit.ShowDialog();
+                            forceQuit.ShowDialog();
                         }
                     }
                     else
@@ -736,7 +735,7 @@ namespace CleanMyPC.MainControls
 
                 // This runs after StartScaning returns, so ScanningStarted fires after the scanner
                 // has begun.
-                var afsdf = Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)ScannerLoaded);
+                Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)ScannerLoaded);
             }
         }
 
@@ -760,12 +759,12 @@ namespace CleanMyPC.MainControls
 
         void _scanner_ProgressChanged(SpecificScanner obj)
         {
-            var afssadf = Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() => MenuItem.Progress.Value = _scanner.CurrentProgress));
+            Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() => MenuItem.Progress.Value = _scanner.CurrentProgress));
         }
 
         void _scanner_SearchEndEvent()
         {
-            var aaaaa = Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() => ScanEnded()));
+            Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)(() => ScanEnded()));
         }
 
         public void StopScan(bool showMessage = true)
@@ -846,7 +845,7 @@ namespace CleanMyPC.MainControls
             if (sizeCleaned != null)
             {
                 usedSize = sizeCleaned.Value;
-                InternetHelper.SendTrack(InternetHelper.TrackType.clean, (long)usedSize, TargetResultInfo.Name, cleanStatistic.ActionsCount);
+                InternetHelper.SendTrack(InternetHelper.TrackType.clean, usedSize, TargetResultInfo.Name, cleanStatistic.ActionsCount);
             }
             else
             {
@@ -855,7 +854,7 @@ namespace CleanMyPC.MainControls
                 // size. For example, 300 MB selected before and 120 MB still selected gives 180
                 // MB.
                 usedSize = _sizeToBeCleaned - TargetResultInfo.SelectedSize;
-                InternetHelper.SendTrack(InternetHelper.TrackType.clean, (long)usedSize, TargetResultInfo.Name, cleanStatistic.ActionsCount);
+                InternetHelper.SendTrack(InternetHelper.TrackType.clean, usedSize, TargetResultInfo.Name, cleanStatistic.ActionsCount);
                 
 
             }
@@ -944,7 +943,7 @@ namespace CleanMyPC.MainControls
 
             }
 
-            InternetHelper.SendTrack(InternetHelper.TrackType.scan, (long)TargetResultInfo.Size, TargetResultInfo.Name, scanStatistic.ActionsCount);
+            InternetHelper.SendTrack(InternetHelper.TrackType.scan, TargetResultInfo.Size, TargetResultInfo.Name, scanStatistic.ActionsCount);
 
             if (!stopped)
             {
