@@ -54,7 +54,7 @@ namespace CleanMyPC.OperationWindows
             InitializeComponent();
             // Scanner events are raised off the UI thread, so each is marshalled to the
             // dispatcher. Invoke blocks the raising thread until the handler has run.
-            UninstallScanner.SearshTrashesComplete += (s, e) => Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(SearсhTrashesComplete));
+            UninstallScanner.SearshTrashesComplete += (s, e) => Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(SearchTrashesComplete));
             UninstallScanner.TrashesRemoved += () => Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(CleanComplete));
             // This handler is not marshalled and runs on whichever thread adds the items. It
             // touches only the counters, never controls.
@@ -289,7 +289,7 @@ namespace CleanMyPC.OperationWindows
         private void ContinueButton_Click(object sender, RoutedEventArgs e)
         {
             // The scan runs on the thread pool. _lookingForTrash keeps the checkbox handlers from
-            // enabling Clean until SearсhTrashesComplete clears it.
+            // enabling Clean until SearchTrashesComplete clears it.
             ThreadPool.QueueUserWorkItem(
                    (object w) => UninstallScanner.StartScanTrashes(UninstalledProgram));
             _lookingForTrash = true;
@@ -318,7 +318,7 @@ namespace CleanMyPC.OperationWindows
             }
         }
 
-        private void SearсhTrashesComplete()
+        private void SearchTrashesComplete()
         {
             TrashesProgress.IndefiniteProgress = false;
             TrashesProgress.Value = 100;
