@@ -476,7 +476,7 @@ namespace CleanMyPC.ViewModel
                             vm.SetNewWindows(ScreensAnalytics.Shropper, Locale.TitleWindowTrialShredder,
                                 UniversalActivationStep.None,
                                 UniversalActivationType.ActivationShredder);
-                            view.Owner = (Window)MainWindowHelper.Current.MainShellView;
+                            view.Owner = MainWindowHelper.Current.MainShellView;
                             view.ShowDialog();
                         }
                     }
@@ -566,23 +566,23 @@ namespace CleanMyPC.ViewModel
                         toDelete.Remove(toskip);
                     }
 
-                    FullFileRemover.Method m;
+                    FullFileRemover.Method method;
                     try
                     {
                         // The stored erase level is kept only within 1..4. Anything else becomes
                         // 1, and any exception while reading it falls back to LW_1.
-                        int meth = UserSettings.Current.AdvancedSecureEraseLevel;
+                        int level = UserSettings.Current.AdvancedSecureEraseLevel;
 
-                        if (meth < 1 || meth > 4)
+                        if (level < (int)FullFileRemover.Method.LW_1 || level > (int)FullFileRemover.Method.LW_4)
                         {
-                            meth = 1;
+                            level = (int)FullFileRemover.Method.LW_1;
                         }
 
-                        m = (FullFileRemover.Method)meth;
+                        method = (FullFileRemover.Method)level;
                     }
                     catch
                     {
-                        m = FullFileRemover.Method.LW_1;
+                        method = FullFileRemover.Method.LW_1;
                     }
 
                     foreach (KeyValuePair<string, long> pair in toDelete)
@@ -625,7 +625,7 @@ namespace CleanMyPC.ViewModel
 
                             try
                             {
-                                if (!remover.StartShredder(m))
+                                if (!remover.StartShredder(method))
                                 {
                                     unsuccessful.Add(pair.Key);
                                 }
@@ -1316,7 +1316,7 @@ namespace CleanMyPC.ViewModel
                                 vm.SetNewWindows(ScreensAnalytics.Shropper, eventLabel,
                                     UniversalActivationStep.None,
                                     UniversalActivationType.ActivationShredder);
-                                view.Owner = (Window)MainWindowHelper.Current.MainShellView;
+                                view.Owner = MainWindowHelper.Current.MainShellView;
                                 view.ShowDialog();
                             }
                         }
