@@ -1276,7 +1276,7 @@ namespace CleanMyPC.Controls
 				// if timeline is not set, the BRUSH animation does not work. INTERESTING !
 				NewContent.Child = Resources["ButtonsGrid"] as Grid;
 
-				_storyboard.Begin((FrameworkElement)this);
+				_storyboard.Begin(this);
 
 				CleanMyPC.MainControls.Dashboard.Current.HideTip();
 
@@ -1294,7 +1294,7 @@ namespace CleanMyPC.Controls
 				// if timeline is not set, the BRUSH animation does not work. INTERESTING !
 				NewContent.Child = Resources["ButtonsGrid"] as Grid;
 
-				_storyboard.Begin((FrameworkElement)this);
+				_storyboard.Begin(this);
 
 				CleanMyPC.MainControls.Dashboard.Current.HideTip();
 
@@ -1313,7 +1313,7 @@ namespace CleanMyPC.Controls
 				// if timeline is not set, the BRUSH animation does not work. INTERESTING !
 				NewContent.Child = Resources["StopScanGrid"] as Grid;
 
-				_storyboard.Begin((FrameworkElement)this);
+				_storyboard.Begin(this);
 			}
 		}
 
@@ -1376,7 +1376,7 @@ namespace CleanMyPC.Controls
 				// if timeline is not set, the BRUSH animation does not work. INTERESTING !
 				NewContent.Child = Resources["StopCleanGrid"] as Grid;
 
-				_storyboard.Begin((FrameworkElement)this);
+				_storyboard.Begin(this);
 			}
 		}
 
@@ -1391,7 +1391,7 @@ namespace CleanMyPC.Controls
 				// if timeline is not set, the BRUSH animation does not work. INTERESTING !
 				NewContent.Child = Resources["CleanedWellGrid"] as Grid;
 
-				_storyboard.Begin((FrameworkElement)this);
+				_storyboard.Begin(this);
 			}
 		}
 
@@ -1408,7 +1408,7 @@ namespace CleanMyPC.Controls
 				// if timeline is not set, the BRUSH animation does not work. INTERESTING !
 				NewContent.Child = Resources["TweetResultGrid"] as Grid;
 
-				_storyboard.Begin((FrameworkElement)this);
+				_storyboard.Begin(this);
 			}
 		}
 

@@ -119,12 +119,12 @@ namespace CleanMyPC.ViewModel
 
             // The icon is set only on Windows 8 or later. If loading it throws, the error is
             // ignored and the window keeps its default icon.
-            if ((int)SystemProfiler.OsVersion >= (int)OsVersion.Windows8)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows8)
                 try
                 {
-                    Uri m_uri = new Uri(AppConstant.AppIconUri,
+                    Uri iconUri = new Uri(AppConstant.AppIconUri,
                         UriKind.RelativeOrAbsolute);
-                    windowEula.Icon = BitmapFrame.Create(m_uri);
+                    windowEula.Icon = BitmapFrame.Create(iconUri);
                 }
                 catch (Exception ex)
                 {
@@ -182,14 +182,12 @@ namespace CleanMyPC.ViewModel
             window.DataContext = this;
             window.Owner = Application.Current.MainWindow;
 
-            var view = window;
-
-            if ((int)SystemProfiler.OsVersion >= (int)OsVersion.Windows8)
+            if (SystemProfiler.OsVersion >= OsVersion.Windows8)
                 try
                 {
-                    Uri m_uri = new Uri(AppConstant.AppIconUri,
+                    Uri iconUri = new Uri(AppConstant.AppIconUri,
                         UriKind.RelativeOrAbsolute);
-                    view.Icon = BitmapFrame.Create(m_uri);
+                    window.Icon = BitmapFrame.Create(iconUri);
                 }
                 catch (Exception ex)
                 {
@@ -197,7 +195,7 @@ namespace CleanMyPC.ViewModel
 
             // Each new help window reports its closing to analytics. Close() detaches the handler
             // again.
-            view.Closed += _window_Closed;
+            window.Closed += _window_Closed;
 
             return window;
         }

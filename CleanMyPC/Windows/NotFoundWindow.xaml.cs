@@ -183,7 +183,7 @@ namespace CleanMyPC.Windows
         {
             Close();            
             Activation2.ByLicense(); 
-            var window = new Activation2 { Owner = (Window)MainWindow.Current }; 
+            var window = new Activation2 { Owner = MainWindow.Current }; 
             window.CurrentState = ActivationWindowState.EnteringNumber;
             var result = window.ShowDialog();
            
