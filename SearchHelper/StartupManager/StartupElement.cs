@@ -38,9 +38,9 @@ namespace SearchHelper.StartupManager
                 {
                     // Everything from the first '/' is dropped, so switches after the path are not
                     // kept. For example, "C:\app.exe /min" becomes "C:\app.exe".
-                    int num = value.IndexOf('/');
-                    if (num != -1)
-                        value = value.Substring(0, num).TrimEnd(new char[] {});
+                    int slashIndex = value.IndexOf('/');
+                    if (slashIndex != -1)
+                        value = value.Substring(0, slashIndex).TrimEnd();
                     // This throws for a missing file or a null value. The catch then keeps the
                     // trimmed text as given and clears Manufacturer.
                     FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(value);
@@ -91,28 +91,28 @@ namespace SearchHelper.StartupManager
                 _section = value;
                 if (IsRegistryElement)
                 {
-                    string text = null;
+                    string sectionKey = null;
                     if (value == StartupSection.HKLMRun || value == StartupSection.WOW6432NodeRun)
                     {
-                        text = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run";
+                        sectionKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run";
                     }
                     else if (value == StartupSection.HKLMRunOnce || value == StartupSection.WOW6432NodeRunOnce)
                     {
-                        text = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
+                        sectionKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
                     }
                     else if (value == StartupSection.HKLMRunOnceEx || value == StartupSection.WOW6432NodeRunOnceEx)
                     {
-                        text = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx";
+                        sectionKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx";
                     }
                     else if (value == StartupSection.HKLMPolicyRun || value == StartupSection.WOW6432NodePolicyRun)
                     {
-                        text = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run";
+                        sectionKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run";
                     }
                     RegistryKey registryKey = this.GetBaseKey();
                     // The hive name plus the relative path, e.g.
                     // "HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Run".
                     // GetSubKey later strips the part before the first backslash.
-                    this._sectionString = registryKey.Name + "\\" + text;
+                    this._sectionString = registryKey.Name + "\\" + sectionKey;
                     return;
                 }
                 if (IsNotRegistryElement)
