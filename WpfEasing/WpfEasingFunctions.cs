@@ -209,11 +209,11 @@ namespace WpfEasing {
 
         protected override double EaseInCore(double normalizedTime) {
             // A negative Amplitude is treated as 0, leaving a plain cubic.
-            double num = Math.Max(0, Amplitude);
+            double amplitude = Math.Max(0, Amplitude);
             // t^3 minus a sine hump dips below zero before reaching 1 at t = 1, since sin(pi) is
             // 0. With Amplitude 1 at t = 0.5: 0.125 - 0.5 = -0.375.
             return Math.Pow(normalizedTime, 3) -
-                   (normalizedTime * num * Math.Sin(Math.PI * normalizedTime));
+                   (normalizedTime * amplitude * Math.Sin(Math.PI * normalizedTime));
         }
     }
 
@@ -303,13 +303,13 @@ namespace WpfEasing {
         }
 
         protected override double EaseInCore(double normalizedTime) {
-            double num = Exponent;
+            double exponent = Exponent;
             // Exponent 0 would give 0/0 below, so the curve falls back to linear.
-            if (num == 0)
+            if (exponent == 0)
                 return normalizedTime;
             // Normalised so t = 0 gives 0 and t = 1 gives 1. With Exponent 2 and t = 0.5: (e -
             // 1)/(e^2 - 1) ≈ 0.269. A negative exponent bends the curve above the diagonal.
-            return (Math.Exp(num * normalizedTime) - 1) / (Math.Exp(num) - 1);
+            return (Math.Exp(exponent * normalizedTime) - 1) / (Math.Exp(exponent) - 1);
         }
     }
 
