@@ -505,16 +505,16 @@ namespace Common
                     iconImage.Freeze();
                 return iconImage;
             }
-            string strFilename = null;
-            var s = Path.GetFileNameWithoutExtension(Name);
-            if (s != null)
+            string flagName = null;
+            var nameWithoutExtension = Path.GetFileNameWithoutExtension(Name);
+            if (nameWithoutExtension != null)
             {
-                if(LanguagesHelper.CheckPossibleLanguageFlagNames(s, out strFilename))
+                if(LanguagesHelper.CheckPossibleLanguageFlagNames(nameWithoutExtension, out flagName))
                 {
                     try
                     {
                         iconImage =
-                                new BitmapImage(new Uri(@"FileTypes\Flags\" + strFilename + ".png", UriKind.RelativeOrAbsolute));
+                                new BitmapImage(new Uri(@"FileTypes\Flags\" + flagName + ".png", UriKind.RelativeOrAbsolute));
                     }
                     catch (Exception exc)
                     {
@@ -529,15 +529,15 @@ namespace Common
                     iconImage.Freeze();
                 return iconImage;
             }
-            string strFilename1 = null;
-            var s1 = Path.GetFileNameWithoutExtension(PathToFolder);
-            if (s1 != null)
+            string folderFlagName = null;
+            var folderName = Path.GetFileNameWithoutExtension(PathToFolder);
+            if (folderName != null)
             {
-                if (LanguagesHelper.PossibleLanguageFlagNames.TryGetValue(s1, out strFilename1))
+                if (LanguagesHelper.PossibleLanguageFlagNames.TryGetValue(folderName, out folderFlagName))
                 {
                     try
                     {
-                        iconImage = new BitmapImage(new Uri(@"FileTypes\Flags\" + strFilename1 + ".png", UriKind.RelativeOrAbsolute));
+                        iconImage = new BitmapImage(new Uri(@"FileTypes\Flags\" + folderFlagName + ".png", UriKind.RelativeOrAbsolute));
                     }
                     catch (Exception exc)
                     {
@@ -574,8 +574,7 @@ namespace Common
         {
             get
             {
-                var sb = GetValue(IconFileProperty) as string;
-                return sb;
+                return GetValue(IconFileProperty) as string;
             }
             set { SetValue(IconFileProperty, value); }
         }
@@ -1522,7 +1521,7 @@ namespace Common
                     foreach (var child in childArray)
                     {
                         // Blocks without a timeout until Resume is signalled.
-                        if (pauseObj.Pause) pauseObj.Resume.WaitOne(-1, true);
+                        if (pauseObj.Pause) pauseObj.Resume.WaitOne(Timeout.Infinite, true);
                         child.Clean(pauseObj, cleanController, true, fakeClean);
                     }
 
@@ -1533,7 +1532,7 @@ namespace Common
                 {
                     #region ## Чистим ##
 
-                    if (pauseObj.Pause) pauseObj.Resume.WaitOne(-1, true);
+                    if (pauseObj.Pause) pauseObj.Resume.WaitOne(Timeout.Infinite, true);
 
 
                     if (File.Exists(name) || Remove != null)
