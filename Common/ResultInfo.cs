@@ -1821,12 +1821,12 @@ namespace Common
         {
             if (iconImage != null)
                 return;
-            string strFilename = null;
-            if (LanguagesHelper.CheckPossibleLanguageFlagNames(letters, out strFilename))
+            string flagName = null;
+            if (LanguagesHelper.CheckPossibleLanguageFlagNames(letters, out flagName))
             {
                 try
                 {
-                    iconImage = new BitmapImage(new Uri(string.Format(@"FileTypes\Flags\{0}.png", strFilename),
+                    iconImage = new BitmapImage(new Uri(string.Format(@"FileTypes\Flags\{0}.png", flagName),
                         UriKind.RelativeOrAbsolute));
                 }
                 catch
