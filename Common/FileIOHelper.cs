@@ -138,7 +138,7 @@ namespace Common
                 // and FileShare.None, so this succeeds only if no other handle to the file is open
                 // and no other is allowed while it is held. The handle is closed at once; this
                 // only tests access and keeps nothing locked.
-                var file = CreateFile(fileName, unchecked((int)0xC0000000), System.IO.FileShare.None, IntPtr.Zero, System.IO.FileMode.Open, unchecked((int)0x00100000), IntPtr.Zero);
+                var file = CreateFile(fileName, unchecked((int)0xC0000000), System.IO.FileShare.None, IntPtr.Zero, System.IO.FileMode.Open, 0x00100000, IntPtr.Zero);
                 // CreateFile reports failure through an invalid handle rather than an exception,
                 // so this check is what turns a locked or denied file into false.
                 if (file.IsInvalid)

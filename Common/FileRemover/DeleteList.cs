@@ -349,16 +349,14 @@ namespace Common.FileRemover
         /// <returns></returns>
         public static bool FindIFileInRecycleBin(string FileName)
         {
-            string pat0 = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+$";
+            string recycleBinFolderPattern = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+$";
             // A match only happens when the whole path is the SID folder itself, with nothing
             // after it. The method returns true only if the rewritten path is neither a file nor a
             // directory.
-            if (Regex.Match(FileName, pat0).Success)
+            if (Regex.Match(FileName, recycleBinFolderPattern).Success)
             {
-                string pat1 = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+";
-
                 string file = FileName;
-                file = Regex.Replace(file, pat0, "$0");
+                file = Regex.Replace(file, recycleBinFolderPattern, "$0");
                 file = file.Replace(@"\\", @"\");
 
                 FileInfo onlyFile = new FileInfo(file);
@@ -407,11 +405,10 @@ namespace Common.FileRemover
                 // A file path matched by the recycle-bin test is sized as 0.
                 if (!FindIFileInRecycleBin(path))
                 {
-                    string pat0 = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+$";
-                    string pat1 = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+";
+                    string recycleBinFolderPattern = @"^[a-zA-Z]:\\[\$Rr][Ee][Cc][Yy][Cc][Ll][Ee][Dd]\\S-1-[0-9a-fA-F]+(-[0-9a-fA-F]+)+$";
 
                     string file = path;
-                    file = Regex.Replace(file, pat0, "$0");
+                    file = Regex.Replace(file, recycleBinFolderPattern, "$0");
                     file = file.Replace(@"\\", @"\");
 
 

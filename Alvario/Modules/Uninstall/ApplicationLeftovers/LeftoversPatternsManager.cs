@@ -36,14 +36,13 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
 			// An empty list yields a rule with no patterns and no folders.
 			foreach (var program in selectedUninstalledApplications)
 			{
-				IInstalledProgramViewModel program1 = program;
 				// Programs labelled RemovePrograms add nothing to the search.
-				if (program1.Labels == UninstallLabels.RemovePrograms)
+				if (program.Labels == UninstallLabels.RemovePrograms)
 				{
 					continue;
 				}
 
-				LeftoverSearchRule patternsList = this.GetPatternsList(program1.InstalledProgramModel);
+				LeftoverSearchRule patternsList = this.GetPatternsList(program.InstalledProgramModel);
 				patterns.AddRange(patternsList.Patterns);
 				specificFolders.AddRange(patternsList.SpecificFolders);
 			}

@@ -203,7 +203,7 @@ namespace Alvario.Modules.Uninstall.ApplicationUninstaller
 
                     var process = (ManagementBaseObject)e.NewEvent["TargetInstance"];
                     var newProcessID = Convert.ToInt32(process.Properties["ProcessID"].Value);
-                    if (this.mainProcess != null && Convert.ToInt32(newProcessID) == this.mainProcess.Id)
+                    if (this.mainProcess != null && newProcessID == this.mainProcess.Id)
                     {
                         this.SetWaitingForText(Convert.ToString(process.Properties["Name"].Value));
                     }
