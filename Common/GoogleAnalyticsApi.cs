@@ -382,16 +382,16 @@ namespace Common
         /// </summary>
         private static string GetGuidString()
         {
-            // If the processor lookup fails, dev stays empty and the id depends only on the
+            // If the processor lookup fails, processorId stays empty and the id depends only on the
             // account name.
-            string dev = string.Empty;
+            string processorId = string.Empty;
             try
             {
                 ManagementClass mc = new ManagementClass("Win32_processor");
-                ManagementObjectCollection moc1 = mc.GetInstances();
-                foreach (ManagementObject mo in moc1)
+                ManagementObjectCollection processors = mc.GetInstances();
+                foreach (ManagementObject mo in processors)
                 {
-                    dev = mo.Properties["ProcessorID"].Value.ToString();
+                    processorId = mo.Properties["ProcessorID"].Value.ToString();
                     break;
                 }
             }
@@ -403,7 +403,7 @@ namespace Common
                 // the Guid(byte[]) constructor. The same user on the same machine always gets the
                 // same cid. Encoding.Default is the system ANSI code page, so the id can change if
                 // that code page changes.
-                byte[] hash = md5.ComputeHash(Encoding.Default.GetBytes(WindowsIdentity.GetCurrent().Name+dev));
+                byte[] hash = md5.ComputeHash(Encoding.Default.GetBytes(WindowsIdentity.GetCurrent().Name+processorId));
                 var guid = new Guid(hash);
                 return guid.ToString();
             }

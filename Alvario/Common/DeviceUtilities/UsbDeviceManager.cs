@@ -47,7 +47,7 @@ namespace Alvario.Common.DeviceUtilities
             Task.Factory.StartNew(() =>
               {
                   // An empty drive name skips the scan and ends with zero size and an empty list.
-                  return string.IsNullOrEmpty(@driveName) ? null : StartScan(@driveName, _cancellationTokenSource.Token);
+                  return string.IsNullOrEmpty(driveName) ? null : StartScan(driveName, _cancellationTokenSource.Token);
               }).ContinueWith(result =>
               {
                   // PnpId is stored on every completion, including when nothing was scanned.

@@ -47,9 +47,9 @@ namespace Alvario.Common.Link
         {
             var languages = new List<string>();
             
-            foreach (var language in System.Windows.Forms.InputLanguage.InstalledInputLanguages)
+            foreach (System.Windows.Forms.InputLanguage language in System.Windows.Forms.InputLanguage.InstalledInputLanguages)
             {
-                languages.Add((language as System.Windows.Forms.InputLanguage).Culture.ToString());    
+                languages.Add(language.Culture.ToString());    
                 
             }
 

@@ -244,7 +244,6 @@ namespace Alvario.Modules.DebugMode
         private bool GetDebugMode()
         {
             int debugFlag = 0;
-            string VALUENAME_DEBUG = AppConstants.DEBUG_VALUE_NAME;
             RegistryKey cmdpath = null;
             try
             {
@@ -258,11 +257,11 @@ namespace Alvario.Modules.DebugMode
 
                     // The name is checked first so that GetValue is never called for a value that
                     // is absent.
-                    if (valueNameList.Contains(VALUENAME_DEBUG))
+                    if (valueNameList.Contains(AppConstants.DEBUG_VALUE_NAME))
                     {
                          // The value may be stored as a string or a DWORD; ToString followed by
                          // TryParse accepts both, so "1" and 1 both enable debug mode.
-                         string debugModeValue = cmdpath.GetValue(VALUENAME_DEBUG).ToString();
+                         string debugModeValue = cmdpath.GetValue(AppConstants.DEBUG_VALUE_NAME).ToString();
                         // Only the number 1 turns debug mode on; 0, 2, empty text or text that is
                         // not a number leave it off.
                         if (int.TryParse(debugModeValue, out debugFlag) && debugFlag == 1)

@@ -28,7 +28,7 @@ namespace Alvario.Modules.Language
 		public Controller(IUnityContainer container)
 		{
 			this.container = container;
-			_language = (ILanguage)(container.Resolve<ILanguage>("LanguageViewModel"));
+			_language = container.Resolve<ILanguage>("LanguageViewModel");
 		}
 
 		#endregion Constructors and Destructors

@@ -244,14 +244,12 @@ namespace Alvario.Common.Uninstall.Helper
                 return null;
             }
 
-            string subkey = keys;
-
             string regex = nameProgram.Replace(@"\", @"\\");
             regex = regex + @"[^\\]+\.exe[\s',]*($| /)";
 
             try
             {
-                key = key.OpenSubKey(subkey);
+                key = key.OpenSubKey(keys);
                 if (key != null)
                 {
                     foreach (var installerSubKeyName in key.GetSubKeyNames())

@@ -97,7 +97,7 @@ namespace Alvario.Modules.Analytics.Mixpanel
 
         public bool Track<T>(T @event, out object sendData)
         {
-            return Track(((object) @event).ToAnalyticsEvent(_options.LiteralSerialization), out sendData);
+            return Track(@event.ToAnalyticsEvent(_options.LiteralSerialization), out sendData);
         }
 
         /// <summary>
