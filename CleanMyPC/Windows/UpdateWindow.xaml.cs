@@ -228,14 +228,14 @@ namespace CleanMyPC.Windows
                     if (item.Ecnlosure.Type == "Browsers" || item.Ecnlosure.Type == string.Empty)
                     {
                         RegistryHelper helper = new RegistryHelper();
-                        RegistryKey rkHKCU = null;
+                        RegistryKey uninstallKey = null;
                         string specialValue = string.Empty;
                         try
                         {
-                            rkHKCU = helper.rkHKLM.OpenSubKey(Installer._UninstallRegistryKey, true);
-                            if (rkHKCU != null)
+                            uninstallKey = helper.rkHKLM.OpenSubKey(Installer._UninstallRegistryKey, true);
+                            if (uninstallKey != null)
                             {
-                                specialValue = Convert.ToString(rkHKCU.GetValue(Installer._SystemGUIDx86));
+                                specialValue = Convert.ToString(uninstallKey.GetValue(Installer._SystemGUIDx86));
                             }
                         }
                         catch (Exception ex)
@@ -304,14 +304,14 @@ namespace CleanMyPC.Windows
                 if (item.Ecnlosure.Type == "Browsers" || item.Ecnlosure.Type == string.Empty)
                 {
                     RegistryHelper helper = new RegistryHelper();
-                    RegistryKey rkHKCU = null;
+                    RegistryKey uninstallKey = null;
                     string specialValue = string.Empty;
                     try
                     {
-                        rkHKCU = helper.rkHKLM.OpenSubKey(Installer._UninstallRegistryKey, true);
-                        if (rkHKCU != null)
+                        uninstallKey = helper.rkHKLM.OpenSubKey(Installer._UninstallRegistryKey, true);
+                        if (uninstallKey != null)
                         {
-                            specialValue = Convert.ToString(rkHKCU.GetValue(Installer._SystemGUIDx86));
+                            specialValue = Convert.ToString(uninstallKey.GetValue(Installer._SystemGUIDx86));
                         }
                     }
                     catch (Exception ex)

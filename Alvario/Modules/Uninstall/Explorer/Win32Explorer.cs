@@ -112,7 +112,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             }
             catch (Exception ex)
             {
-                LoggersUM.Current.LogError(string.Format("{0}", "GetUsersSubKeyNamesManaged"), ex);
+                LoggersUM.Current.LogError("GetUsersSubKeyNamesManaged", ex);
                 // On failure an empty array is returned, so callers simply skip the per-user pass.
                 subKeyShortNames = new string[0];
             }

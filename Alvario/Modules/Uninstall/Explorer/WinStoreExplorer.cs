@@ -34,13 +34,13 @@ namespace Alvario.Modules.Uninstall.Explorer
                 runSpace = RunspaceFactory.CreateRunspace();
                 runSpace.Open();
 
-                using (var pipleline = PowerShell.Create())
+                using (var powerShell = PowerShell.Create())
                 {
-                    pipleline.Runspace = runSpace;
+                    powerShell.Runspace = runSpace;
 
-                    pipleline.AddScript(ignoreFramework ? "Get-AppxPackage | Where-Object { -not $_.IsFramework }" : "Get-AppxPackage");
+                    powerShell.AddScript(ignoreFramework ? "Get-AppxPackage | Where-Object { -not $_.IsFramework }" : "Get-AppxPackage");
                     // Each returned package object becomes one AppObject.
-                    var psObjectsCollection = pipleline.Invoke().ToList<PSObject>();
+                    var psObjectsCollection = powerShell.Invoke().ToList<PSObject>();
 
                     packageApps = psObjectsCollection.Select(it => new AppObject(it)).ToList();
                 }
@@ -48,7 +48,7 @@ namespace Alvario.Modules.Uninstall.Explorer
             catch (Exception exc)
             {
                 // Any PowerShell failure is logged and an empty list is returned.
-                LoggersUM.Current.LogError(string.Format("{0}", "GetAppxPackage"), exc);
+                LoggersUM.Current.LogError("GetAppxPackage", exc);
             }
             finally
             {
