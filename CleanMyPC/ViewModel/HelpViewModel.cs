@@ -111,8 +111,8 @@ namespace CleanMyPC.ViewModel
             windowEula.DataContext = this;
             if (windowOwner != null) windowEula.Owner = windowOwner;
 
-            // Escape in the licence window closes it through go.
-            windowEula.KeyDown += go;
+            // Escape in the licence window closes it through EulaWindow_KeyDown.
+            windowEula.KeyDown += EulaWindow_KeyDown;
             // The text is reloaded each time a licence window is built, so it follows the current
             // locale.
             EulaText = App.CurrentApp.Locale.HWTabLicenseAgreementText;
@@ -264,7 +264,7 @@ namespace CleanMyPC.ViewModel
             WindowsScrollBarVisibility = ScrollBarVisibility.Hidden;
         }
 
-        private void go(object sender, KeyEventArgs e)
+        private void EulaWindow_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)
             {

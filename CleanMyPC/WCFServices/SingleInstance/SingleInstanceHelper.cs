@@ -159,12 +159,12 @@ namespace CleanMyPC.WCFServices.SingleInstance
 				if (process.Id != id)
 				{
 					SingleInstanceServiceClient singleInstanceServiceClient = WCFClientHelper.CreateSingleInstanceServiceClient(process.Id);
-					string text = string.Empty;
+					string runningId = string.Empty;
 					if (singleInstanceServiceClient != null)
 					{
-						text = singleInstanceServiceClient.GetID();
+						runningId = singleInstanceServiceClient.GetID();
 					}
-					if (text == "admin")
+					if (runningId == "admin")
 					{
 						return true;
 					}
@@ -183,12 +183,12 @@ namespace CleanMyPC.WCFServices.SingleInstance
 				if (process.Id != id)
 				{
 					SingleInstanceServiceClient singleInstanceServiceClient = WCFClientHelper.CreateSingleInstanceServiceClient(process.Id);
-					string text = string.Empty;
+					string runningId = string.Empty;
 					if (singleInstanceServiceClient != null)
 					{
-						text = singleInstanceServiceClient.GetID();
+						runningId = singleInstanceServiceClient.GetID();
 					}
-					if (text == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString())
+					if (runningId == AutomaticCleanUp.AutomaticCleanUpType.Trash.ToString())
 					{
 						return true;
 					}
@@ -207,12 +207,12 @@ namespace CleanMyPC.WCFServices.SingleInstance
 				if (process.Id != id)
 				{
 					SingleInstanceServiceClient singleInstanceServiceClient = WCFClientHelper.CreateSingleInstanceServiceClient(process.Id);
-					string text = string.Empty;
+					string runningId = string.Empty;
 					if (singleInstanceServiceClient != null)
 					{
-						text = singleInstanceServiceClient.GetID();
+						runningId = singleInstanceServiceClient.GetID();
 					}
-					if (text == AutomaticCleanUp.AutomaticCleanUpType.Usb.ToString())
+					if (runningId == AutomaticCleanUp.AutomaticCleanUpType.Usb.ToString())
 					{
 						return true;
 					}
