@@ -26,9 +26,9 @@ namespace CleanMyPC.HelpControls
         /// </summary>
         private void TBlManageIgnoreList_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            Window sf2 = new BlackListWindow();
-            sf2.Owner = MainWindowHelper.Current.MainShellView;
-            bool? res2 = sf2.ShowDialog();
+            Window blackListWindow = new BlackListWindow();
+            blackListWindow.Owner = MainWindowHelper.Current.MainShellView;
+            blackListWindow.ShowDialog();
         }
     }
 }

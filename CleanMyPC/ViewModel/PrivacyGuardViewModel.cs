@@ -40,9 +40,9 @@ namespace CleanMyPC.ViewModel
 
         private readonly IUnityContainer _container;
 
-        public PrivacyGuardViewModel(IUnityContainer containe)
+        public PrivacyGuardViewModel(IUnityContainer container)
         {
-            _container = containe;
+            _container = container;
             NameItem = "Protect My Privacy";
             ItemDescription = "Removes Internet history, cached passwords, download history and more.";
             IconFile = "Images/shield.png";

@@ -290,19 +290,19 @@ namespace CleanMyPC.Windows
             int shift = 0;
             foreach (Match match in coll)
             {
-                string d = match.Groups[0].Value;
-                string r = match.Groups[1].Value;
-                string s = match.Groups[2].Value;
+                string linkMarkup = match.Groups[0].Value;
+                string url = match.Groups[1].Value;
+                string title = match.Groups[2].Value;
 
-                links.Add(new Link() { Title = s, Url = r });
+                links.Add(new Link() { Title = title, Url = url });
                 // match.Index counts from the original text, but aboutText loses its front on each
                 // pass, so shift subtracts what was cut. Example:
                 // "ab<url=x>y</url>cd<url=z>w</url>": the first match at 2 (14 chars) leaves shift
                 // 16, and the second at 18 gives fragment "cd".
                 string fragment = aboutText.Substring(0, match.Index - shift);
                 fragments.Add(fragment);
-                aboutText = aboutText.Substring(match.Index - shift + d.Length);
-                shift += fragment.Length + d.Length;
+                aboutText = aboutText.Substring(match.Index - shift + linkMarkup.Length);
+                shift += fragment.Length + linkMarkup.Length;
             }
 
             // Always adds the text after the last link, even if it is empty, so fragments always

@@ -646,7 +646,7 @@ namespace Alvario.Modules.DebugMode.ViewModel
         private double GetScalingNumber()
         {
             double scale = 1;
-            double test_1, test_2;
+            double windowHeight, windowWidth;
             double standar_height, standar_width;
             double height_scale, width_scale;
 
@@ -658,18 +658,18 @@ namespace Alvario.Modules.DebugMode.ViewModel
             
             do
             {
-                test_1 = SystemParameters.WorkArea.Height;
+                windowHeight = SystemParameters.WorkArea.Height;
                 // The height is always 95% or less of the work area, so in practice the loop
                 // repeats only while the 4:3 width is too wide for the area.
-                test_1 = test_1 / 100 * autoPercentage;
-                test_2 = test_1 / 3 * 4;
+                windowHeight = windowHeight / 100 * autoPercentage;
+                windowWidth = windowHeight / 3 * 4;
                 autoPercentage = autoPercentage - 1;
-            } while (test_1 > SystemParameters.WorkArea.Height || test_2 > SystemParameters.WorkArea.Width);
-            // Example for a 1366x768 work area: test_1 = 729.6 and test_2 = 972.8, which fit on
-            // the first pass. Height scale = 1 + 9.6/720 ≈ 1.013 and width scale = 1 − 107.2/1080
+            } while (windowHeight > SystemParameters.WorkArea.Height || windowWidth > SystemParameters.WorkArea.Width);
+            // Example for a 1366x768 work area: windowHeight = 729.6 and windowWidth = 972.8, which
+            // fit on the first pass. Height scale = 1 + 9.6/720 ≈ 1.013 and width scale = 1 − 107.2/1080
             // ≈ 0.901. The smaller one, 0.901, is used.
-            height_scale = scale - (standar_height - test_1) / (standar_height / 100) / 100;
-            width_scale = scale - (standar_width - test_2) / (standar_width / 100) / 100;
+            height_scale = scale - (standar_height - windowHeight) / (standar_height / 100) / 100;
+            width_scale = scale - (standar_width - windowWidth) / (standar_width / 100) / 100;
             if (height_scale != 1 || width_scale != 1)
             {
                 if (height_scale < width_scale)
