@@ -84,11 +84,11 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                     }
 
                     item.RemoveLeftover(
-                        item1 =>
+                        leftover =>
                             {
                                 cancellationToken.ThrowIfCancellationRequested();
                                 ProgramLeftoversHierarchicalModel explorerLeftoversItemHierarchicalModel =
-                                    item1 as ProgramLeftoversHierarchicalModel;
+                                    leftover as ProgramLeftoversHierarchicalModel;
 
                                 if (explorerLeftoversItemHierarchicalModel == null)
                                 {
@@ -99,7 +99,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                                 {
                                     // A null (partly checked) state counts as unchecked, so only
                                     // fully checked items are deleted.
-                                    if (!(item1.IsChecked.HasValue && item1.IsChecked.Value))
+                                    if (!(leftover.IsChecked.HasValue && leftover.IsChecked.Value))
                                     {
                                         return;
                                     }

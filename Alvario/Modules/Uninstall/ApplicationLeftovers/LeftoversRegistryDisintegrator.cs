@@ -164,20 +164,20 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
         private bool DeleteKey(string keyName)
         {
             // keyName is passed by ref and afterwards serves as the subkey path relative to
-            // tmpKey.
-            var tmpKey = Alvario.Common.RegistryUtilities.RegistryHelper.GetKeyAndSubkey(ref keyName);
+            // rootKey.
+            var rootKey = Alvario.Common.RegistryUtilities.RegistryHelper.GetKeyAndSubkey(ref keyName);
             // The key is opened read-only, only to test that it exists and to count its subkeys.
-            var true_key = tmpKey.OpenSubKey(keyName);
+            var key = rootKey.OpenSubKey(keyName);
 
-            if (true_key != null)
+            if (key != null)
             {
                 // RegistryKey.DeleteSubKey throws InvalidOperationException when the key has
                 // subkeys, so such keys need DeleteSubKeyTree.
-                if (true_key.GetSubKeyNames().Length != 0)
+                if (key.GetSubKeyNames().Length != 0)
                 {
                     try
                     {
-                        tmpKey.DeleteSubKeyTree(keyName);
+                        rootKey.DeleteSubKeyTree(keyName);
                         return true;
                     }
                     catch
@@ -188,7 +188,7 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                 {
                     try
                     {
-                        tmpKey.DeleteSubKey(keyName);
+                        rootKey.DeleteSubKey(keyName);
                         return true;
                     }
                     catch
@@ -198,10 +198,10 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
 
                 // This is reached only when the deletion threw, and the error becomes a false
                 // return.
-                true_key.Close();
+                key.Close();
             }
 
-            tmpKey.Close();
+            rootKey.Close();
             return false;
         }
 
@@ -232,25 +232,25 @@ namespace Alvario.Modules.Uninstall.ApplicationLeftovers
                 value = string.Empty;
             }
 
-            var tmpKey = Alvario.Common.RegistryUtilities.RegistryHelper.GetKeyAndSubkey(ref keyName);
+            var rootKey = Alvario.Common.RegistryUtilities.RegistryHelper.GetKeyAndSubkey(ref keyName);
             // The key is opened writable because DeleteValue requires it.
-            var true_key = tmpKey.OpenSubKey(keyName, true);
+            var key = rootKey.OpenSubKey(keyName, true);
 
-            if (true_key != null)
+            if (key != null)
             {
                 try
                 {
-                    true_key.DeleteValue(value);
+                    key.DeleteValue(value);
                     return true;
                 }
                 catch
                 {
                 }
 
-                true_key.Close();
+                key.Close();
             }
 
-            tmpKey.Close();
+            rootKey.Close();
             return false;
         }
 
