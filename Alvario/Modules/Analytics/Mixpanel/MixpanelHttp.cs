@@ -106,10 +106,9 @@ namespace Alvario.Modules.Analytics.Mixpanel
             {
                 userAgent = match.Value;
 
-                const string replacereturn = @"[A-Z]+/\d+(\.\d+)+";
-                string replacewith = "User-Agent/" + userAgent;
+                string replacement = "User-Agent/" + userAgent;
 
-                input = Regex.Replace(input, replacereturn, replacewith);
+                input = Regex.Replace(input, pattern, replacement);
             }
             return input;
         }
