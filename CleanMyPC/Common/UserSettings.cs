@@ -778,9 +778,9 @@ namespace CleanMyPC.Common
                     {
                         if (!_current.SystemCultures.Contains(systemCultures[i]))
                         {
-                            var l = TransformCultureToLocaleViewModel(new System.Globalization.CultureInfo(systemCultures[i]));
-                            var ind =  _current.LanguageSettings.IndexOf(l);
-                            _current.LanguageSettings[ind].IsChecked = true; 
+                            var languageSetting = TransformCultureToLocaleViewModel(new System.Globalization.CultureInfo(systemCultures[i]));
+                            var index =  _current.LanguageSettings.IndexOf(languageSetting);
+                            _current.LanguageSettings[index].IsChecked = true; 
                             isChanged = true;
 
                         }

@@ -340,12 +340,12 @@ namespace CleanMyPC.Windows
         /// set without animation from ContentRendered. The call posted from DataContextChanged also
         /// counts.
         /// </summary>
-        int i = 0;
+        int selectionChangedCount = 0;
 
         private void tabCtrlMain_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            i = i + 1;
-            if (i > 2)
+            selectionChangedCount = selectionChangedCount + 1;
+            if (selectionChangedCount > 2)
             {
                 var tabItem = e.AddedItems[0] as TabItem;
                 if (tabItem == null) return;

@@ -388,9 +388,9 @@ namespace CleanMyPC.ViewModel.Shell
         {
             if (e.Key != Key.E)
                 return;
-            var flag = (e.KeyboardDevice.Modifiers & ModifierKeys.Control) != ModifierKeys.None;
+            var ctrlDown = (e.KeyboardDevice.Modifiers & ModifierKeys.Control) != ModifierKeys.None;
             // Continues only for Ctrl+Shift+E while debug mode is on and LoadIsCrashMe is set.
-            if ((e.KeyboardDevice.Modifiers & ModifierKeys.Shift) == ModifierKeys.None || !flag || this.DebugModeOperation == null || !this.DebugModeOperation.IsDebugMode || !this.DebugModeOperation.LoadIsCrashMe)
+            if ((e.KeyboardDevice.Modifiers & ModifierKeys.Shift) == ModifierKeys.None || !ctrlDown || this.DebugModeOperation == null || !this.DebugModeOperation.IsDebugMode || !this.DebugModeOperation.LoadIsCrashMe)
                 return;
             new StreamReader("42");
         }
