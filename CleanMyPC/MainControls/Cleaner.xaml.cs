@@ -560,9 +560,9 @@ namespace CleanMyPC.MainControls
             }
         }
 
-        void info_CleanFinished(Thread obj)
+        void info_CleanFinished(Thread thread)
         {
-            Logger.Log("info_CleanFinished from thread = " + obj.Name);
+            Logger.Log("info_CleanFinished from thread = " + thread.Name);
             // The worker blocks until the UI thread has finished CleanFinished.
             Object o = Dispatcher.Invoke(DispatcherPriority.Normal, (ThreadStart)delegate
                                                                                      {
@@ -1079,19 +1079,19 @@ namespace CleanMyPC.MainControls
 
         #endregion
 
-        public void SetPaused(bool b)
+        public void SetPaused(bool paused)
         {
-            Logger.Log("SetPaused " + b +" "+ TargetResultInfo.Name);
+            Logger.Log("SetPaused " + paused +" "+ TargetResultInfo.Name);
 
             // Pausing has effect only once a scanner exists and a scan is running or paused.
             if (_scanner != null && (ScanningState == CleanMyPCItemsControlState.Scanning || ScanningState == CleanMyPCItemsControlState.ScanningPaused))
             {
-                ScanningState = b ? CleanMyPCItemsControlState.ScanningPaused : CleanMyPCItemsControlState.Scanning;
-                State = b ? CleanerState.ScanPaused : CleanerState.Scanning;
-                _scanner.Pause = b;
+                ScanningState = paused ? CleanMyPCItemsControlState.ScanningPaused : CleanMyPCItemsControlState.Scanning;
+                State = paused ? CleanerState.ScanPaused : CleanerState.Scanning;
+                _scanner.Pause = paused;
                 // WasScanning is true only while a scan is actively running.
-                WasScanning = !b;
-                if (b)
+                WasScanning = !paused;
+                if (paused)
                 {
                     ButtonsState.StopButtonProvider.Visibility = Visibility.Collapsed;
                     ButtonsState.StartButtonProvider.Visibility = Visibility.Visible;

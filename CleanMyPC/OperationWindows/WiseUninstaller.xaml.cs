@@ -84,13 +84,13 @@ namespace CleanMyPC.OperationWindows
             UninstallButton.Visibility = Visibility.Visible;
         }
 
-        private void UninstallInfo_EndedWaitingForProcess(Process obj)
+        private void UninstallInfo_EndedWaitingForProcess(Process process)
         {
             try
             {
                 // Remove returns false for a process that was never added, and the text is rebuilt
                 // either way.
-                var removed = UninstallInfoWaitingProcesses.Remove(obj);
+                var removed = UninstallInfoWaitingProcesses.Remove(process);
                 ShowWaitingText();
             }
             catch
@@ -98,11 +98,11 @@ namespace CleanMyPC.OperationWindows
             }
         }
 
-        private void UninstallInfo_StartedWaitingForProcess(Process obj)
+        private void UninstallInfo_StartedWaitingForProcess(Process process)
         {
             try
             {
-                UninstallInfoWaitingProcesses.Add(obj);
+                UninstallInfoWaitingProcesses.Add(process);
                 ShowWaitingText();
             }
             catch
