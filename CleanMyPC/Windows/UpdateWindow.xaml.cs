@@ -255,7 +255,7 @@ namespace CleanMyPC.Windows
                         else
                             process = new Process
                             {
-                                StartInfo = new ProcessStartInfo(item.FilePath) {Arguments = string.Format(@"/Silent")}
+                                StartInfo = new ProcessStartInfo(item.FilePath) {Arguments = "/Silent"}
                             };
 
                         bool processResult = HelpfulClass.SafeStartProcess(process);
@@ -331,7 +331,7 @@ namespace CleanMyPC.Windows
                     else
                         process = new Process
                         {
-                            StartInfo = new ProcessStartInfo(item.FilePath) {Arguments = string.Format(@"/Silent")}
+                            StartInfo = new ProcessStartInfo(item.FilePath) {Arguments = "/Silent"}
                         };
 
 
