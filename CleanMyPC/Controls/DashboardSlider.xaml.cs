@@ -531,11 +531,11 @@ namespace CleanMyPC.Controls
 		/// </summary>
 		private Button GetButton(string gridName, string buttonName)
 		{
-			Grid gridStop = Resources[gridName] as Grid;
+			Grid grid = Resources[gridName] as Grid;
 
-			if (gridStop != null)
+			if (grid != null)
 			{
-				return LogicalTreeHelper.FindLogicalNode(gridStop, buttonName) as Button;
+				return LogicalTreeHelper.FindLogicalNode(grid, buttonName) as Button;
 			}
 
 			return null;
@@ -697,8 +697,8 @@ namespace CleanMyPC.Controls
 
 			if (gridStop != null)
 			{
-				var resumeLabel = LogicalTreeHelper.FindLogicalNode(gridStop, "FoundAmount") as CleanMyPCLabel;
-				if (resumeLabel != null)
+				var foundAmountLabel = LogicalTreeHelper.FindLogicalNode(gridStop, "FoundAmount") as CleanMyPCLabel;
+				if (foundAmountLabel != null)
 				{
 				}
 			}
@@ -1515,19 +1515,19 @@ namespace CleanMyPC.Controls
 
 			if (label != null)
 			{
-				MultiBinding multi2 = new MultiBinding();
-				multi2.Converter = new ProgressBarValueToVisibilityIfStoppedConverter();
-				multi2.Bindings.Add(new Binding
+				MultiBinding visibilityBinding = new MultiBinding();
+				visibilityBinding.Converter = new ProgressBarValueToVisibilityIfStoppedConverter();
+				visibilityBinding.Bindings.Add(new Binding
 				{
 					Source = MainWindow.Current.myComputerMenu.Progress,
 					Path = new PropertyPath("Value"),
 				});
-				multi2.Bindings.Add(new Binding
+				visibilityBinding.Bindings.Add(new Binding
 				{
 					Source = this,
 					Path = new PropertyPath("WasSelfControlled"),
 				});
-				label.SetBinding(FrameworkElement.VisibilityProperty, multi2);
+				label.SetBinding(FrameworkElement.VisibilityProperty, visibilityBinding);
 			}
 		}
 
