@@ -257,23 +257,23 @@ namespace Alvario.Common.DeviceUtilities
             // and the rest of the drive is still searched.
             var pending = new Queue<string>();
             pending.Enqueue(rootFolderPath);
-            DirectoryInfo tmp = null;
+            DirectoryInfo directory = null;
             while (pending.Count > 0)
             {
                 cancellationToken.ThrowIfCancellationRequested();
 
                 try
                 {
-                    tmp = new DirectoryInfo(pending.Dequeue());
+                    directory = new DirectoryInfo(pending.Dequeue());
                 }
                 catch
                 {
                 }
 
-                if (tmp == null)
+                if (directory == null)
                     continue;
 
-                if (!tmp.Exists)
+                if (!directory.Exists)
                     continue;
 
                 IEnumerable<FileInfo> fileInfoList;
@@ -282,7 +282,7 @@ namespace Alvario.Common.DeviceUtilities
                 {
                     // The definition's Path acts as a file-name pattern tried in every visited
                     // folder, not as a fixed path.
-                    fileInfoList = tmp.GetFiles(searchPattern);
+                    fileInfoList = directory.GetFiles(searchPattern);
                 }
                 catch
                 {
@@ -309,7 +309,7 @@ namespace Alvario.Common.DeviceUtilities
                     IEnumerable<DirectoryInfo> directoryInfoList;
                     try
                     {
-                        directoryInfoList = tmp.GetDirectories();
+                        directoryInfoList = directory.GetDirectories();
                     }
                     catch
                     {
@@ -336,23 +336,23 @@ namespace Alvario.Common.DeviceUtilities
         {
             var pending = new Queue<string>();
             pending.Enqueue(rootFolderPath);
-            DirectoryInfo tmp = null;
+            DirectoryInfo directory = null;
             while (pending.Count > 0)
             {
                 cancellationToken.ThrowIfCancellationRequested();
 
                 try
                 {
-                    tmp = new DirectoryInfo(pending.Dequeue());
+                    directory = new DirectoryInfo(pending.Dequeue());
                 }
                 catch
                 {
                 }
 
-                if (tmp == null)
+                if (directory == null)
                     continue;
 
-                if (!tmp.Exists)
+                if (!directory.Exists)
                     continue;
 
                 IEnumerable<DirectoryInfo> directoryInfoList;
@@ -361,7 +361,7 @@ namespace Alvario.Common.DeviceUtilities
                 {
                     // A matched folder is also queued below when recursing, so matches nested
                     // inside it are found too; grouping later folds them into it.
-                    directoryInfoList = tmp.GetDirectories(searchPattern);
+                    directoryInfoList = directory.GetDirectories(searchPattern);
                 }
                 catch
                 {
@@ -387,7 +387,7 @@ namespace Alvario.Common.DeviceUtilities
                 {
                     try
                     {
-                        directoryInfoList = tmp.GetDirectories();
+                        directoryInfoList = directory.GetDirectories();
                     }
                     catch
                     {

@@ -31,10 +31,10 @@ namespace Alvario.Common.RegistryUtilities
                     {
                         using (var item = registryKey.OpenSubKey(subKeyName))
                         {
-                            var uinfo = SetProperty(item);
+                            var appInfo = SetProperty(item);
 
-                            if (!uinfo.Name.IsNull())
-                                result.Add(uinfo);
+                            if (!appInfo.Name.IsNull())
+                                result.Add(appInfo);
                         }
                     });
                 }

@@ -50,7 +50,7 @@ namespace Alvario.Data.LeftoversData
             command.CommandText = "PRAGMA table_info(uns_application_data)";
             command.ExecuteNonQuery();
 
-            using (var newcommand =
+            using (var insertCommand =
                 new SQLiteCommand(
                     "Insert into uns_application_data(app_id, name, app_version, app_platform, os_version, os_platform, app_metadata, file_or_folder_items_data, regestry_items_data, last_review_date, added_date, modified_date)" +
                     " Values(@app_id, @name, @app_version, @app_platform, @os_version, @os_platform, @app_metadata, @file_or_folder_items_data, @regestry_items_data, @last_review_date, @added_date, @modified_date)"))
@@ -62,22 +62,22 @@ namespace Alvario.Data.LeftoversData
                 entity.ModifiedDate = DateTime.UtcNow;
                 entity.LastReviewDate = DateTime.UtcNow;
 
-                newcommand.Parameters.Add(new SQLiteParameter("@app_id", entity.AppId));
-                newcommand.Parameters.Add(new SQLiteParameter("@name", entity.Name));
-                newcommand.Parameters.Add(new SQLiteParameter("@app_version", entity.AppVersion));
-                newcommand.Parameters.Add(new SQLiteParameter("@app_platform", entity.AppPlatform));
-                newcommand.Parameters.Add(new SQLiteParameter("@os_version", entity.OsVersion));
-                newcommand.Parameters.Add(new SQLiteParameter("@os_platform", entity.OsPlatform));
-                newcommand.Parameters.Add(new SQLiteParameter("@app_metadata", entity.AppMetaData));
-                newcommand.Parameters.Add(new SQLiteParameter("@file_or_folder_items_data", entity.FileOrFolderItemsData));
-                newcommand.Parameters.Add(new SQLiteParameter("@regestry_items_data", entity.RegestryItemsData));
-                newcommand.Parameters.Add(new SQLiteParameter("@last_review_date", entity.LastReviewDate));
-                newcommand.Parameters.Add(new SQLiteParameter("@added_date", entity.AddedDate));
-                newcommand.Parameters.Add(new SQLiteParameter("@modified_date", entity.ModifiedDate));
+                insertCommand.Parameters.Add(new SQLiteParameter("@app_id", entity.AppId));
+                insertCommand.Parameters.Add(new SQLiteParameter("@name", entity.Name));
+                insertCommand.Parameters.Add(new SQLiteParameter("@app_version", entity.AppVersion));
+                insertCommand.Parameters.Add(new SQLiteParameter("@app_platform", entity.AppPlatform));
+                insertCommand.Parameters.Add(new SQLiteParameter("@os_version", entity.OsVersion));
+                insertCommand.Parameters.Add(new SQLiteParameter("@os_platform", entity.OsPlatform));
+                insertCommand.Parameters.Add(new SQLiteParameter("@app_metadata", entity.AppMetaData));
+                insertCommand.Parameters.Add(new SQLiteParameter("@file_or_folder_items_data", entity.FileOrFolderItemsData));
+                insertCommand.Parameters.Add(new SQLiteParameter("@regestry_items_data", entity.RegestryItemsData));
+                insertCommand.Parameters.Add(new SQLiteParameter("@last_review_date", entity.LastReviewDate));
+                insertCommand.Parameters.Add(new SQLiteParameter("@added_date", entity.AddedDate));
+                insertCommand.Parameters.Add(new SQLiteParameter("@modified_date", entity.ModifiedDate));
 
-                newcommand.Connection = _db;
+                insertCommand.Connection = _db;
                 // Returns the affected row count, 1 on success, not the new row id.
-                return newcommand.ExecuteNonQuery();
+                return insertCommand.ExecuteNonQuery();
             }
         }
 

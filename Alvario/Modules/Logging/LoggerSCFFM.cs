@@ -149,13 +149,13 @@ namespace Alvario.Modules.Logging
                 if (appender.Name != null && (appender.Name.CompareTo(AppenderName) == 0 && appender is FileAppender))
                 {
                     FileAppender appenderToRename = appender as FileAppender;
-                    var patch = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                    var commonAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                     // Same minute stamp as Setup: a request within the same UTC minute keeps the
                     // current name, and appending continues.
                     string dateString = DateTime.UtcNow.ToString("dd_MM_yyyy_HH_mm");
                     string nameFile = @"ddcDebugInfoLevelRollingFileAppenderSCFFM" + dateString + @".log";
 
-                    appenderToRename.File = patch + @"\CMPC\" +  nameFile;
+                    appenderToRename.File = commonAppDataPath + @"\CMPC\" +  nameFile;
                     // Setting File alone does not switch files; ActivateOptions closes the old
                     // file and opens the new path.
                     appenderToRename.ActivateOptions();
@@ -275,11 +275,11 @@ namespace Alvario.Modules.Logging
                 if (appender.Name != null && (appender.Name.CompareTo(AppenderName) == 0 && appender is FileAppender))
                 {
                     FileAppender appenderToRename = appender as FileAppender;
-                    var patch = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                    var commonAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                     string dateString = DateTime.UtcNow.ToString("dd_MM_yyyy_HH_mm");
                     string nameFile = @"ddcDebugInfoLevelRollingFileAppenderUM" + dateString + @".log";
 
-                    appenderToRename.File = patch + @"\CMPC\" + nameFile;
+                    appenderToRename.File = commonAppDataPath + @"\CMPC\" + nameFile;
                     appenderToRename.ActivateOptions();
                     return true;
                 }

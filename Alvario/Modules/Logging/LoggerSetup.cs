@@ -29,7 +29,7 @@ namespace Alvario.Modules.Logging
                 return;
             _isSetup = true;
 
-            var logtopCmpc = (Hierarchy)LogManager.GetRepository();
+            var hierarchy = (Hierarchy)LogManager.GetRepository();
             // Attached to the root, so every logger that keeps additivity also writes to the trace
             // listeners.
             var appenderCmpc = new TraceAppender();
@@ -40,14 +40,14 @@ namespace Alvario.Modules.Logging
 
             appenderCmpc.Layout = patternLayoutCmpc;
             appenderCmpc.ActivateOptions();
-            logtopCmpc.Root.AddAppender(appenderCmpc);
+            hierarchy.Root.AddAppender(appenderCmpc);
 
             var logFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CMPC\";
 
                 // File names get a UTC stamp to the minute (day_month_year_hour_minute). A start
                 // in a new minute opens fresh files, and one in the same minute appends to the
                 // existing ones.
-                string dateString1 = DateTime.UtcNow.ToString("dd_MM_yyyy_HH_mm");
+                string dateString = DateTime.UtcNow.ToString("dd_MM_yyyy_HH_mm");
 
                 //debug level logger cmpc
                 var rollingFileAppenderCmpc = new RollingFileAppender();
@@ -64,7 +64,7 @@ namespace Alvario.Modules.Logging
                 rollingFileAppenderCmpc.StaticLogFileName = true;
 
                 rollingFileAppenderCmpc.File = logFolderPath + @"java_service" +
-                                               dateString1 + @".log";
+                                               dateString + @".log";
                 rollingFileAppenderCmpc.ActivateOptions();
 
                 //Debug warn logger cmpc
@@ -78,9 +78,9 @@ namespace Alvario.Modules.Logging
                 warnfileAppenderCmpc.StaticLogFileName = true;
 
                 warnfileAppenderCmpc.File = logFolderPath + @"ddcDebugInfoLevelRollingFileAppenderUM" +
-                                               dateString1 + @".log";
+                                               dateString + @".log";
                 warnfileAppenderCmpc.ActivateOptions();
-                logtopCmpc.Root.AddAppender(warnfileAppenderCmpc);
+                hierarchy.Root.AddAppender(warnfileAppenderCmpc);
 
                 //info warn logger cmpc
                 var infofileAppenderCmpc = new RollingFileAppender();
@@ -93,14 +93,14 @@ namespace Alvario.Modules.Logging
                 infofileAppenderCmpc.StaticLogFileName = true;
 
                 infofileAppenderCmpc.File = logFolderPath + @"ddcDebugInfoLevelRollingFileAppenderSCFFM" +
-                                               dateString1 + @".log";
+                                               dateString + @".log";
                 infofileAppenderCmpc.ActivateOptions();
-                logtopCmpc.Root.AddAppender(rollingFileAppenderCmpc);
-                logtopCmpc.Root.AddAppender(infofileAppenderCmpc);
+                hierarchy.Root.AddAppender(rollingFileAppenderCmpc);
+                hierarchy.Root.AddAppender(infofileAppenderCmpc);
 
                 // No threshold: Debug and above reach every appender.
-                logtopCmpc.Root.Level = Level.All;
-                logtopCmpc.Configured = true;
+                hierarchy.Root.Level = Level.All;
+                hierarchy.Configured = true;
 
                 // Logger names equal the appender names; the logger classes fetch them by these
                 // strings. With additivity off, each named logger writes only to its own file, not

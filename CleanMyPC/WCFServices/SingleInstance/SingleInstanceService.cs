@@ -21,9 +21,9 @@ namespace CleanMyPC.WCFServices.SingleInstance
 			// Invoke waits, so the list is filled before it is returned.
 			App.CurrentApp.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(delegate
 			{
-				foreach (object obj in Application.Current.Windows)
+				foreach (object window in Application.Current.Windows)
 				{
-					AutomaticCleanUp automaticCleanUp = obj as AutomaticCleanUp;
+					AutomaticCleanUp automaticCleanUp = window as AutomaticCleanUp;
 					if (automaticCleanUp != null && automaticCleanUp.automaticCleanUpType == AutomaticCleanUp.AutomaticCleanUpType.Usb)
 					{
 						flashes.Add(automaticCleanUp.pnpID);
@@ -49,9 +49,9 @@ namespace CleanMyPC.WCFServices.SingleInstance
 						App.CurrentApp.MainWindow.Topmost = false;
 						return;
 					}
-					foreach (object obj in Application.Current.Windows)
+					foreach (object window in Application.Current.Windows)
 					{
-						AutomaticCleanUp automaticCleanUp = obj as AutomaticCleanUp;
+						AutomaticCleanUp automaticCleanUp = window as AutomaticCleanUp;
 						if (automaticCleanUp != null && automaticCleanUp.automaticCleanUpType == AutomaticCleanUp.AutomaticCleanUpType.Usb && automaticCleanUp.pnpID == param)
 						{
 							automaticCleanUp.Activate();
