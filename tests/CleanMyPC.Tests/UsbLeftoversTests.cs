@@ -62,5 +62,43 @@ namespace CleanMyPC.Tests
                 Directory.Delete(drive, true);
             }
         }
+
+        [Fact]
+        public void CancelledScanAndCleanStillReportTheirEnd()
+        {
+            var drive = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cmpc-usb-" + Guid.NewGuid())).FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(drive, ".DS_Store"), "123");
+                var manager = new UsbDeviceManager();
+                var scanned = new ManualResetEventSlim();
+                manager.ScanComplete += m => scanned.Set();
+                manager.StartScan("USB\\1", drive);
+                manager.CancelScan();
+                Assert.True(scanned.Wait(30000));
+                Assert.Equal("USB\\1", manager.PnpId);
+                Assert.Empty(manager.UsbLeftovers);
+
+                scanned.Reset();
+                manager.StartScan("USB\\1", drive);
+                Assert.True(scanned.Wait(30000));
+                var cleaned = new ManualResetEventSlim();
+                bool denied = false;
+                manager.CleanFinished = (size, number, limitationDenied, securityDenied) =>
+                {
+                    denied = limitationDenied;
+                    cleaned.Set();
+                };
+                manager.StartClean();
+                manager.CancelClean();
+                Assert.True(cleaned.Wait(30000));
+                Assert.True(denied);
+                Assert.True(File.Exists(Path.Combine(drive, ".DS_Store")));
+            }
+            finally
+            {
+                Directory.Delete(drive, true);
+            }
+        }
     }
 }

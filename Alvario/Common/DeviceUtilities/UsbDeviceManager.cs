@@ -52,7 +52,7 @@ namespace Alvario.Common.DeviceUtilities
               {
                   // PnpId is stored on every completion, including when nothing was scanned.
                   PnpId = pnpId;
-                  if (result != null && result.Result != null)
+                  if (result.Status == TaskStatus.RanToCompletion && result.Result != null)
                   {
                       TrashSize = result.Result.Item3;
                       UsbLeftovers = result.Result.Item2;
@@ -121,7 +121,8 @@ namespace Alvario.Common.DeviceUtilities
 
             Task.Factory.StartNew(() => StartClean(UsbLeftovers, _cancellationTokenSource.Token)).ContinueWith(result =>
             {
-                if (result != null)
+                // A cancelled or failed clean has no result and reports nothing cleaned.
+                if (result.Status == TaskStatus.RanToCompletion)
                 {
                     if (CleanFinished != null)
                         CleanFinished.Invoke(result.Result.Item3, result.Result.Item1, result.Result.Item2, true);
