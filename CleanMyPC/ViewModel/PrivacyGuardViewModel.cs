@@ -345,8 +345,8 @@ namespace CleanMyPC.ViewModel
         /// <summary>
         /// Runs the scan on a worker thread. Progress and IsCleanEnabled are set from that thread,
         /// and only SetState is marshalled to the dispatcher. With skipShow true the buttons and
-        /// ScanningState are left alone, so a rescan after cleaning does not flip the view back to
-        /// Scanning.
+        /// ScanningState are left alone until the scan ends, so a rescan after cleaning does not
+        /// flip the view back to Scanning.
         /// </summary>
         protected void StartScan(bool skipShow = false)
         {
@@ -371,10 +371,7 @@ namespace CleanMyPC.ViewModel
                     this.IsCleanEnabled = PrivacyController.IsNeedToDelete;
                     DispatcherHelper.BeginInvoke(DispatcherPriority.Normal, () =>
                       {
-                          if (!skipShow)
-                          {
-                              this.SetState(PrivacyKeeperState.ScanCompleted);
-                          }
+                          this.SetState(PrivacyKeeperState.ScanCompleted);
                       }, true);
                 });
         }
@@ -397,13 +394,12 @@ namespace CleanMyPC.ViewModel
                 {
                     Common.UnlockWindowsHelper.Current.PrivacyGuardUpdateValue(1);
                     // StartScan(true) returns at once, so the lines below run before the rescan
-                    // finishes. The rescan task sets IsCleanEnabled again when it completes.
+                    // finishes. The buttons stay disabled until the rescan task sets IsCleanEnabled
+                    // and the ScanCompleted state.
                     this.StartScan(true);
                     this.ProgressValue = 100;
                     this.IsIndeterminate = false;
                     this.IsInProgress = false;
-                    this.IsCleanEnabled = PrivacyController.IsNeedToDelete;
-                    this.SetState(PrivacyKeeperState.ScanCompleted);
                 }, true);
             }, cancellationToken, SendAnalytics));
         }
