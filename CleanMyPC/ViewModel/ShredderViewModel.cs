@@ -280,6 +280,7 @@ namespace CleanMyPC.ViewModel
         private void KillSizeComputingThread(ResultInfo ri)
         {
             Thread t;
+            lock (_computeSizeThreads)
             if (_computeSizeThreads.TryGetValue(ri.Name, out t))
             {
                 try
@@ -746,18 +747,21 @@ namespace CleanMyPC.ViewModel
         /// </summary>
         public void ClearList()
         {
-            foreach (KeyValuePair<string, Thread> pair in _computeSizeThreads)
+            lock (_computeSizeThreads)
             {
-                try
+                foreach (KeyValuePair<string, Thread> pair in _computeSizeThreads)
                 {
-                    pair.Value.Abort();
+                    try
+                    {
+                        pair.Value.Abort();
+                    }
+                    catch
+                    {
+                    }
                 }
-                catch
-                {
-                }
-            }
 
-            _computeSizeThreads.Clear();
+                _computeSizeThreads.Clear();
+            }
 
             IsIndeterminate = false;
             FileDirListForDelete.ClearChildren(false);
@@ -952,12 +956,19 @@ namespace CleanMyPC.ViewModel
             // The key is the folder path, the same string as the item's Name, which is what
             // KillSizeComputingThread looks up. A folder already being computed is not computed a
             // second time.
-            if (!_computeSizeThreads.ContainsKey(dir))
+            bool added;
+            lock (_computeSizeThreads)
             {
-                _computeSizeThreads.Add(dir, Thread.CurrentThread);
+                added = !_computeSizeThreads.ContainsKey(dir);
+                if (added)
+                    _computeSizeThreads.Add(dir, Thread.CurrentThread);
+            }
+            if (added)
+            {
                 // The item is passed in; the returned size is not used here.
                 long size = DeleteList.ComputeDirectorySize(info, ri);
-                _computeSizeThreads.Remove(dir);
+                lock (_computeSizeThreads)
+                    _computeSizeThreads.Remove(dir);
             }
 
             if (Application.Current != null)
