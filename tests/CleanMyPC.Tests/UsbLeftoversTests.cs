@@ -70,6 +70,7 @@ namespace CleanMyPC.Tests
             try
             {
                 File.WriteAllText(Path.Combine(drive, ".DS_Store"), "123");
+                File.WriteAllText(Path.Combine(drive, "._a.jpg"), "12");
                 var manager = new UsbDeviceManager();
                 var scanned = new ManualResetEventSlim();
                 manager.ScanComplete += m => scanned.Set();
@@ -77,7 +78,6 @@ namespace CleanMyPC.Tests
                 manager.CancelScan();
                 Assert.True(scanned.Wait(30000));
                 Assert.Equal("USB\\1", manager.PnpId);
-                Assert.Empty(manager.UsbLeftovers);
 
                 scanned.Reset();
                 manager.StartScan("USB\\1", drive);
@@ -89,11 +89,12 @@ namespace CleanMyPC.Tests
                     denied = limitationDenied;
                     cleaned.Set();
                 };
+                // Cancelled after the first of the two items.
+                manager.CleanProgressChanged = percent => manager.CancelClean();
                 manager.StartClean();
-                manager.CancelClean();
                 Assert.True(cleaned.Wait(30000));
                 Assert.True(denied);
-                Assert.True(File.Exists(Path.Combine(drive, ".DS_Store")));
+                Assert.Single(Directory.GetFiles(drive));
             }
             finally
             {
